@@ -1,0 +1,12 @@
+namespace ColorGarden.Lobby.Event
+{
+    /// <summary>
+    /// Carries no data, so the event type alone is the signal.
+    /// </summary>
+    public class CollectHarvestEvent
+    {
+        public CollectHarvestEvent()
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Infra.Utils
+{
+    public class ContextBehavior : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace Game.BELBEREL_Engine.Scripts.Data.Types
+{
+    /// <summary>
+    /// Same values and order as the level editor copy; keep both in step.
+    /// </summary>
+    public enum BlockCategoryType : byte
+    {
+        Ground,
+        Animals,
+        People,
+        Plants,
+        Buildings,
+        Objects
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game.Scripts.Game.CustomViews
+{
+    public class SwitchView : MonoBehaviour
+    {
+        public event Action<bool> SwitchDone;
+
+        [SerializeField] private Image _fill;
+        [SerializeField] private TextMeshProUGUI _offLabel;
+        [SerializeField] private TextMeshProUGUI _onLabel;
+        [SerializeField] private Slider _slider;
+        [SerializeField] private Color _fillColor;
+
+        /// <summary>
+        /// On is the slider at its minimum; the setter only repaints fill and labels and never
+        /// moves the slider.
+        /// </summary>
+        public bool IsOn
+        {
+            get => _slider.value == _slider.minValue;
+
+            private set
+            {
+                var isOn = value;
+
+                _fill.color = isOn ? Color.clear : _fillColor;
+
+                _offLabel.text = isOn ? "" : "off";
+                _onLabel.text = isOn ? "on" : "";
+            }
+        }
+
+        private void Awake()
+        {
+            _slider.onValueChanged.AddListener(HandleValueChanged);
+        }
+
+        public void InitializeSwitchView(bool isOn)
+        {
+            IsOn = isOn;
+            // Setting the value fires onValueChanged, and so SwitchDone, only when the value
+            // actually changes.
+            _slider.value = isOn ? _slider.minValue : _slider.maxValue;
+        }
+
+        private void HandleValueChanged(float value)
+        {
+            // State comes from the slider position, so any stop other than the minimum reads as
+            // off.
+            IsOn = _slider.value == _slider.minValue;
+            SwitchDone?.Invoke(IsOn);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Game.Scripts.Model
+{
+	/// <summary>
+	/// Adds resources earned while the game was closed.
+	/// </summary>
+	public interface IOfflineEconomyModel
+	{
+		void CalculateAddedOfflineGameResources();
+	}
+}

@@ -1,0 +1,12 @@
+namespace Game.Scripts.Model
+{
+    /// <summary>
+    /// Placeholder model with no state or behaviour yet.
+    /// </summary>
+    public class WorldModel
+    {
+        public WorldModel()
+        {
+        }
+    }
+}
