@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's value types and maths: Vector2/3/4, Vector2Int/3Int, Quaternion,
+// Stand-in for the Unity engine's value types and maths: Vector2/3, Vector2Int/3Int, Quaternion,
 // Color, Rect, Matrix4x4, Mathf and Random, behaving as Unity's do for the members the game calls.
 using System;
 
@@ -49,12 +49,6 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Vector3 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
-    }
-
-    public struct Vector4
-    {
-        public float x, y, z, w;
-        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
     }
 
     public struct Vector2Int : IEquatable<Vector2Int>
