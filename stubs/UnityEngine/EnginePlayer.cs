@@ -465,22 +465,20 @@ namespace UnityEngine
         {
             _building = scene;
             _deferring++;
-            try
+            foreach (var step in new Action[] { () => build?.Invoke(new Scene(scene)), () => FillScene(scene), () => SceneBuilt?.Invoke(new Scene(scene)) })
             {
-                build?.Invoke(new Scene(scene));
-                FillScene(scene);
-                SceneBuilt?.Invoke(new Scene(scene));
+                try
+                {
+                    step();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-            }
-            finally
-            {
-                _building = null;
-                _deferring--;
-                BuildPrefabs.Clear();
-            }
+            _building = null;
+            _deferring--;
+            BuildPrefabs.Clear();
             RefreshAll();
         }
 
@@ -491,12 +489,12 @@ namespace UnityEngine
         {
             for (var t = type; t is not null && !CoreTypes.Contains(t); t = t.BaseType)
                 foreach (var field in t.GetFields(Declared))
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsInitOnly && !field.IsNotSerialized)
+                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute)))
                         yield return field;
         }
 
         private static bool IsSerializableClass(Type type) =>
-            type.IsClass && !type.IsAbstract && (type.Attributes & TypeAttributes.Serializable) != 0
+            type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false)
             && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
             && !new[] { "System", "Microsoft", "Newtonsoft", "Nito" }.Any(ns => type.Namespace?.StartsWith(ns) == true)
             && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) is not null;
@@ -557,7 +555,7 @@ namespace UnityEngine
                 {
                     if (owner is null || depth >= FillDepth) continue;
                     if (type != typeof(GameObject) && fill.inScene && type.Assembly != typeof(EnginePlayer).Assembly)
-                        value = fill.sceneComponents.FirstOrDefault(c => type.IsInstanceOfType(c) && c != target);
+                        value = fill.sceneComponents.FirstOrDefault(c => type.IsInstanceOfType(c) && (object)c != target);
                     if (value is null)
                     {
                         var child = new GameObject(field.Name);

@@ -73,6 +73,7 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
+        public GameObject gameObject => this;
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         public Scene scene => new Scene(transform.root.gameObject.sceneData);
