@@ -1,6 +1,6 @@
 // Stand-in for TextMesh Pro (TMPro): text components that keep their text and colour, an input
 // field that keeps its text and calls its listeners, and link hit-testing that lays the text out
-// as one row of fixed-width characters starting at the text's position.
+// as one row of fixed-width characters starting at the left edge of the text's rect.
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Events;
@@ -46,11 +46,12 @@ namespace TMPro
 
         /// <summary>
         /// The index of the &lt;link&gt; under the position, or -1: the visible characters (tags take no
-        /// room) sit in one row from the text's x position, CharacterWidth pixels each.
+        /// room) sit in one row from the left edge of the text's rect (position.x + rect.x),
+        /// CharacterWidth pixels each; y is not checked.
         /// </summary>
         public static int FindIntersectingLink(TMP_Text text, Vector3 position, Camera camera)
         {
-            float left = 0f;
+            float left = text.transform.position.x + text.rectTransform.rect.x;
             int column = (int) System.Math.Floor((position.x - left) / CharacterWidth);
             int visible = 0, last = 0, linkIndex = -1, linkStart = -1;
             foreach (Match m in Tag.Matches(text.text ?? ""))

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's audio: AudioSource keeps its settings and its play state (no
-// sound is made), AudioClip is a blank placeholder with a length.
+// Stand-in for the Unity engine's audio: AudioSource keeps its settings and plays for the clip's
+// length in game time (no sound is made); AudioClip is a blank placeholder with a length.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -15,11 +15,24 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool isPlaying { get; private set; }
+        private float _playingUntil = float.NegativeInfinity;
 
-        public void Play() => isPlaying = clip != null;
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => isPlaying |= clip != null;
+        /// <summary>True from Play until the clip's length has passed (for ever with loop) or Stop.</summary>
+        public bool isPlaying => Time.unscaledTime < _playingUntil;
+
+        public void Play()
+        {
+            if (clip != null) _playingUntil = loop ? float.PositiveInfinity : EndOf(clip);
+        }
+
+        public void Stop() => _playingUntil = float.NegativeInfinity;
+        public void Pause() => Stop();
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        {
+            if (clip != null) _playingUntil = System.Math.Max(_playingUntil, EndOf(clip));
+        }
+
+        private float EndOf(AudioClip played) => Time.unscaledTime + played.length / System.Math.Max(System.Math.Abs(pitch), 0.01f);
     }
 }

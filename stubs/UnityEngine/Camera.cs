@@ -1,29 +1,17 @@
 // Stand-in for the Unity engine's Camera: an orthographic camera looking down +z at a screen of
 // Screen.width x Screen.height pixels; it maps points between world, screen and viewport and
 // renders nothing. Camera.main is the first enabled camera.
-using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        private static readonly List<Camera> Enabled = new List<Camera>();
-
-        public static Camera main
-        {
-            get
-            {
-                Enabled.RemoveAll(c => !c);
-                return Enabled.Count > 0 ? Enabled[0] : null;
-            }
-        }
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled);
 
         public float orthographicSize { get; set; } = 5f;
 
-        private void OnEnable() { if (!Enabled.Contains(this)) Enabled.Add(this); }
-        private void OnDisable() => Enabled.Remove(this);
-
-        private Vector3 Position => Vector3.zero;
+        private Vector3 Position => transform.position;
         private float PixelsPerUnit => Screen.height / (2f * orthographicSize);
 
         public Vector3 WorldToScreenPoint(Vector3 position)

@@ -15,7 +15,7 @@ namespace UnityEngine.UI
         // Unity points this at the Image on the same object when the control is added.
         public Image image { get => _image ? _image : _image = GetComponent<Image>(); set => _image = value; }
 
-        protected bool IsClickable() => interactable && enabled && gameObject.activeSelf;
+        protected bool IsClickable() => interactable && isActiveAndEnabled;
     }
 
     public class Button : Selectable, IPointerClickHandler
