@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's script attributes (inspector and menu markers). Only
-// SerializeField has a meaning here: the engine stand-in reads and fills fields marked with it.
+// Stand-in for the Unity engine's script attributes (inspector and menu markers). SerializeField
+// marks the fields the engine stand-in reads and fills; RequireComponent keeps its types.
 using System;
 
 namespace UnityEngine
@@ -45,8 +45,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public RequireComponent(Type requiredComponent) { }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { }
+        public Type m_Type0, m_Type1;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]

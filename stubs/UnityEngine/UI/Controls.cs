@@ -12,8 +12,13 @@ namespace UnityEngine.UI
         private Image _image;
         public bool interactable { get; set; } = true;
 
-        // Unity points this at the Image on the same object when the control is added.
-        public Image image { get => _image ? _image : _image = GetComponent<Image>(); set => _image = value; }
+        // The target graphic: the Image on the same object, as on a control made from Unity's menu
+        // (which always carries one; a blank placeholder control gets it on first use).
+        public Image image
+        {
+            get => _image ? _image : _image = GetComponent<Image>() ?? gameObject.AddComponent<Image>();
+            set => _image = value;
+        }
 
         protected bool IsClickable() => interactable && isActiveAndEnabled;
     }
