@@ -184,6 +184,8 @@ namespace UnityEngine
 
         private static bool IsLive(GameObject go) => !go.destroyed && go.transform.root.gameObject.sceneData?.isLoaded == true;
 
+        internal static IReadOnlyList<SceneData> LoadedScenes => Loaded;
+
         internal static SceneData ActiveScene
         {
             get

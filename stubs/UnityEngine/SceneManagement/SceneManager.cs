@@ -48,6 +48,10 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new Scene(EnginePlayer.ActiveScene);
 
+        /// <summary>The loaded scenes, in load order (not the DontDestroyOnLoad one).</summary>
+        public static int sceneCount => EnginePlayer.LoadedScenes.Count;
+        public static Scene GetSceneAt(int index) => new Scene(EnginePlayer.LoadedScenes[index]);
+
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) =>
             EnginePlayer.QueueSceneOp(sceneBuildIndex, mode, false, null);
 
