@@ -5,10 +5,21 @@ namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour { }
 
-    public class BaseEventData { }
+    public class EventSystem : UIBehaviour
+    {
+        /// <summary>None is made here, so this stays null unless set.</summary>
+        public static EventSystem current { get; set; }
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
 
     public class PointerEventData : BaseEventData
     {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public int pointerId { get; set; }

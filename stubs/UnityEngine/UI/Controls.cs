@@ -1,6 +1,6 @@
 // Stand-in for the Unity UI controls (UnityEngine.UI Selectable, Button, Toggle, Slider,
-// InputField, ScrollRect): they keep their state and call their listeners. A click (from the
-// start's `click` command or a test) reaches Button and Toggle through IPointerClickHandler.
+// InputField, ScrollRect): they keep their state and call their listeners. A click (the start's
+// `click` command or a test) invokes Button.onClick or flips Toggle.isOn itself.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -19,23 +19,16 @@ namespace UnityEngine.UI
             get => _image ? _image : _image = GetComponent<Image>() ?? gameObject.AddComponent<Image>();
             set => _image = value;
         }
-
-        protected bool IsClickable() => interactable && isActiveAndEnabled;
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsClickable()) onClick.Invoke();
-        }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
@@ -51,11 +44,6 @@ namespace UnityEngine.UI
                 _isOn = value;
                 onValueChanged.Invoke(value);
             }
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsClickable()) isOn = !isOn;
         }
     }
 
