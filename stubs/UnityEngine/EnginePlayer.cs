@@ -104,13 +104,15 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             _context.RunPosted();
             for (int round = 0; round < 100 && StartPending.Count > 0; round++)
-                foreach (var behaviour in StartPending.ToList())
+            {
+                var batch = StartPending.ToList();
+                StartPending.Clear();
+                foreach (var behaviour in batch.Where(b => b.onEnabled && !b.destroyed && !b.started))
                 {
-                    StartPending.Remove(behaviour);
-                    if (!behaviour.onEnabled || behaviour.destroyed || behaviour.started) continue;
                     behaviour.started = true;
                     SendMessage(behaviour, "Start");
                 }
+            }
             Broadcast("FixedUpdate");
             Broadcast("Update");
             RunCoroutines();
