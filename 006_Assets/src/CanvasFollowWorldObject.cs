@@ -1,4 +1,3 @@
-using MideRel.Extensions;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

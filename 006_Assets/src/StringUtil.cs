@@ -1,5 +1,4 @@
 using System.Text;
-using MideRel.Extensions;
 
 public static class StringUtil {
     private static readonly string UPPERCASE_CHARACTER_SET = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";

@@ -1,4 +1,3 @@
-using MideRel.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
