@@ -5,7 +5,8 @@ namespace Assets.Scripts.Utils.Animation.StateMachineTriggers
 {
     /// <summary>
     /// Put on an animator state; raises StateEnter and StateExit with the state name set on it,
-    /// which AnimatorTriggersController matches against its trigger data.
+    /// which AnimatorTriggersController matches against its trigger data. Other states entered or
+    /// left are ignored.
     /// </summary>
     public class AnimatorStateTriggerBehaviour : StateMachineBehaviour
     {
@@ -17,12 +18,14 @@ namespace Assets.Scripts.Utils.Animation.StateMachineTriggers
 
         public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
-            StateEnter.SafeInvoke(_stateName);
+            if (stateInfo.IsName(_stateName))
+                StateEnter.SafeInvoke(_stateName);
         }
 
         public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
-            StateExit.SafeInvoke(_stateName);
+            if (stateInfo.IsName(_stateName))
+                StateExit.SafeInvoke(_stateName);
         }
     }
 }
