@@ -48,7 +48,10 @@ public class AnalyticsTests
             catch (Exception) { }
         }) { IsBackground = true }.Start();
 
-        new AnalyticsManager(0.5f, 2, $"http://127.0.0.1:{port}/events").SendEvent(new TilePlayedEvent());
+        new AnalyticsManager(1f, 2, $"http://127.0.0.1:{port}/events").SendEvent(new TilePlayedEvent());
+        // No game time passes until the first request has arrived, so it cannot time out unsent.
+        for (var i = 0; i < 500 && bodies.Count < 1; i++)
+            Thread.Sleep(10);
         for (var i = 0; i < 500 && bodies.Count < 2; i++)
         {
             Thread.Sleep(10);

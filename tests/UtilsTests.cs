@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Sound;
 using Assets.Scripts.UI;
@@ -95,12 +96,12 @@ public class EngineUtilsTests
     [Fact]
     public void ObjectPool_ReusesOneShotSourceAfterItsClip()
     {
-        var prefab = new GameObject("sfx");
+        var prefab = EnginePlayer.Prefab("sfx");
         prefab.AddComponent<AudioSource>();
         var pool = ObjectPool<OneShotAudioSource>.GetOrCreatePool(prefab.AddComponent<OneShotAudioSource>(), 1);
 
         var first = pool.Get();
-        first.PlayOneShot(AudioClip.Create("beep", 4410, 1, 44100, false), Vector3.zero, 1f, 1f);
+        first.PlayOneShot(new AudioClip("beep", 0.1f), Vector3.zero, 1f, 1f);
         Assert.NotSame(first, pool.Get());
 
         EnginePlayer.RunFor(0.2f);
@@ -135,18 +136,18 @@ public class EngineUtilsTests
         var ugui = uguiObject.AddComponent<Text>();
         var adapter = uguiObject.AddComponent<TextAdapter>();
         adapter.text = "34";
-        adapter.color = Color.red;
+        adapter.color = new Color(1f, 0f, 0f, 1f);
 
         Assert.Equal("12", tmp.text);
         Assert.Equal("34", ugui.text);
-        Assert.Equal(Color.red, ugui.color);
+        Assert.Equal(new Color(1f, 0f, 0f, 1f), ugui.color);
         Assert.Throws<Exception>(() => new GameObject("none").AddComponent<TextAdapter>().text);
     }
 
     [Fact]
     public void TextParticleSystem_EmitsAndReturnsParticle()
     {
-        var prefab = new GameObject("particle");
+        var prefab = EnginePlayer.Prefab("particle");
         var prefabText = prefab.AddComponent<TextMeshProUGUI>();
         var particlePrefab = prefab.AddComponent<Assets._3rd_Party.MideRel.UI.TextParticle>();
         SetField(particlePrefab, "_text", prefabText);
@@ -154,20 +155,13 @@ public class EngineUtilsTests
         SetField(system, "_textPrefab", particlePrefab);
         EnginePlayer.Frame();
 
-        system.Emit(Vector3.zero, "+5", Vector3.up, 0.5f, false);
+        system.Emit(Vector3.zero, "+5", new Vector3(0f, 1f, 0f), 0.5f, false);
         EnginePlayer.Frame();
-        var text = FindEmitted();
+        var text = UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().Single(t => t.text == "+5");
         Assert.Equal("+5", text.text);
         Assert.True(text.transform.position.y > 0f);
         EnginePlayer.RunFor(1f);
         Assert.False(text.gameObject.activeSelf);
-    }
-
-    private static TextMeshProUGUI FindEmitted()
-    {
-        foreach (var text in UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>())
-            if (text.text == "+5") return text;
-        return null;
     }
 
     [Fact]
