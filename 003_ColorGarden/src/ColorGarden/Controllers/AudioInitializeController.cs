@@ -29,9 +29,7 @@ namespace ColorGarden.Controllers
             // A key that has never been saved is read through GetData<bool>, so its result depends
             // on that storage's default.
             var isSfxMuted = _localStorage.GetData<bool>(GameSettingsIsSfxMutedKey);
-            // The SFX flag is written to IsMusicMuted, and the next step overwrites it. Only the
-            // music flag ends up applied.
-            _audioManager.IsMusicMuted = isSfxMuted;
+            _audioManager.IsSfxMuted = isSfxMuted;
 
             var isMusicMuted = _localStorage.GetData<bool>(GameSettingsIsMusicMutedKey);
             _audioManager.IsMusicMuted = isMusicMuted;

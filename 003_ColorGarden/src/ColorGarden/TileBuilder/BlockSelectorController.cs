@@ -107,7 +107,7 @@ namespace ColorGarden.TileBuilder
 
         private async void BlockSelectorOnBlockButtonClicked(int blockId)
         {
-	        _audioManager.PlaySound("ButtonClicked", "TileBuilder", PlayType.UI);
+	        _audioManager.PlaySound("ButtonClicked", "TileBuilder", PlayType.OneShot);
 	        BlockData blockData = BlockManager.instance.GetBlockData(blockId);
 	        
 	        // A premium block without a subscription opens the subscription popup and leaves the

@@ -221,7 +221,7 @@ namespace ColorGarden.TileBuilder
                 // Random.Range with int arguments excludes the maximum, so this picks variant 0 or
                 // 1.
                 string soundCode = $"NewTileSelectPopup_{UnityEngine.Random.Range(0, 2)}";
-                _audioManager.PlaySound(soundCode, "TileBuilder", PlayType.Fx);
+                _audioManager.PlaySound(soundCode, "TileBuilder", PlayType.OneShot);
             }
             
             SendTileStartedAnalytics(_data.SpendEnergy);
@@ -295,7 +295,7 @@ namespace ColorGarden.TileBuilder
                 else if(AllRowLevelsCompleted())
                 {
                     DispatchDivingEvent(new LevelCompletedEvent());
-                    _audioManager.PlaySound("TileCompleted", "TileBuilder", PlayType.Fx);
+                    _audioManager.PlaySound("TileCompleted", "TileBuilder", PlayType.OneShot);
                     _gameLogicView.TriggerDecorationsComplete();
                 }
                 else
@@ -414,7 +414,7 @@ namespace ColorGarden.TileBuilder
             {
                 // Random.Range with int arguments excludes the maximum, so this picks sound 0 to
                 // 8.
-                _audioManager.PlaySound($"Coloring_{UnityEngine.Random.Range(0, 9)}", "TileBuilder", PlayType.Fx);
+                _audioManager.PlaySound($"Coloring_{UnityEngine.Random.Range(0, 9)}", "TileBuilder", PlayType.OneShot);
             }
             
             _isColored = true;
@@ -501,14 +501,14 @@ namespace ColorGarden.TileBuilder
             if (_gameModel.CurrentTiles == 0 && _gameModel.CurrentYHeight == 2 && _gameModel.CurrentLevelState.EarnedStars == 0)
             {
                 _gameLogicView.TriggerStarsPrizeReach(1, block);
-                _audioManager.PlaySound("FlyingStar", "TileBuilder", PlayType.Fx);
+                _audioManager.PlaySound("FlyingStar", "TileBuilder", PlayType.OneShot);
                 _gameModel.UpdateEarnedStarsAndHarvesting(1);
                 _earnedStarsPerPlaySession++;
             }
             else if (_gameModel.CurrentYHeight == 2 && _gameModel.IsHalfOfRowAlreadyCompleted() && _gameModel.CurrentLevelState.EarnedStars == 1)
             {
                 _gameLogicView.TriggerStarsPrizeReach(1, block);
-                _audioManager.PlaySound("FlyingStar", "TileBuilder", PlayType.Fx);
+                _audioManager.PlaySound("FlyingStar", "TileBuilder", PlayType.OneShot);
                 _gameModel.UpdateEarnedStarsAndHarvesting(2);
                 _earnedStarsPerPlaySession++;
             }
@@ -518,7 +518,7 @@ namespace ColorGarden.TileBuilder
                 // Any stars not yet earned arrive together. For example, with one star already
                 // earned this sends 2.
                 _gameLogicView.TriggerStarsPrizeReach(3 - _gameModel.CurrentLevelState.EarnedStars, block);
-                _audioManager.PlaySound("FlyingStar", "TileBuilder", PlayType.Fx);
+                _audioManager.PlaySound("FlyingStar", "TileBuilder", PlayType.OneShot);
                 _gameModel.UpdateEarnedStarsAndHarvesting(3);
                 _earnedStarsPerPlaySession++;
             }

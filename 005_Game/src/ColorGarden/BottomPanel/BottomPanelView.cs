@@ -78,19 +78,19 @@ namespace ColorGarden.BottomPanel
 		{
 			this._vipButton.Clicked += delegate
 			{
-				ViewAudioManager.PlaySound("ButtonClicked", "", PlayType.Random2, false);
+				ViewAudioManager.PlaySound("ButtonClicked", "", PlayType.Random, false);
 			};
 			this._storeButton.Clicked += delegate
 			{
-				ViewAudioManager.PlaySound("ButtonClicked", "", PlayType.Random2, false);
+				ViewAudioManager.PlaySound("ButtonClicked", "", PlayType.Random, false);
 			};
 			this._mapsButton.Clicked += delegate
 			{
-				ViewAudioManager.PlaySound("ButtonClicked", "", PlayType.Random2, false);
+				ViewAudioManager.PlaySound("ButtonClicked", "", PlayType.Random, false);
 			};
 			this._settingsButton.Clicked += delegate
 			{
-				ViewAudioManager.PlaySound("ButtonClicked", "", PlayType.Random2, false);
+				ViewAudioManager.PlaySound("ButtonClicked", "", PlayType.Random, false);
 			};
 		}
 	}

@@ -67,14 +67,14 @@ namespace ColorGarden.Lobby.Controllers
             _energyVideoReward.PlayCountPerDate = _resourcesConfig.EnergyRVLimitPerDay;
             ShowFadeAndPopup(true);
             _audioManager.StopSounds("Popup", true);
-            _audioManager.PlaySound("PopupOpen", "Popup", PlayType.Oneshot, false);
+            _audioManager.PlaySound("PopupOpen", "Popup", PlayType.OneShot, false);
         }
 
         protected override void OnStop()
         {
             ShowFadeAndPopup(false);
             _audioManager.StopSounds("Popup", true);
-            _audioManager.PlaySound("PopupClose", "Popup", PlayType.Oneshot, false);
+            _audioManager.PlaySound("PopupClose", "Popup", PlayType.OneShot, false);
             // If the controller stops while the fly-to-panel animation is still running, the
             // panel's energy label is refreshed here so it does not stay stale.
             if (_isAtoBStarted)

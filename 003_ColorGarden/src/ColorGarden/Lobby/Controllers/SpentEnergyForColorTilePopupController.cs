@@ -74,7 +74,7 @@ namespace ColorGarden.Lobby.Controllers
             // the next time the popup opens.
             _tilePopup.SetActiveCloseButton(true);
             _audioManager.StopSounds("Popup", true);
-            _audioManager.PlaySound("PopupClose", "Popup", PlayType.Oneshot, false);
+            _audioManager.PlaySound("PopupClose", "Popup", PlayType.OneShot, false);
         }
 
         protected override void AddEventHandlers()
