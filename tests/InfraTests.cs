@@ -84,7 +84,7 @@ public class InfraTests
                 new BesierPointInput { Point = to, Canvas = canvas }, Camera.main, 40f),
             count = 3,
             movingObject = new GameObject("Coin"),
-            motionData = new MotionData { Duration = 0.5f, Interval = 0.2f },
+            motionData = new MotionData { Duration = 0.5f, Interval = 0.3f },
             onCompleteItem = () => arrivals++,
             onCompleteAllItems = () => landed++
         });
@@ -94,11 +94,11 @@ public class InfraTests
         Assert.True(copy.position.y > 0f);
         Assert.Equal(0, arrivals);
 
-        EnginePlayer.RunFor(0.5f);
-        Assert.Equal(2, arrivals);
+        EnginePlayer.RunFor(0.45f);
+        Assert.Equal(1, arrivals);
         Assert.False(flight.Completion.IsCompleted);
 
-        EnginePlayer.RunFor(0.5f);
+        EnginePlayer.RunFor(0.6f);
         Assert.Equal(3, arrivals);
         Assert.Equal(1, landed);
         Assert.True(flight.Completion.Result.IsCompleted);
