@@ -42,7 +42,7 @@ namespace ColorGarden.Api
                         })
                     .WithExpectNonSuccessStatusCode()
                 , () => new UniformRequest().Fields,
-                new RequestExecutionParams(trackLoading: false), JsonConvert.SerializeObject
+                new RequestExecutionParams(wrapWithRetry: false), JsonConvert.SerializeObject
             );
         }
 
@@ -63,7 +63,7 @@ namespace ColorGarden.Api
                 {
                     userData = data
                 },
-                new RequestExecutionParams(trackLoading: false), JsonConvert.SerializeObject
+                new RequestExecutionParams(wrapWithRetry: false), JsonConvert.SerializeObject
             );
       
         }

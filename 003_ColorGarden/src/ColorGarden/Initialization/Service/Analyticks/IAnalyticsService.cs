@@ -42,7 +42,7 @@ namespace ColorGarden.Initialization.Service.Analyticks
         /// <summary>
         /// isPushed tells whether the popup is reported as pushed.
         /// </summary>
-        void SendPopupOpenedEvent(string triggeredBy, bool isPushed);
+        void SendPopupOpenedEvent(string triggeredBy, bool isPushed = false);
         void SendPopupClosedEvent();
     }
 

@@ -1,0 +1,8 @@
+namespace Core.Http
+{
+    public enum HttpMethod
+    {
+        Get,
+        Post
+    }
+}

@@ -1,0 +1,9 @@
+namespace Infra.Communication.Strategy
+{
+    /// <summary>
+    /// Base of IExecutionStrategies; it adds no members of its own.
+    /// </summary>
+    public interface IBasicExecutionStrategies
+    {
+    }
+}
