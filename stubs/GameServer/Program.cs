@@ -9,7 +9,9 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json.Nodes;
 
-public static class Program
+namespace GameServer;
+
+internal static class Program
 {
     private static readonly TimeSpan SessionLifetime = TimeSpan.FromHours(1);
 

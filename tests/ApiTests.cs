@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using ApiCommunication.API.Infra;
+using ApiCommunication.API.Infra.Conveyor;
+using Assets.Core.HyperEngine.Scripts.Meta;
+using ColorGarden.Authentication.Api;
+using ColorGarden.Communication;
+using ColorGarden.Communication.Authentication.Login;
+using ColorGarden.Communication.Authentication.Standalone;
+using ColorGarden.Initialization.Service.Analyticks;
+using ColorGarden.Initialization.Service.Analyticks.Settings;
+using ColorGarden.Installers;
+using ColorGarden.Player;
+using Game.Scripts.Model;
+using Infra.Core;
+using JellyCommunication.WebGateway;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The game server's stand-in, run as its own process on a free port; keeps what it prints.
+/// </summary>
+internal sealed class ServerStandIn : IDisposable
+{
+    private readonly Process _process;
+    private readonly List<string> _lines = new List<string>();
+
+    public ServerStandIn(int port)
+    {
+        Url = $"http://127.0.0.1:{port}";
+        _process = Process.Start(new ProcessStartInfo("dotnet",
+            $"\"{Path.Combine(AppContext.BaseDirectory, "GameServer.dll")}\" {port}")
+            { RedirectStandardOutput = true, UseShellExecute = false });
+        _process.OutputDataReceived += (_, e) => { lock (_lines) if (e.Data != null) _lines.Add(e.Data); };
+        _process.BeginOutputReadLine();
+        WaitFor("GameServer listening");
+    }
+
+    public string Url { get; }
+
+    public static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    public int Count(string text)
+    {
+        lock (_lines) return _lines.Count(l => l.Contains(text));
+    }
+
+    /// <summary>
+    /// All it printed, once a line holding text is among it (10 s at most).
+    /// </summary>
+    public string WaitFor(string text, Action eachWait = null)
+    {
+        for (var i = 0; i < 1000; i++)
+        {
+            lock (_lines)
+                if (_lines.Any(l => l.Contains(text))) return string.Join("\n", _lines);
+            eachWait?.Invoke();
+            Thread.Sleep(10);
+        }
+        throw new TimeoutException($"The server never printed '{text}'");
+    }
+
+    public void Dispose()
+    {
+        _process.Kill();
+        _process.Dispose();
+    }
+}
+
+[Collection("Engine")]
+public class ApiTests
+{
+    public ApiTests()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH",
+            Directory.CreateTempSubdirectory("api-tests").FullName);
+        EnginePlayer.Reset();
+    }
+
+    /// <summary>
+    /// The client as the start binds it: request manager, conveyor with its steps, and
+    /// AuthServiceInstaller's services.
+    /// </summary>
+    private sealed class Client
+    {
+        public readonly Zenject.DiContainer Container = new Zenject.DiContainer();
+
+        public Client(string serverUrl)
+        {
+            var settings = ScriptableObject.CreateInstance<CommunicationSettings>();
+            settings.ServerUrl = serverUrl;
+            Container.BindInstance(settings);
+            Container.Bind<ILocalStorage>().To<PlayerPrefsLocalStorage>().AsSingle();
+            Container.Bind<IApiRequestManager>().To<HttpApiRequestManager>().AsSingle();
+            Container.Bind<IRequestConveyor>().To<RequestConveyor>().AsSingle();
+            Container.Bind<IRequestConveyorStep>().To<SessionRestoreStep>().AsSingle();
+            Container.Bind<IRequestConveyorStep>().To<RetryRequestStep>().AsSingle();
+            Container.Bind<IUserDataService>().To<UserDataService>().AsSingle();
+            AuthServiceInstaller.Install(Container);
+            ((RequestConveyor)Container.Resolve<IRequestConveyor>()).Steps =
+                Container.Resolve<List<IRequestConveyorStep>>();
+        }
+
+        public GameSession Session => Container.Resolve<GameSession>();
+        public IUserDataService UserData => Container.Resolve<IUserDataService>();
+
+        public async Task Start()
+        {
+            foreach (var service in Container.Resolve<List<IService>>())
+                await service.Initialize(CancellationToken.None);
+        }
+    }
+
+    [Fact]
+    public async Task NewInstallRegistersAndLogsIn_SecondStartLogsInWithTheKeptToken()
+    {
+        using var server = new ServerStandIn(ServerStandIn.FreePort());
+
+        var first = new Client(server.Url);
+        await first.Start();
+        var second = new Client(server.Url);
+        await second.Start();
+
+        Assert.NotNull(first.Session.UserSession.SessionToken);
+        Assert.Equal(first.Session.UserSession.UserId, second.Session.SessionToken.UserId);
+        Assert.NotEqual(first.Session.UserSession.SessionToken, second.Session.UserSession.SessionToken);
+        Assert.Equal(1, server.Count("registered user"));
+        Assert.Equal(2, server.Count("logged in"));
+    }
+
+    [Fact]
+    public async Task UserDataSetThenRead_EqualsWhatWasSent()
+    {
+        using var server = new ServerStandIn(ServerStandIn.FreePort());
+        var client = new Client(server.Url);
+        await client.Start();
+        var sent = new PlayerProgressData { CachedId = 7, StarsCollected = 12 };
+
+        await client.UserData.SaveUserData(sent, CancellationToken.None);
+        var read = await client.UserData.GetUserData(CancellationToken.None);
+
+        Assert.Equal(JsonConvert.SerializeObject(sent), JsonConvert.SerializeObject(read.userData));
+    }
+
+    [Fact]
+    public async Task FailingFirstAttempt_IsRetried()
+    {
+        var port = ServerStandIn.FreePort();
+        var client = new Client($"http://127.0.0.1:{port}");
+
+        // The first attempt finds no server; the server is up before the retries run out.
+        var registration = client.Container.Resolve<IAuthenticationApi>().StandaloneRegister();
+        using var server = new ServerStandIn(port);
+
+        Assert.NotNull((await registration).loginToken);
+        Assert.Equal(1, server.Count("registered user"));
+    }
+
+    [Fact]
+    public async Task NoServer_GetUserDataGivesNull()
+    {
+        var client = new Client($"http://127.0.0.1:{ServerStandIn.FreePort()}");
+
+        Assert.Null(await client.UserData.GetUserData(CancellationToken.None));
+    }
+
+    [Fact]
+    public async Task SessionStart_ReachesTheCollectorWithItsTileInventoryAndCommonFields()
+    {
+        using var server = new ServerStandIn(ServerStandIn.FreePort());
+        var client = new Client(server.Url);
+        await client.Start();
+        var settings = ScriptableObject.CreateInstance<AnalyticsSettings>();
+        settings.EndpointUrl = server.Url + "/analytics";
+        settings.Timeout = 5;
+        settings.GameId = "test-game";
+        var userModel = new UserModel();
+        userModel.SetUserData(new PlayerProgressData { StarsCollected = 5 });
+        var analytics = new AnalyticsService(settings, userModel, client.Session,
+            client.Container.Resolve<IAdvertisingIdProviderService>());
+        var inventory = new TileInventoryContainer();
+        inventory.StarsProperty["map1"] = new List<int> { 3, 1 };
+
+        analytics.SendSessionStartEvent(inventory);
+        var printed = server.WaitFor("TileInventory:", EnginePlayer.Frame);
+
+        Assert.Contains("TileInventory: {\"Stars\":{\"map1\":[3,1]}", printed);
+        Assert.Contains("GameID: \"test-game\"", printed);
+        Assert.Contains($"JellyID: \"{client.Session.UserSession.UserId}\"", printed);
+        Assert.Contains("StarBalance: 5", printed);
+    }
+}
