@@ -165,6 +165,7 @@ public class ApiTests
 
         // The first attempt finds no server; the server is up before the retries run out.
         var registration = client.Container.Resolve<IAuthenticationApi>().StandaloneRegister();
+        await Task.Delay(300);
         using var server = new ServerStandIn(port);
 
         Assert.NotNull((await registration).loginToken);

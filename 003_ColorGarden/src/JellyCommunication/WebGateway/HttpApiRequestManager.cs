@@ -39,7 +39,8 @@ namespace JellyCommunication.WebGateway
         public Task<ApiResponse<T>> MakeRawRequest<T>(RpcAddress rpcAddress, object request,
             params long[] ignoredErrorCodes) where T : class
         {
-            return Send<T>(rpcAddress, request, null, FormMediaType, ignoredErrorCodes.Contains);
+            return Send<T>(rpcAddress, request, null, FormMediaType,
+                code => ignoredErrorCodes.Contains(code));
         }
 
         public Task<ApiResponse<T>> MakeRawRequest<T>(RpcAddress rpcAddress, object request,
