@@ -123,11 +123,11 @@ public class GameUIManager : MonoSingleton<GameUIManager>, IGameUIManager
         appearanceObj.gameObject.SetActive(true);
         appearanceObj.Show(true);
 
-        yield return new WaitForSecondsRealTime(1.6f);
+        yield return new WaitForSecondsRealtime(1.6f);
         
         appearanceObj.Show(false);
 
-        yield return new WaitForSecondsRealTime(1f);
+        yield return new WaitForSecondsRealtime(1f);
         
         appearanceObj.gameObject.SetActive(false);
 

@@ -5,4 +5,6 @@ public enum ScreenStates
 {
     World,
     Game,
+    Gameplay,
+    TileTop,
 };

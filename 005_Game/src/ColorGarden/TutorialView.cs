@@ -7,7 +7,6 @@ using Game.BELBEREL_Engine.Scripts.Common;
 using Game.Scripts.Game;
 using Game.Scripts.UI.Game;
 using Game.Scripts.UI.GameTopPanel;
-using MenuScripts.Battle_Pass.Scripts;
 using UnityEngine;
 using Zenject;
 
@@ -218,7 +217,7 @@ namespace ColorGarden
         private IEnumerator LookForUncompletedTiles()
         {
             // Real-time waits keep the hint timing independent of Time.timeScale.
-            yield return new WaitForSecondsRealTime(2);
+            yield return new WaitForSecondsRealtime(2);
             
             var shownTiles = _gameTileSelectorTutorial.GetTileButtons();
             // With no tile buttons the hand is hidden and the loop ends without scheduling another
@@ -240,7 +239,7 @@ namespace ColorGarden
                 yield break;
             }
 
-            yield return new WaitForSecondsRealTime(0.5f);
+            yield return new WaitForSecondsRealtime(0.5f);
             
             // Checked again after the half-second delay because the player may have selected the
             // button or it may have been hidden in the meantime.

@@ -291,7 +291,7 @@ namespace ColorGarden.Tutorial
         private IEnumerator LookForUncompletedTiles()
         {
 	        // Real-time waits keep the hint going even when game time is scaled.
-	        yield return new WaitForSecondsRealTime(2f);
+	        yield return new WaitForSecondsRealtime(2f);
 	        var buttons = _gameTileSelectorTutorial.GetTileButtons();
 	        if (buttons == null || buttons.Count == 0)
 	        {
@@ -308,7 +308,7 @@ namespace ColorGarden.Tutorial
 		        yield break;
 	        }
 	            
-	        yield return new WaitForSecondsRealTime(0.5f);
+	        yield return new WaitForSecondsRealtime(0.5f);
 	        // Checks again after the 0.5 s delay because the button may have been selected or
 	        // hidden in the meantime.
 	        if (button == null || !button.IsActiveAndEnabled || button.IsSelected)

@@ -10,10 +10,6 @@ using Game.BELBEREL_Engine.Scripts.Data;
 
 using Game.Scripts.Model;
 
-using HyperCore.Scripts.Exceptions;
-
-using Logic;
-
 using UnityEngine;
 
 using Zenject;

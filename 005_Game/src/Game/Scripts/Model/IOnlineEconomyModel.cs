@@ -17,7 +17,7 @@ namespace Game.Scripts.Model
 		/// </summary>
 		double GetHarvestedCoinsAmountPerPeriod(bool withAd = false);
 
-		void CollectHarvestedCoins(bool withAd = false);
+		void CollectHarvestedCoins(bool isDoubled = false);
 
 		double CalculateRewardCoinsPerPeriod();
 

@@ -5,8 +5,6 @@ using Game.BELBEREL_Engine.Scripts.Data.Types;
 using Newtonsoft.Json;
 using UnityEngine;
 
-namespace Game.BELBEREL_Engine.Scripts.Common
-{
     [Serializable]
     public class BlockData
     {
@@ -70,4 +68,3 @@ namespace Game.BELBEREL_Engine.Scripts.Common
             Id = 0
         };
     }
-}

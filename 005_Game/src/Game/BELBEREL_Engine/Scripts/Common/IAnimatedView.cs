@@ -5,7 +5,7 @@ namespace Game.BELBEREL_Engine.Scripts.Common
     /// </summary>
     public interface IAnimatedView : IView
     {
-        void SetActiveAnimated(bool isActive);
+        void SetActiveAnimated(bool active);
     }
 
 }

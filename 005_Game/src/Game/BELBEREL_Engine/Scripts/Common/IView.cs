@@ -5,6 +5,6 @@ namespace Game.BELBEREL_Engine.Scripts.Common
     /// </summary>
     public interface IView
     {
-        void SetActive(bool isActive);
+        void SetActive(bool active);
     }
 }

@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Game.BELBEREL_Engine.Scripts.Common;
+using Game.BELBEREL_Engine.Scripts.Data;
+using Game.BELBEREL_Engine.Scripts.EtoE2Migration;
+using ColorGarden;
+using UnityEngine;
+
+namespace Assets.Scripts
+{
+    /// <summary>
+    /// The tile builder's blocks: the block metadata from the block library, and the block views of
+    /// the tile being coloured, laid out as the tile image draws them. Only a tap on an uncoloured
+    /// block of the selected type is passed on.
+    /// </summary>
+    public class BlockManager : MonoSingleton<BlockManager>
+    {
+        private const int BlockDeltaX = 128;
+        private const int BlockDeltaY = 74;
+
+        [SerializeField] private BlocksLib _blocksLib;
+        [SerializeField] private RectTransform _blocksContainer;
+        [SerializeField] private TileBlockView _blockPrefab;
+
+        public event Action<DraggbleObject> BlockPointerDown;
+        public event Action<DraggbleObject> BlockClicked;
+
+        private readonly List<TileBlockView> _blocks = new List<TileBlockView>();
+
+        /// <summary>
+        /// Uncoloured blocks left per block id and row.
+        /// </summary>
+        private readonly Dictionary<(int id, int height), int> _requirements = new Dictionary<(int id, int height), int>();
+
+        private int _selectedBlockId;
+
+        public List<BlockData> BlocksMetadata => _blocksLib.BlockList;
+
+        public List<TileBlockView> Blocks => _blocks;
+
+        /// <summary>
+        /// Null for an empty cell (id 0) or an id the library does not hold.
+        /// </summary>
+        public BlockData GetBlockData(int id)
+        {
+            return BlocksMetadata.FirstOrDefault(b => b.Id == id);
+        }
+
+        public void Show(bool visible)
+        {
+            _blocksContainer.gameObject.SetActive(visible);
+        }
+
+        /// <summary>
+        /// Replaces the blocks with those of this tile, back to front so nearer blocks cover the
+        /// farther ones; coloured blocks come from the tile state, and rows above the one being
+        /// coloured stay hidden.
+        /// </summary>
+        public void BuildAllBlocksForTile(TileMapData tileData, TileState tileState)
+        {
+            ClearBlocks();
+            _selectedBlockId = 0;
+
+            float centerX = (tileData.Width + tileData.Depth) * BlockDeltaX / 2f;
+            float centerY = (tileData.Width + tileData.Depth + tileData.Height * 2) * BlockDeltaY / 2f;
+
+            for (int x = tileData.Width - 1; x >= 0; x--)
+            {
+                for (int z = 0; z < tileData.Depth; z++)
+                {
+                    for (int y = 0; y < tileData.Height; y++)
+                    {
+                        BlockPlacementData placement = tileData.GetBlock(x, y, z);
+                        BlockData blockData = GetBlockData(placement.Id);
+                        if (blockData == null)
+                            continue;
+
+                        var coord = new Vector3Int(x, y, z);
+                        bool isColored = tileState.ContainsBlock(coord);
+
+                        TileBlockView block = Instantiate(_blockPrefab, _blocksContainer);
+                        block.name = $"Block[{x},{y},{z}]";
+                        block.transform.localPosition = new Vector3(
+                            (x + z) * BlockDeltaX + placement.XOffset - centerX,
+                            (x + tileData.Depth - z - 1 + y * 2) * BlockDeltaY + placement.YOffset - centerY, 0);
+                        block.Initialize(blockData, coord, isColored);
+                        block.gameObject.SetActive(y <= tileState.CompletedHight);
+                        block.Clicked += OnBlockClicked;
+                        block.PointerDown += OnBlockPointerDown;
+                        _blocks.Add(block);
+
+                        if (!isColored)
+                        {
+                            _requirements.TryGetValue((blockData.Id, y), out int left);
+                            _requirements[(blockData.Id, y)] = left + 1;
+                        }
+                    }
+                }
+            }
+        }
+
+        public void SetRowVisibility(int height, bool visible)
+        {
+            foreach (TileBlockView block in _blocks.Where(b => b.Coord.y == height))
+            {
+                block.gameObject.SetActive(visible);
+            }
+        }
+
+        /// <summary>
+        /// Makes blocks of this id the ones a tap colours.
+        /// </summary>
+        public void ActivateTilesByType(int blockId)
+        {
+            _selectedBlockId = blockId;
+        }
+
+        public void HighlightTilesByType(int blockId)
+        {
+            foreach (TileBlockView block in _blocks)
+            {
+                block.SetHighlight(block.Id == blockId && !block.IsColored);
+            }
+        }
+
+        public bool IsCompletedBlock(int blockId, int height)
+        {
+            return !_requirements.TryGetValue((blockId, height), out int left) || left == 0;
+        }
+
+        /// <summary>
+        /// Counts one more block of this id coloured on this row; true when it was the row's last.
+        /// </summary>
+        public bool ReduceRequirementOfType(int blockId, int height)
+        {
+            if (!_requirements.TryGetValue((blockId, height), out int left) || left == 0)
+            {
+                return false;
+            }
+
+            _requirements[(blockId, height)] = --left;
+            return left == 0;
+        }
+
+        /// <summary>
+        /// Taps every uncoloured block of the row, whatever type is selected.
+        /// </summary>
+        public void ColorHoleLayerForDebug(int height)
+        {
+            foreach (TileBlockView block in _blocks.Where(b => b.Coord.y == height && !b.IsColored).ToList())
+            {
+                BlockClicked?.Invoke(block);
+            }
+        }
+
+        private bool IsSelectable(DraggbleObject draggbleObject)
+        {
+            var block = (TileBlockView) draggbleObject;
+            return block.Id == _selectedBlockId && !block.IsColored;
+        }
+
+        private void OnBlockClicked(DraggbleObject block)
+        {
+            if (IsSelectable(block))
+            {
+                BlockClicked?.Invoke(block);
+            }
+        }
+
+        private void OnBlockPointerDown(DraggbleObject block)
+        {
+            if (IsSelectable(block))
+            {
+                BlockPointerDown?.Invoke(block);
+            }
+        }
+
+        private void ClearBlocks()
+        {
+            foreach (TileBlockView block in _blocks)
+            {
+                if (block != null)
+                {
+                    Destroy(block.gameObject);
+                }
+            }
+
+            _blocks.Clear();
+            _requirements.Clear();
+        }
+
+        protected override void InternalInit()
+        {
+        }
+
+        protected override void InternalOnDestroy()
+        {
+            BlockClicked = null;
+            BlockPointerDown = null;
+        }
+    }
+}
