@@ -1,0 +1,9 @@
+namespace Infra.AdVideoReward
+{
+    /// <summary>
+    /// What a played video grants; each reward type carries its own values.
+    /// </summary>
+    public interface IVideoRewardResult
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using Infra.AdVideoReward;
+
+namespace ColorGarden.VideoReward
+{
+    public class AdRewardShowArgs
+    {
+        public AdRewardTrigger RewardTrigger;
+        public AdRewardType RewardType;
+        public long RewardValue;
+        public IVideoReward VideoReward;
+    }
+}
