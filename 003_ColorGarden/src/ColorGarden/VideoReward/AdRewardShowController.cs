@@ -43,8 +43,6 @@ namespace ColorGarden.VideoReward
                 _analyticsService.SendRVShownEvent(triggeredBy);
 
             var rewarded = await _args.VideoReward.ShowVideo();
-            if (StopToken.IsCancellationRequested)
-                return;
             if (rewarded && !isInterstitial)
                 _analyticsService.SendRVCompletedEvent(triggeredBy, _args.RewardValue, _args.RewardType.ToString());
             Complete(rewarded);
