@@ -1,5 +1,4 @@
 using System;
-using Data.UnityObjects;
 using Game.BELBEREL_Engine.Scripts.Common;
 using UnityEngine;
 using UnityEngine.UI;

@@ -9,7 +9,7 @@ namespace ColorGarden
     /// </summary>
     public enum RewardType
     {
-        Coins,
+        Coin,
         Energy
     }
 

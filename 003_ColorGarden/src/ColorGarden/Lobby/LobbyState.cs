@@ -5,7 +5,7 @@ namespace ColorGarden.Lobby
     /// </summary>
     public enum LobbyState
     {
-        StartApp,
+        None,
         FromTile,
         Reload
     }

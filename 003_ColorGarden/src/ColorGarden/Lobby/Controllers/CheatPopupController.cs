@@ -68,11 +68,11 @@ public class CheatPopupController : ControllerWithResultBase<PopupControllerResu
 		_gameResourcesConfig.StartCoinsPerPeriod = _cheatPopup.InitHarvestingPerMin;
 		// Completes with success only after all fields are written, so callers that see success
 		// can read the updated config.
-		Complete(new PopupControllerResult(this, success: true));
+		Complete(new PopupControllerResult(this, submitted: true));
 	}
 
 	private void CheatPopupOnCloseButtonClicked()
 	{
-		Complete(new PopupControllerResult(this, success: false));
+		Complete(new PopupControllerResult(this, submitted: false));
 	}
 }

@@ -54,11 +54,11 @@ public class CollectItemsFromRVPopupController : PopupController<ICollectItemsFr
 	{
 		// Both outcomes report the popup's Point, so the caller knows where the popup sat whether
 		// the reward was accepted or declined.
-		Complete(new RVPopupControllerResult(_popup.Point, this, success: true));
+		Complete(new RVPopupControllerResult(_popup.Point, this, submitted: true));
 	}
 
 	private void PopupOnCloseButtonClicked()
 	{
-		Complete(new RVPopupControllerResult(_popup.Point, this, success: false));
+		Complete(new RVPopupControllerResult(_popup.Point, this, submitted: false));
 	}
 }

@@ -4,7 +4,6 @@ using Assets.Scripts;
 using ColorGarden.Initialization.Service;
 using ColorGarden.Lobby.Model;
 using Game.BELBEREL_Engine.Scripts.Common;
-using Game.Scripts.GameBlockCounter;
 using Game.Scripts.Model;
 using Game.Scripts.UI.GameTopPanel;
 using Infra.Communication;
@@ -15,7 +14,7 @@ using Zenject;
 
 namespace ColorGarden.Lobby.Controllers;
 
-public class DebugPanelController : ControllerWithResultBase<ControllerWithResultBase>
+public class DebugPanelController : ControllerWithResultBase
 {
 	private const double CoinsDebugAmount = 1000.0;
 
@@ -131,7 +130,7 @@ public class DebugPanelController : ControllerWithResultBase<ControllerWithResul
 
 	private void DebugPanelOnVipButtonClicked()
 	{
-		_gameManger.SetSubscription(subscribe: true);
+		_gameManger.SetSubscription(subscribed: true);
 	}
 
 	private void DebugPanelOnResetButtonClicked()

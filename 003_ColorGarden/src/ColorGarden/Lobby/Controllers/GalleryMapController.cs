@@ -1,6 +1,7 @@
 using Assets.Scripts;
 using ColorGarden.Lobby.Model;
 using Game.BELBEREL_Engine.Scripts.Common;
+using Game.Scripts.Data;
 using Game.Scripts.Model;
 using Game.Scripts.UI.GameTopPanel;
 using Infra.Controllers.Core;

@@ -9,13 +9,11 @@ using ColorGarden.Lobby.Views.Popups;
 using ColorGarden.VideoReward;
 using Game.BELBEREL_Engine.Scripts.Common;
 using Game.Scripts.Data;
-using Game.Scripts.GameResources;
 using Game.Scripts.Model;
 using Game.Scripts.UI;
 using Game.Scripts.UI.GameTopPanel;
 using Infra.AudioManager;
 using Infra.Controllers.Core;
-using Lobby.Controllers;
 using UnityEngine;
 
 namespace ColorGarden.Lobby.Controllers;
@@ -166,7 +164,7 @@ public class LobbyController : ControllerWithResultBase<LobbyResult>
 		// open.
 		if ((await this.CreateAndAddController<VipMemberPopupController, PopupControllerResult>("BoughtVIPSubscription")).IsCompleted)
 		{
-			Complete(new LobbyResult(success: true));
+			Complete(new LobbyResult(reload: true));
 		}
 	}
 

@@ -1,6 +1,4 @@
 using Assets.Scripts;
-using Assets.Scripts.ScriptableObjects;
-using ColorGarden.GalleryButton;
 using ColorGarden.Lobby.Event;
 using ColorGarden.Lobby.Model;
 using Game.BELBEREL_Engine.Scripts.Common;
@@ -11,9 +9,7 @@ using System.Linq;
 using Assets;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using UnityEngine;
-using HyperEngine.Scripts.Meta;
 using ColorGarden.Initialization.Service.Analyticks;
-using Assets.Scripts.Extensions;
 
 namespace ColorGarden.Lobby.Controllers
 {

@@ -1,5 +1,4 @@
 using Game.BELBEREL_Engine.Scripts.Common;
-using ScriptableObjects;
 using Infra.Controllers.Core;
 using ColorGarden.Lobby.Event;
 

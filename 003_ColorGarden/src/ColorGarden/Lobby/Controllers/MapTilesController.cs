@@ -1,12 +1,10 @@
 using System;
-using ColorGarden.Analytics.Helper;
 using ColorGarden.Lobby.Controllers.Results;
 using ColorGarden.Lobby.Event;
 using ColorGarden.Lobby.Model;
 using Assets;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Assets.Scripts;
-using Assets.Scripts.ScriptableObjects;
 using Game.BELBEREL_Engine.Scripts.Common;
 using Game.BELBEREL_Engine.Scripts.Data;
 using Game.Scripts.UI.GameTopPanel;
@@ -17,8 +15,6 @@ using Game.Scripts.Data;
 using Zenject;
 using ColorGarden.Initialization.Service;
 using ColorGarden.Initialization.Service.Analyticks;
-using VipSystem;
-using Assets.Scripts.Extensions;
 
 namespace ColorGarden.Lobby.Controllers
 {

@@ -13,7 +13,6 @@ using System.Linq;
 using ColorGarden.Configurations;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Core.HyperEngine.Scripts.Engine;
-using HyperEngine.Scripts.Meta;
 using ColorGarden.Initialization.Service.Analyticks;
 
 namespace ColorGarden.Lobby.Controllers

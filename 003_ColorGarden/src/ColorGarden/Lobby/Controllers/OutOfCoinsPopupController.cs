@@ -2,7 +2,6 @@ using ColorGarden.Lobby.Controllers.Results;
 using ColorGarden.Lobby.Views.Popups;
 using Game.BELBEREL_Engine.Scripts.Common;
 using Game.Scripts.UI.GameTopPanel;
-using Lobby.Controllers;
 using Infra.AtoB;
 using UnityEngine;
 using Infra.Controllers.Core;
@@ -10,15 +9,12 @@ using Game.Scripts.Game.RVSystem;
 using Game.Scripts.Data;
 using Game.Scripts.Game.Popups;
 using Assets.Scripts;
-using Assets.Scripts.ScriptableObjects;
 using System.Threading.Tasks;
 using ColorGarden.VideoReward;
 using Assets;
-using VipSystem;
 using Infra.AudioManager;
 using Zenject;
 using ColorGarden.Initialization.Service.Analyticks;
-using ColorGarden.Popup;
 using static ColorGarden.Lobby.Views.Popups.IPopup;
 
 namespace ColorGarden.Lobby.Controllers

@@ -12,7 +12,6 @@ using Game.Scripts.UI.GameTopPanel;
 using Infra.AudioManager;
 using Infra.AtoB;
 using Infra.Controllers.Core;
-using Lobby.Controllers;
 using UnityEngine;
 
 namespace ColorGarden.Lobby.Controllers

@@ -65,7 +65,7 @@ namespace ColorGarden.Lobby.Controllers
             // opened, even if PurchaseStore now points elsewhere.
             _openedStore = PurchaseStore;
             _analyticsService.SendPurchaseStorePopupEvent(AnalyticsPurchaseStorePopupAction.Open,
-                _userModel.IsVIPSubscribed ? PurchaseStoreType.RegularWithVipTab : PurchaseStoreType.Regular,
+                _userModel.IsVIPSubscribed ? PurchaseStoreType.VipStore : PurchaseStoreType.RegularStore,
                 _triggeredBy);
             _topPanelView.SetActive(false);
             _bottomPanelView.StoreButton.IsActivated = true;
@@ -100,7 +100,7 @@ namespace ColorGarden.Lobby.Controllers
         private void PurchaseStoreOnClosed()
         {
             _analyticsService.SendPurchaseStorePopupEvent(AnalyticsPurchaseStorePopupAction.Close,
-                _userModel.IsVIPSubscribed ? PurchaseStoreType.RegularWithVipTab : PurchaseStoreType.Regular,
+                _userModel.IsVIPSubscribed ? PurchaseStoreType.VipStore : PurchaseStoreType.RegularStore,
                 _triggeredBy);
             Complete(new ControllerResultBase(this));
         }

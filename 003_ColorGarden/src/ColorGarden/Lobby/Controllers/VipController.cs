@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ColorGarden.MainScene;
 using Game.Scripts.Game.Popups;
 using Game.Scripts.UI.GameTopPanel;
 using Infra.Controllers.Core;

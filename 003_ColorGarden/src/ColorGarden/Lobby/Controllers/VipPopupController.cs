@@ -3,7 +3,6 @@ using ColorGarden.Communication;
 using ColorGarden.Initialization.Service.Analyticks;
 using ColorGarden.Lobby.Controllers.Results;
 using ColorGarden.Lobby.Event;
-using ColorGarden.Lobby.Services.Popup;
 using ColorGarden.Lobby.Views.Popups;
 using Game.BELBEREL_Engine.Scripts.Common;
 using Game.Scripts.Game.Popups;

@@ -1,5 +1,4 @@
 using System;
-using AudioManager;
 using Core;
 using Game.BELBEREL_Engine.Scripts.Common;
 using TMPro;

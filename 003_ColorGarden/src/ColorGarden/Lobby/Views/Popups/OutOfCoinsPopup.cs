@@ -1,10 +1,8 @@
 using System;
 using Assets.Scripts;
 using Game.BELBEREL_Engine.Scripts.Common;
-using Game.Scripts.Analytics;
 using Game.Scripts.UI;
 using Game.Scripts.UI.GameTopPanel;
-using Infra.Notification.Platforms;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,12 +1,9 @@
 using System;
 using Assets.Scripts;
 using Game.BELBEREL_Engine.Scripts.Common;
-using Game.Scripts.Analytics;
 using Game.Scripts.Data;
 using Game.Scripts.UI;
 using Game.Scripts.UI.GameTopPanel;
-using Game.Scripts.UI.ProgressAndRewards;
-using Infra.Notification.Platforms;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

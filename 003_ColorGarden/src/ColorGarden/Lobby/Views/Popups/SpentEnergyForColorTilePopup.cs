@@ -1,8 +1,5 @@
-using ColorGarden.Lobby.GameResources;
 using Game.BELBEREL_Engine.Scripts.Common;
-using Game.Scripts.Analytics;
 using Game.Scripts.UI;
-using Game.Scripts.UI.ProgressAndRewards;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

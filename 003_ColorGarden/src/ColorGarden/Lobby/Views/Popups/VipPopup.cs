@@ -1,5 +1,4 @@
 using System;
-using ColorGarden.Lobby.GameResources;
 using Game.BELBEREL_Engine.Scripts.Common;
 using Game.Scripts.UI;
 using TMPro;
@@ -7,9 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using Infra.AudioManager;
-using Infra.Notification.Platforms;
-using Infra.Notification.Platforms.Ios;
-using Infra.Notification.Receivers;
 
 namespace ColorGarden.Lobby.Views.Popups
 {
