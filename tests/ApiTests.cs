@@ -119,22 +119,42 @@ public class ApiTests
         public GameSession Session => Container.Resolve<GameSession>();
         public IUserDataService UserData => Container.Resolve<IUserDataService>();
 
-        public async Task Start()
+        public void Start()
         {
             foreach (var service in Container.Resolve<List<IService>>())
-                await service.Initialize(CancellationToken.None);
+                Pump(service.Initialize(CancellationToken.None));
         }
     }
 
+    /// <summary>
+    /// Runs frames, as the game's main thread does, until the task is done (15 s at most).
+    /// </summary>
+    private static T Pump<T>(Task<T> task)
+    {
+        Pump((Task)task);
+        return task.Result;
+    }
+
+    private static void Pump(Task task)
+    {
+        for (var i = 0; i < 3000 && !task.IsCompleted; i++)
+        {
+            EnginePlayer.Frame();
+            Thread.Sleep(5);
+        }
+        Assert.True(task.IsCompleted, "The task did not finish");
+        task.GetAwaiter().GetResult();
+    }
+
     [Fact]
-    public async Task NewInstallRegistersAndLogsIn_SecondStartLogsInWithTheKeptToken()
+    public void NewInstallRegistersAndLogsIn_SecondStartLogsInWithTheKeptToken()
     {
         using var server = new ServerStandIn(ServerStandIn.FreePort());
 
         var first = new Client(server.Url);
-        await first.Start();
+        first.Start();
         var second = new Client(server.Url);
-        await second.Start();
+        second.Start();
 
         Assert.NotNull(first.Session.UserSession.SessionToken);
         Assert.Equal(first.Session.UserSession.UserId, second.Session.SessionToken.UserId);
@@ -144,48 +164,48 @@ public class ApiTests
     }
 
     [Fact]
-    public async Task UserDataSetThenRead_EqualsWhatWasSent()
+    public void UserDataSetThenRead_EqualsWhatWasSent()
     {
         using var server = new ServerStandIn(ServerStandIn.FreePort());
         var client = new Client(server.Url);
-        await client.Start();
+        client.Start();
         var sent = new PlayerProgressData { CachedId = 7, StarsCollected = 12 };
 
-        await client.UserData.SaveUserData(sent, CancellationToken.None);
-        var read = await client.UserData.GetUserData(CancellationToken.None);
+        Pump(client.UserData.SaveUserData(sent, CancellationToken.None));
+        var read = Pump(client.UserData.GetUserData(CancellationToken.None));
 
         Assert.Equal(JsonConvert.SerializeObject(sent), JsonConvert.SerializeObject(read.userData));
     }
 
     [Fact]
-    public async Task FailingFirstAttempt_IsRetried()
+    public void FailingFirstAttempt_IsRetried()
     {
         var port = ServerStandIn.FreePort();
         var client = new Client($"http://127.0.0.1:{port}");
 
         // The first attempt finds no server; the server is up before the retries run out.
         var registration = client.Container.Resolve<IAuthenticationApi>().StandaloneRegister();
-        await Task.Delay(300);
+        Thread.Sleep(300);
         using var server = new ServerStandIn(port);
 
-        Assert.NotNull((await registration).loginToken);
+        Assert.NotNull(Pump(registration).loginToken);
         Assert.Equal(1, server.Count("registered user"));
     }
 
     [Fact]
-    public async Task NoServer_GetUserDataGivesNull()
+    public void NoServer_GetUserDataGivesNull()
     {
         var client = new Client($"http://127.0.0.1:{ServerStandIn.FreePort()}");
 
-        Assert.Null(await client.UserData.GetUserData(CancellationToken.None));
+        Assert.Null(Pump(client.UserData.GetUserData(CancellationToken.None)));
     }
 
     [Fact]
-    public async Task SessionStart_ReachesTheCollectorWithItsTileInventoryAndCommonFields()
+    public void SessionStart_ReachesTheCollectorWithItsTileInventoryAndCommonFields()
     {
         using var server = new ServerStandIn(ServerStandIn.FreePort());
         var client = new Client(server.Url);
-        await client.Start();
+        client.Start();
         var settings = ScriptableObject.CreateInstance<AnalyticsSettings>();
         settings.EndpointUrl = server.Url + "/analytics";
         settings.Timeout = 5;
