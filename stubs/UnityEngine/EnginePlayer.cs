@@ -334,7 +334,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var coroutine = new Coroutine { owner = owner, routine = routine };
+            var coroutine = new Coroutine { owner = owner };
             coroutine.stack.Push(routine);
             Coroutines.Add(coroutine);
             Step(coroutine);
@@ -451,7 +451,6 @@ namespace UnityEngine
             _active ??= scene;
             Build(scene, build);
             if (mode == LoadSceneMode.Single) SceneManager.RaiseActiveSceneChanged(new Scene(old), new Scene(scene));
-            SceneManager.RaiseSceneLoaded(new Scene(scene), mode);
         }
 
         private static void Unload(SceneData scene, bool raise)

@@ -22,7 +22,6 @@ namespace UnityEngine
             set { if (this is Component c && c.gameObject is not null) c.gameObject.name = value; else _name = value; }
         }
 
-        public int GetInstanceID() => _id;
         public override int GetHashCode() => _id;
         public override bool Equals(object other) => other is Object o ? this == o : other is null && destroyed;
         public override string ToString() => $"{name} ({GetType().FullName})";
@@ -104,10 +103,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Subtree(includeInactive).SelectMany(go => go.components.OfType<T>()).ToArray();
@@ -134,10 +130,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject?.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
@@ -165,7 +157,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => EnginePlayer.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => EnginePlayer.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => EnginePlayer.StopCoroutines(this, c => c.routine == routine);
         public void StopAllCoroutines() => EnginePlayer.StopCoroutines(this, c => true);
     }
 
@@ -204,17 +195,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
-        /// <summary>The child at a '/'-separated path of names under this transform, or null.</summary>
-        public Transform Find(string path)
-        {
-            var t = this;
-            foreach (var part in path.Split('/'))
-                if ((t = t?.children.FirstOrDefault(c => c.name == part)) is null) return null;
-            return t;
-        }
-
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
-
         internal void RemoveFromParent() => _parent?.children.Remove(this);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -249,19 +229,13 @@ namespace UnityEngine
             set => localRotation = _parent is null ? value : Inverse(_parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
         public Vector3 localEulerAngles
         {
             get => localRotation.eulerAngles;
             set => localRotation = Quaternion.Euler(value);
         }
 
-        public Vector3 lossyScale
+        private Vector3 lossyScale
         {
             get
             {
@@ -270,7 +244,7 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 TransformPoint(Vector3 point)
+        private Vector3 TransformPoint(Vector3 point)
         {
             var p = localPosition + Rotate(localRotation, new Vector3(point.x * localScale.x, point.y * localScale.y, point.z * localScale.z));
             return _parent is null ? p : _parent.TransformPoint(p);

@@ -15,7 +15,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
+        internal static float unscaledTime { get; set; }
         public static float unscaledDeltaTime { get; internal set; }
         /// <summary>Unscaled game time: frames advance it, so runs are repeatable.</summary>
         public static float realtimeSinceStartup => unscaledTime;
@@ -73,31 +73,29 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        private static Dictionary<string, object> _prefs;
+        private static Dictionary<string, string> _prefs;
 
         private static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
-        private static Dictionary<string, object> Prefs =>
+        private static Dictionary<string, string> Prefs =>
             _prefs ??= File.Exists(FilePath)
-                ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath))
-                : new Dictionary<string, object>();
+                ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath))
+                : new Dictionary<string, string>();
 
         internal static void ForgetCache() => _prefs = null;
 
-        public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) && v is long l ? (int)l : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Prefs.TryGetValue(key, out var v) && v is double d ? (float)d : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static void SetInt(string key, int value) => Set(key, (long)value);
-        public static void SetFloat(string key, float value) => Set(key, (double)value);
-        public static void SetString(string key, string value) => Set(key, value);
+        public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var value) ? value : defaultValue;
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
         public static void DeleteAll() { Prefs.Clear(); Save(); }
+
+        public static void SetString(string key, string value)
+        {
+            Prefs[key] = value;
+            Save();
+        }
 
         /// <summary>Every change is written at once; Save writes again.</summary>
         public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Prefs));
-
-        private static void Set(string key, object value) { Prefs[key] = value; Save(); }
     }
 
     public static class Resources
@@ -139,11 +137,6 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
 
-        public static string ToJson(object obj, bool prettyPrint = false) =>
-            JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Settings);
-
-        public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, Settings);
-
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
 
         /// <summary>Only the fields Unity serializes: public ones and [SerializeField] ones, base classes' included.</summary>
@@ -173,7 +166,8 @@ namespace UnityEngine
                 return null;
             }
 
-            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => writer.WriteNull();
+            public override bool CanWrite => false;
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
         }
     }
 }

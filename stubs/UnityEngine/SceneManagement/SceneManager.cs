@@ -22,7 +22,6 @@ namespace UnityEngine.SceneManagement
 
         public int buildIndex => data?.buildIndex ?? -1;
         public string name => data?.name;
-        public bool isLoaded => data?.isLoaded == true;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -39,12 +38,10 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode) => sceneLoaded?.Invoke(scene, mode);
         internal static void RaiseActiveSceneChanged(Scene from, Scene to) => activeSceneChanged?.Invoke(from, to);
-        internal static void ForgetHandlers() { sceneLoaded = null; activeSceneChanged = null; }
+        internal static void ForgetHandlers() => activeSceneChanged = null;
 
         public static Scene GetActiveScene() => new Scene(EnginePlayer.ActiveScene);
 
