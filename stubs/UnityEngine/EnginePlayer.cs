@@ -707,7 +707,9 @@ namespace UnityEngine
             var constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .OrderBy(c => c.GetParameters().Length).FirstOrDefault();
             if (constructor is null || type.IsAbstract) return null;
-            var args = constructor.GetParameters().Select(p => p.ParameterType == typeof(int) ? 1 : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null);
+            // Sizes and lengths of 1 (a 1x1 texture, a one-second clip).
+            var args = constructor.GetParameters().Select(p => p.ParameterType == typeof(int) ? 1 : p.ParameterType == typeof(float) ? 1f
+                : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null);
             return (Object)constructor.Invoke(args.ToArray());
         }
 
