@@ -190,7 +190,7 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public Transform root => _parent is null ? this : _parent.root;
+        internal Transform root => _parent is null ? this : _parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
