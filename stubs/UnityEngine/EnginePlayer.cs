@@ -502,32 +502,24 @@ namespace UnityEngine
             && !new[] { "System", "Microsoft", "Newtonsoft", "Nito" }.Any(ns => type.Namespace?.StartsWith(ns) == true)
             && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) is not null;
 
+        /// <summary>What a fill may link to: the scene's own components (none for prefabs and assets).</summary>
         private sealed class Fill
         {
-            public bool inScene;
-            public List<Component> sceneComponents;
-            public Queue<(Component, int)> pending;
+            public List<Component> sceneComponents = new List<Component>();
+            public readonly Queue<(Component, int)> pending = new Queue<(Component, int)>();
+
+            public void Run(IEnumerable<Component> components)
+            {
+                foreach (var component in components) pending.Enqueue((component, 0));
+                while (pending.TryDequeue(out var item)) FillFields(item.Item1, item.Item1.gameObject, item.Item2, this);
+            }
         }
 
         private static void FillScene(SceneData scene)
         {
-            var fill = new Fill { inScene = true, pending = new Queue<(Component, int)>() };
-            fill.sceneComponents = Objects.Where(o => !o.destroyed && o.transform.root.gameObject.sceneData == scene)
-                .SelectMany(o => o.components).ToList();
-            fill.sceneComponents.ForEach(c => fill.pending.Enqueue((c, 0)));
-            while (fill.pending.Count > 0)
-            {
-                var (component, depth) = fill.pending.Dequeue();
-                FillFields(component, component.gameObject, depth, fill);
-            }
-            var prefabFill = new Fill { pending = new Queue<(Component, int)>() };
-            foreach (var component in BuildPrefabs.SelectMany(p => p.Subtree()).SelectMany(o => o.components).ToList())
-                prefabFill.pending.Enqueue((component, 0));
-            while (prefabFill.pending.Count > 0)
-            {
-                var (component, depth) = prefabFill.pending.Dequeue();
-                FillFields(component, component.gameObject, depth, prefabFill);
-            }
+            var components = Objects.Where(o => !o.destroyed && o.transform.root.gameObject.sceneData == scene).SelectMany(o => o.components).ToList();
+            new Fill { sceneComponents = components }.Run(components);
+            new Fill().Run(BuildPrefabs.SelectMany(p => p.Subtree()).SelectMany(o => o.components).ToList());
         }
 
         /// <summary>
@@ -557,14 +549,14 @@ namespace UnityEngine
                 else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
                 {
                     if (owner is null || depth >= FillDepth) continue;
-                    if (type != typeof(GameObject) && fill.inScene && type.Assembly != typeof(EnginePlayer).Assembly)
+                    if (type != typeof(GameObject) && type.Assembly != typeof(EnginePlayer).Assembly)
                         value = fill.sceneComponents.FirstOrDefault(c => type.IsInstanceOfType(c) && (object)c != target);
                     if (value is null)
                     {
                         var child = new GameObject(field.Name);
                         child.transform.SetParent(owner.transform, false);
                         value = type == typeof(GameObject) ? child : child.AddComponent(type);
-                        foreach (var component in child.components) fill.pending?.Enqueue((component, depth + 1));
+                        foreach (var component in child.components) fill.pending.Enqueue((component, depth + 1));
                     }
                 }
                 else if (IsSerializableClass(type) && depth < FillDepth)
