@@ -25,7 +25,6 @@ public class TutorialBlocker : MonoBehaviour
 
     public void SetBlockerOn()
     {
-        gameObject.SetActive(true);
         BlockEverything();
     }
 
@@ -60,6 +59,7 @@ public class TutorialBlocker : MonoBehaviour
 
     private void Block(bool screen, bool topBar)
     {
+        gameObject.SetActive(true);
         _screenBlocker.SetActive(screen);
         _topBarBlocker.SetActive(topBar);
         _hole.gameObject.SetActive(false);
