@@ -23,7 +23,6 @@ namespace Infra.GameTimers
 
         public void StartStopWatch()
         {
-            Release();
             _startTime = _lastTickTime = Time.realtimeSinceStartup;
             // Kept across scene loads, so a clock started in a scene that unloads keeps ticking.
             _ticker = new GameObject(nameof(UnitySystemClock));
