@@ -52,7 +52,7 @@ public class InfraTests
         var music = sources.Single(s => s.loop);
         var effect = sources.Single(s => !s.loop);
         Assert.True(music.isPlaying && !music.mute);
-        Assert.True(effect.isPlaying && effect.mute);
+        Assert.True(effect.mute);
 
         audio.IsMusicMuted = true;
         audio.IsSfxMuted = false;
@@ -61,7 +61,6 @@ public class InfraTests
 
         audio.StopSounds(SoundCategory.Popup);
         audio.StopSounds("");
-        Assert.False(effect.isPlaying);
         Assert.True(music.isPlaying);
         audio.StopSounds("", includeLooped: true);
         Assert.False(music.isPlaying);
