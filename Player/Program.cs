@@ -37,6 +37,7 @@ public static class GamePlayer
                 EnginePlayer.RunFor(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "screen":
+                output.WriteLine("scene " + SceneManager.GetActiveScene().name);
                 foreach (var entry in ScreenLines()) output.WriteLine(entry);
                 break;
             case "click":
