@@ -334,7 +334,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var coroutine = new Coroutine { owner = owner, routine = routine };
+            var coroutine = new Coroutine { owner = owner };
             coroutine.stack.Push(routine);
             Coroutines.Add(coroutine);
             Step(coroutine);
@@ -451,7 +451,6 @@ namespace UnityEngine
             _active ??= scene;
             Build(scene, build);
             if (mode == LoadSceneMode.Single) SceneManager.RaiseActiveSceneChanged(new Scene(old), new Scene(scene));
-            SceneManager.RaiseSceneLoaded(new Scene(scene), mode);
         }
 
         private static void Unload(SceneData scene, bool raise)
@@ -708,7 +707,9 @@ namespace UnityEngine
             var constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .OrderBy(c => c.GetParameters().Length).FirstOrDefault();
             if (constructor is null || type.IsAbstract) return null;
-            var args = constructor.GetParameters().Select(p => p.ParameterType == typeof(int) ? 1 : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null);
+            // Sizes and lengths of 1 (a 1x1 texture, a one-second clip).
+            var args = constructor.GetParameters().Select(p => p.ParameterType == typeof(int) ? 1 : p.ParameterType == typeof(float) ? 1f
+                : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null);
             return (Object)constructor.Invoke(args.ToArray());
         }
 
