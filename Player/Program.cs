@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -20,7 +21,7 @@ public static class GamePlayer
         EnginePlayer.RegisterScene(1, "Load", _ => { });
         EnginePlayer.RegisterScene(2, "Lobby", _ => { });
         SceneManager.LoadScene(0);
-        EnginePlayer.RunFor(1f);
+        Run(1f);
     }
 
     /// <summary>Runs one typed command; false once the game should stop.</summary>
@@ -34,7 +35,7 @@ public static class GamePlayer
                 Application.Quit();
                 return false;
             case "wait":
-                EnginePlayer.RunFor(float.Parse(words[1], CultureInfo.InvariantCulture));
+                Run(Number(words[1]));
                 break;
             case "screen":
                 output.WriteLine("scene " + SceneManager.GetActiveScene().name);
@@ -50,13 +51,27 @@ public static class GamePlayer
                 }
                 if (words[0] == "click") Click(target);
                 else Drag(target, new Vector2(Number(words[2]), Number(words[3])));
-                EnginePlayer.RunFor(0.5f);
+                Run(0.5f);
                 break;
             default:
                 output.WriteLine("commands: screen | click PATH | drag PATH DX DY | wait SECONDS | quit");
                 break;
         }
         return !EnginePlayer.QuitRequested;
+    }
+
+    /// <summary>Runs frames for that much game time, paced to the wall clock as a device would be,
+    /// so that answers from outside (the server) arrive within the frames that wait for them.</summary>
+    public static void Run(float seconds)
+    {
+        var start = Time.realtimeSinceStartup;
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (Time.realtimeSinceStartup < start + seconds - 1e-4f && !EnginePlayer.QuitRequested)
+        {
+            EnginePlayer.Frame();
+            var ahead = Time.realtimeSinceStartup - start - clock.Elapsed.TotalSeconds;
+            if (ahead > 0) Thread.Sleep(TimeSpan.FromSeconds(ahead));
+        }
     }
 
     private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
