@@ -22,7 +22,6 @@ namespace UnityEngine.SceneManagement
 
         public int buildIndex => data?.buildIndex ?? -1;
         public string name => data?.name;
-        public bool isLoaded => data?.isLoaded == true;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -39,14 +38,16 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode) => sceneLoaded?.Invoke(scene, mode);
         internal static void RaiseActiveSceneChanged(Scene from, Scene to) => activeSceneChanged?.Invoke(from, to);
-        internal static void ForgetHandlers() { sceneLoaded = null; activeSceneChanged = null; }
+        internal static void ForgetHandlers() => activeSceneChanged = null;
 
         public static Scene GetActiveScene() => new Scene(EnginePlayer.ActiveScene);
+
+        /// <summary>The loaded scenes, in load order (not the DontDestroyOnLoad one).</summary>
+        public static int sceneCount => EnginePlayer.LoadedScenes.Count;
+        public static Scene GetSceneAt(int index) => new Scene(EnginePlayer.LoadedScenes[index]);
 
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) =>
             EnginePlayer.QueueSceneOp(sceneBuildIndex, mode, false, null);
