@@ -153,9 +153,9 @@ namespace ColorGarden.Initialization.Service.Analyticks
             {
                 analyticsEvent.SessionID = userData.SessionIndex;
                 analyticsEvent.StarBalance = userData.StarsCollected;
-                analyticsEvent.EnergyBalance = (int)userData.GameWealth.BlockEnergy.Amount;
-                analyticsEvent.CoinsBalance = (double)userData.GameWealth.PaidCoins.Amount;
-                analyticsEvent.CoinsPerMinute = (double)userData.GameWealth.PaidCoins.CoinsPerMin;
+                analyticsEvent.EnergyBalance = userData.GameWealth.BlockEnergy.Amount;
+                analyticsEvent.CoinsBalance = userData.GameWealth.PaidCoins.Amount;
+                analyticsEvent.CoinsPerMinute = userData.GameWealth.PaidCoins.CoinsPerMin;
             }
 
             _analyticsManager.SendEvent(analyticsEvent);
