@@ -17,7 +17,7 @@ namespace JellyCommunication.WebApis
     /// </summary>
     public class AuthenticationApi : IAuthenticationApi
     {
-        public static readonly RequestExecutionParams SessionLessWithRetry =
+        private static readonly RequestExecutionParams SessionLessWithRetry =
             new RequestExecutionParams(wrapWithRetry: true, ignoreSessionRestore: true);
 
         private readonly IRequestConveyor _conveyor;

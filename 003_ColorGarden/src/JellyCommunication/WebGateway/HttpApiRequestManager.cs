@@ -82,9 +82,9 @@ namespace JellyCommunication.WebGateway
                 using var message = new HttpRequestMessage(
                     httpRequest.Method == HttpMethod.Post ? System.Net.Http.HttpMethod.Post : System.Net.Http.HttpMethod.Get,
                     httpRequest.FullUrl);
-                if (body != null)
+                if (httpRequest.Body != null)
                 {
-                    message.Content = new StringContent(body, Encoding.UTF8, mediaType);
+                    message.Content = new StringContent(httpRequest.Body, Encoding.UTF8, httpRequest.MediaType);
                 }
 
                 using var answer = await Client.SendAsync(message);

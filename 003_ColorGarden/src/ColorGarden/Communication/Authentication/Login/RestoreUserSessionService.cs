@@ -18,7 +18,7 @@ namespace ColorGarden.Communication.Authentication.Login
     /// </summary>
     public class RestoreUserSessionService : IService
     {
-        public const string LoginTokenKey = "Authentication_LoginToken";
+        private const string LoginTokenKey = "Authentication_LoginToken";
 
         private readonly GameSession _gameSession;
         private readonly IAuthenticationApi _authenticationApi;
