@@ -8,7 +8,6 @@ using Core.Http;
 using Infra.Communication;
 using Infra.Utils;
 using Newtonsoft.Json;
-using RequestData = ApiCommunication.API.Infra.Requests.RequestData;
 using UniformRequest = Infra.Communication.UniformRequest;
 using static ColorGarden.Communication.Communicators.ServerCommunicator;
 

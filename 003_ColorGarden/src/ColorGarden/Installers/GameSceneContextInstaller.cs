@@ -1,17 +1,11 @@
 using ColorGarden.BottomPanel;
 using ColorGarden.TileBuilder;
-using ColorGarden.Login.Controllers;
 using ColorGarden.Lobby.Controllers;
-using ColorGarden.Lobby.Controllers.Popup;
 using ColorGarden.Tutorial;
 using ColorGarden.Controllers;
-using ColorGarden.Initialization.Controllers;
-using ColorGarden.Lobby.Controllers.Gallery;
-using ColorGarden.Lobby.Controllers.Maps;
 using ColorGarden.VideoReward;
 using Infra.AtoB;
 using Infra.Controllers.Core;
-using Lobby.Controllers;
 using Infra.AudioManager;
 using Zenject;
 

@@ -1,6 +1,4 @@
-using Assets.Core.HyperEngine.Scripts.Util;
 using ColorGarden.Player;
-using ColorGarden.Initialization.Service.Analytics.Consent;
 using ColorGarden.Initialization.Service.Analytics.Models;
 using ColorGarden.Initialization.Service.Analyticks;
 using Game.BELBEREL_Engine.Scripts.Data;

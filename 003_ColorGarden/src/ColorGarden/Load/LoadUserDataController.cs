@@ -4,7 +4,6 @@ using Game.Scripts.Model;
 using Infra.Controllers.Core;
 using UnityEngine;
 using ColorGarden.Initialization.Service.Analyticks;
-using Game.Platform.Scripts;
 
 
 namespace ColorGarden.Load

@@ -6,7 +6,7 @@ using Game.Scripts.UI.Game;
 
 namespace ColorGarden.TileBuilder
 {
-    public class BlockSelectorView: MonoBehaviour, IBlockSelectorTutorial
+    public class BlockSelectorView: MonoBehaviour, IBlockSelector, IBlockSelectorTutorial
     {
         public event Action<int> BlockButtonClicked;
 

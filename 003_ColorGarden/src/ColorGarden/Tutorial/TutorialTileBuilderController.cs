@@ -7,7 +7,6 @@ using ColorGarden.Player;
 using ColorGarden.TileBuilder;
 using ColorGarden.Tutorial.Data;
 using Game.BELBEREL_Engine.Scripts.Common;
-using Game.Scripts.Core;
 using Game.Scripts.Model;
 using Game.Scripts.UI;
 using Game.Scripts.UI.Game;
@@ -201,8 +200,8 @@ namespace ColorGarden.Tutorial
         {
 	        GameLogic.StarsPrizeReached -= OnFirstStarsReached;
 	        MonoSingleton<MainUI>.instance.TutorialBlocker.BlockEverything();
-	        _topPanelView.SetVisibleOfComponent(TopPanelComponentType.Energy, true);
-	        _topPanelView.SetVisibleOfComponent(TopPanelComponentType.Coins, true);
+	        _topPanelView.SetVisibleOfComponent(TopPanelComponentType.ENERGY, true);
+	        _topPanelView.SetVisibleOfComponent(TopPanelComponentType.COINS, true);
 	        
 	        // Stops the hint loop so it cannot bring the hand back after the step moves on.
 	        if (_lookForNextTipRoutine != null)
@@ -257,7 +256,7 @@ namespace ColorGarden.Tutorial
 			        .WhenAny(func(),
 			                 Task.Run(() =>
 			                 {
-				                 TaskCompletionSource task = new TaskCompletionSource();
+				                 System.Threading.Tasks.TaskCompletionSource task = new System.Threading.Tasks.TaskCompletionSource();
 				                 var cancellationTokenSource = new System.Threading.CancellationTokenSource();
 				                 cancellationTokenSource.Token.Register(() => task.TrySetCanceled());
 				                 cancellationTokenSource.CancelAfter(time);
@@ -282,8 +281,8 @@ namespace ColorGarden.Tutorial
 
         private IEnumerator Step4_RecursivePaintLastTileLayer()
         {
-	        _topPanelView.SetVisibleOfComponent(TopPanelComponentType.Energy, true);
-	        _topPanelView.SetVisibleOfComponent(TopPanelComponentType.Coins, true);
+	        _topPanelView.SetVisibleOfComponent(TopPanelComponentType.ENERGY, true);
+	        _topPanelView.SetVisibleOfComponent(TopPanelComponentType.COINS, true);
 	        yield return new WaitForSeconds(0.1f);
 	        _lookForNextTipRoutine = _tutorialView.StartCoroutine(LookForUncompletedTiles()); 
         }

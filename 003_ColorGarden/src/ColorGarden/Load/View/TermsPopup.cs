@@ -1,19 +1,10 @@
 using System;
-using Data.UnityObjects;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 
 namespace ColorGarden.Load.View
 {
-    public interface ITermsPopup
-    {
-        string PrivacyPolicyLink { get; set; }
-        string TermOfUseLink { get; set; }
-        event Action OnApproved;
-        void SetActive(bool   value);
-    }
-    
     public class TermsPopup : MonoBehaviour, ITermsPopup
     {
         [SerializeField]
