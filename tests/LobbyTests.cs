@@ -76,7 +76,10 @@ public class LobbyTests
         _container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
     }
 
-    private static void Click(Component view, string button) => view.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+    private static Transform Child(Component view, string path) =>
+        path.Split('/').Aggregate(view.transform, (parent, name) => parent.Cast<Transform>().First(child => child.name == name));
+
+    private static void Click(Component view, string button) => Child(view, button).GetComponent<Button>().onClick.Invoke();
 
     [Fact]
     public void PopupController_CompletesSubmittedOnSubmit_AndNotSubmittedOnClose()
@@ -109,7 +112,7 @@ public class LobbyTests
         controller.Start();
 
         Assert.Equal(new[] { "SendMapUnlockEvent map_2" }, analytics);
-        Assert.False(overview.GetMapAt(1).transform.Find("_lockedState").gameObject.activeSelf);
+        Assert.False(Child(overview.GetMapAt(1), "_lockedState").gameObject.activeSelf);
         Assert.True(model.GetWorldStates()[1].IsMapUnlocked);
         Click(overview.GetMapAt(1), "_button");
 
@@ -117,7 +120,7 @@ public class LobbyTests
         Assert.Equal("map_2", controller.Completion.Result.Result.MapId);
         EnginePlayer.Frame();
         Assert.False(overview.gameObject.activeSelf);
-        Assert.Equal(0, overview.transform.Find("_content").childCount);
+        Assert.Equal(0, Child(overview, "_content").childCount);
     }
 
     [Fact]
