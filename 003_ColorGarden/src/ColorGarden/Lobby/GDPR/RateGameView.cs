@@ -26,12 +26,6 @@ namespace ColorGarden.Lobby.GDPR
 
         public void TriggerRating(bool show)
         {
-            // Only a change of state is reported, so hiding a hidden offer plays no close sound.
-            if (gameObject.activeSelf == show)
-            {
-                return;
-            }
-
             gameObject.SetActive(show);
             if (show)
             {
