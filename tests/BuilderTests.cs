@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.IO;
 using System.Reflection;
@@ -46,7 +47,7 @@ public class BuilderTests
         {
             var popup = new GameObject("Terms").AddComponent<Canvas>().gameObject.AddComponent<TermsPopup>();
             var body = new GameObject("Body");
-            body.transform.SetParent(popup.transform);
+            body.transform.SetParent(popup.transform, false);
             body.AddComponent<TextMeshProUGUI>().gameObject.AddComponent<GdprPopupText>();
             var context = new GameObject("Context").AddComponent<SceneContext>();
             context.Installers.Add(context.gameObject.AddComponent<ServicesInstaller>());
@@ -75,7 +76,7 @@ public class BuilderTests
         Assert.True(popup.gameObject.activeSelf);
         Assert.Equal("http://127.0.0.1:5080/terms", popup.TermOfUseLink);
         Assert.False(controller.Completion.IsCompleted);
-        popup.transform.Find("_agreeButton").GetComponent<Button>().onClick.Invoke();
+        popup.gameObject.GetComponentsInChildren<Button>().First(b => b.name == "_agreeButton").onClick.Invoke();
 
         Assert.True(controller.Completion.IsCompleted && controller.Completion.Result.IsCompleted);
         Assert.Equal(new[] { "SendAcceptGDPREvent http://127.0.0.1:5080/privacy,http://127.0.0.1:5080/terms,1" }, calls);
