@@ -1,13 +1,17 @@
-using System.Linq;
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using Assets.Core.HyperEngine.Scripts.Meta;
 using ColorGarden;
 using ColorGarden.Communication;
 using ColorGarden.Initialization;
 using ColorGarden.Initialization.Service.Analyticks;
 using ColorGarden.Installers;
 using ColorGarden.Load.View;
+using ColorGarden.Tutorial.Data;
+using Game.Scripts.Model;
+using GameCode.Tutorial;
 using Infra.Controllers.Core;
 using Infra.Core;
 using TMPro;
@@ -29,6 +33,14 @@ public class BuilderTests
             Container.BindInstance(Analytics);
             Container.BindInstance((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings)));
         }
+    }
+
+    /// <summary>A game model holding only the player's data.</summary>
+    public class ProgressModel : DispatchProxy
+    {
+        public readonly PlayerProgressData Data = new PlayerProgressData();
+
+        protected override object Invoke(MethodInfo method, object[] args) => method.Name == "get_UserProgression" ? Data : null;
     }
 
     private static IAnalyticsService Analytics;
@@ -89,5 +101,30 @@ public class BuilderTests
         Assert.True(controller.Completion.IsCompleted && controller.Completion.Result.IsCompleted);
         Assert.False(popup.gameObject.activeSelf);
         Assert.Single(calls);
+    }
+
+    [Fact]
+    public void TutorialModel_RunsTheBuilderStepsThenTheLobbySteps_AndEndsAfterTheLast()
+    {
+        var gameModel = DispatchProxy.Create<IGameModel, ProgressModel>();
+        var data = ((ProgressModel)(object)gameModel).Data;
+        var model = new TutorialModel(gameModel);
+
+        Assert.Equal(TutorialStepId.BUILDER_CHOOSE_BLOCK, model.GetNextStepByType(TutorialStepType.TileBuilder).Index);
+        Assert.Null(model.GetNextStepByType(TutorialStepType.Lobby));
+        for (var i = 0; i < 4; i++)
+            model.CompleteStep();
+
+        Assert.Equal(TutorialStepId.LOBBY_CHOOSE_TILE, data.TutorialStep);
+        Assert.Null(model.GetNextStepByType(TutorialStepType.TileBuilder));
+        Assert.Equal(TutorialStepId.LOBBY_CHOOSE_TILE, model.GetNextStepByType(TutorialStepType.Lobby).Index);
+        for (var i = 4; i <= TutorialStepId.LOBBY_CHOOSE_MAP_ON_OVERVIEW; i++)
+        {
+            Assert.True(data.TutorialActive);
+            model.CompleteStep();
+        }
+
+        Assert.False(data.TutorialActive);
+        Assert.Null(model.GetNextStepByType(TutorialStepType.Lobby));
     }
 }
