@@ -5,11 +5,32 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using Assets.Scripts;
+using ColorGarden;
+using ColorGarden.BottomPanel;
+using ColorGarden.Configurations;
+using ColorGarden.Installers;
+using ColorGarden.Load;
+using ColorGarden.Load.View;
+using ColorGarden.Lobby;
+using ColorGarden.Lobby.GDPR;
+using ColorGarden.Lobby.Views;
+using ColorGarden.Lobby.Views.Popups;
+using ColorGarden.TileBuilder;
+using Game.BELBEREL_Engine.Scripts.Common;
+using Game.Scripts.Game.Popups;
+using Game.Scripts.UI;
+using Game.Scripts.UI.Game;
+using Game.Scripts.UI.GameTopPanel;
+using Infra.AtoB;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Zenject;
+using Object = UnityEngine.Object;
 
 public static class GamePlayer
 {
@@ -17,12 +38,147 @@ public static class GamePlayer
     public static void Boot()
     {
         EnginePlayer.Install();
+        // The project context: every installer asset of Assets/, then the project's installer.
+        var assets = typeof(ProjectContextInstaller).Assembly.GetTypes()
+            .Where(t => t.IsSubclassOf(typeof(ScriptableObjectInstaller)) && !t.IsAbstract)
+            .Select(EnginePlayer.LoadAsset).OfType<ScriptableObjectInstaller>();
+        var project = new GameObject("ProjectContext");
+        Object.DontDestroyOnLoad(project);
+        ProjectContext.Instance.Install(assets, new[] { project.AddComponent<ProjectContextInstaller>() });
         EnginePlayer.RegisterScene(0, "Init", _ => new GameObject("InitSceneEntryPoint").AddComponent<InitSceneEntryPoint>());
-        EnginePlayer.RegisterScene(1, "Load", _ => { });
-        EnginePlayer.RegisterScene(2, "Lobby", _ => { });
+        EnginePlayer.RegisterScene(1, "Load", _ => BuildLoad());
+        EnginePlayer.RegisterScene(2, "Lobby", _ => BuildLobby());
         SceneManager.LoadScene(0);
         Run(1f);
     }
+
+    /// <summary>The load scene: its context, the terms popup (hidden until needed) and its entry.</summary>
+    private static void BuildLoad()
+    {
+        var root = Root<LoaderSceneContextInstaller>("Load");
+        View<TermsPopup>(root, false);
+        View<LoadSceneEntryPoint>(root);
+    }
+
+    /// <summary>
+    /// The lobby scene: its context, the singletons (the block manager before the game logic), the
+    /// views the lobby and tile builder controllers use, the popups and stores hidden, its entry last.
+    /// </summary>
+    private static void BuildLobby()
+    {
+        var root = Root<GameSceneContextInstaller>("Lobby");
+        var context = root.GetComponent<SceneContext>();
+        var atoB = ScriptableObject.CreateInstance<AtoBConfigurationInstaller>();
+        Set(atoB, "_configuration", new AtoBConfiguration
+        {
+            Prefabs = new AtoBPrefabs { CoinMovingObject = EnginePlayer.Prefab("Coin"), PackMovingObject = EnginePlayer.Prefab("Pack") },
+            MotionPreset = ScriptableObject.CreateInstance<MotionPresetScriptable>(),
+        });
+        var overview = ScriptableObject.CreateInstance<MapsOverviewScreenInstaller>();
+        var configuration = (MapsOverviewScreenConfiguration)EnginePlayer.LoadAsset(typeof(MapsOverviewScreenConfiguration));
+        configuration.MapPreviewPrefab = EnginePlayer.Prefab("MapPreview").AddComponent<MapPreview>();
+        Set(overview, "_configuration", configuration);
+        context.ScriptableObjectInstallers.AddRange(new ScriptableObjectInstaller[] { atoB, overview });
+
+        Set(View<BlockManager>(root), "_blockPrefab", EnginePlayer.Prefab("Block").AddComponent<TileBlockView>());
+        var logic = View<GameLogic>(root);
+        logic._gameData = Resources.Load<TextAsset>("GameData");
+        logic.WorldsAccess = new[] { "map_1", "map_2" }
+            .Select(id => new GameLogic.WorldAccess { Id = id, JsonAsset = Resources.Load<TextAsset>("Maps/" + id) }).ToArray();
+        Set(View<TileManager>(root), "_tilePrefab", EnginePlayer.Prefab("Tile").AddComponent<TileView>());
+        var preview = EnginePlayer.Prefab("TilePreview").AddComponent<TilePreview>();
+        Array<Image>(preview, "_progressObjects", 3);
+        var gallery = View<GalleryUI>(root);
+        Set(gallery, "_levelButtonPrefab", preview);
+        Panel(gallery, "_panel", false, "_gridContainer", "_title", "_closeButton");
+        Set(View<BlockSelectorView>(root, false), "_blockButtonPrefab", EnginePlayer.Prefab("BlockButton").AddComponent<BlockButton>());
+        foreach (var type in new[]
+                 {
+                     typeof(GameManager), typeof(TileImageProvider), typeof(GameUIManager), typeof(PopupManager), typeof(Panner),
+                     typeof(PinchZoom), typeof(TutorialView), typeof(LoadingScreenView), typeof(PhotoshootHelper),
+                 })
+            View(type, root);
+        var mainUI = View<MainUI>(root);
+        Set(mainUI, "_tutorialBlocker", View<TutorialBlocker>(mainUI.transform, false));
+        // The top panel's coins and energy sit in the containers it shows and hides.
+        var top = View<TopPanelView>(root);
+        var coins = View<CoinsView>(Panel(top, "_coinsViewContainer", true).transform);
+        var energy = Panel(top, "_energyViewContainer", true);
+        energy.AddComponent<CanvasGroup>();
+        View<BlockBoxView>(energy.transform);
+        Panel(coins, "_timerState", true, "_collectTimerText");
+        Panel(coins, "_collectState", false, "_collectButton", "_readyToCollectCoinsAmount");
+        var progress = View<TileProgressView>(root, false);
+        var stars = Child(progress.transform, "_starComponent").AddComponent<StarComponent>();
+        Set(progress, "_starComponent", stars);
+        Array<StarView>(stars, "_starView", 3);
+        foreach (var type in new[]
+                 {
+                     typeof(WorldNavigationBarView), typeof(MapsOverviewScreen), typeof(BottomPanelView),
+                     typeof(TileBackButtonView), typeof(TileBuilderView), typeof(ShareTileButton), typeof(GalleryButton),
+                     typeof(DebugPanel), typeof(SettingsPopup), typeof(RateGameView), typeof(CheatPopup), typeof(CollectHarvestingPopup),
+                     typeof(OutOfCoinsPopup), typeof(OutOfEnergyPopup), typeof(SpentEnergyForColorTilePopup), typeof(VipMemberPopup),
+                     typeof(VipPopup),
+                 })
+            View(type, root, false);
+        foreach (var (type, id) in new[]
+                 {
+                     (typeof(CollectCoinsFromRVPopup), "CoinsFromRV"), (typeof(CollectEnergyFromRVPopup), "EnergyFromRV"),
+                     (typeof(PurchaseStoreUI), "PurchaseStore"), (typeof(PurchaseStoreUI), "PurchaseVIPStore"),
+                 })
+        {
+            var view = View(type, root, false);
+            view.name = id;
+            var binding = view.gameObject.AddComponent<ZenjectBinding>();
+            (binding.Components, binding.Identifier) = (new[] { view }, id);
+            if (id == "PurchaseVIPStore") Set(view, "_isVipStore", true);
+        }
+        View<LobbySceneEntryPoint>(root);
+    }
+
+    /// <summary>A scene's root: its canvas, and its context running that installer.</summary>
+    private static Transform Root<TInstaller>(string name) where TInstaller : MonoInstaller
+    {
+        var root = new GameObject(name, typeof(Canvas));
+        root.AddComponent<SceneContext>().Installers.Add(root.AddComponent<TInstaller>());
+        return root.transform;
+    }
+
+    private static T View<T>(Transform parent, bool active = true) where T : Component => (T)View(typeof(T), parent, active);
+
+    /// <summary>A child object named after the component it holds.</summary>
+    private static Component View(Type type, Transform parent, bool active = true) => Child(parent, type.Name, active).AddComponent(type);
+
+    private static GameObject Child(Transform parent, string name, bool active = true)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent, false);
+        child.SetActive(active);
+        return child;
+    }
+
+    /// <summary>The view's panel holding the objects of those fields, as the scene nests them.</summary>
+    private static GameObject Panel(Component view, string panel, bool active, params string[] fields)
+    {
+        var holder = Child(view.transform, panel, active);
+        Set(view, panel, holder);
+        foreach (var field in fields)
+        {
+            var type = Field(view, field).FieldType;
+            Set(view, field, type == typeof(GameObject) ? Child(holder.transform, field) : Child(holder.transform, field).AddComponent(type));
+        }
+        return holder;
+    }
+
+    /// <summary>That many children with a T each, named after the array field they fill.</summary>
+    private static void Array<T>(Component owner, string field, int count) where T : Component =>
+        Set(owner, field, Enumerable.Range(0, count).Select(i => Child(owner.transform, field + i).AddComponent<T>()).ToArray());
+
+    private static FieldInfo Field(object target, string field) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+    /// <summary>Sets a serialized field as the scene file would.</summary>
+    private static void Set(object target, string field, object value) => Field(target, field).SetValue(target, value);
 
     /// <summary>Runs one typed command; false once the game should stop.</summary>
     public static bool Execute(string line, TextWriter output)
@@ -84,6 +240,11 @@ public static class GamePlayer
             var parts = new List<string>();
             if (obj.GetComponent<Button>() is Button button && button) parts.Add(button.interactable ? "[button]" : "[button off]");
             if (obj.GetComponent<Toggle>() is Toggle toggle && toggle) parts.Add(toggle.isOn ? "[toggle on]" : "[toggle off]");
+            if (obj.GetComponent<IPointerClickHandler>() != null) parts.Add("[clickable]");
+            if (obj.GetComponent<RawImage>() is RawImage raw && raw && raw.texture != null) parts.Add("[image]");
+            // A sprite by name, and tinted (not coloured in) when drawn darker than white.
+            if (obj.GetComponent<Image>() is Image image && image && image.sprite != null)
+                parts.Add("[image " + image.sprite.name + (image.color.r < 1 ? " tinted]" : "]"));
             if (obj.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp && tmp && !string.IsNullOrEmpty(tmp.text)) parts.Add("\"" + tmp.text + "\"");
             if (obj.GetComponent<Text>() is Text text && text && !string.IsNullOrEmpty(text.text)) parts.Add("\"" + text.text + "\"");
             if (parts.Count > 0) yield return path + " " + string.Join(" ", parts);
@@ -98,13 +259,18 @@ public static class GamePlayer
                     yield return entry;
     }
 
+    /// <summary>An object and its shown children; a child sharing its name with earlier siblings gets #n.</summary>
     private static IEnumerable<(string, GameObject)> Walk(GameObject obj, string path)
     {
-        if (!obj.activeInHierarchy) yield break;
+        if (!obj.activeInHierarchy || obj.GetComponent<CanvasGroup>() is CanvasGroup group && group && group.alpha == 0) yield break;
         yield return (path, obj);
+        var names = new Dictionary<string, int>();
         foreach (Transform child in obj.transform)
-            foreach (var entry in Walk(child.gameObject, path + "/" + child.name))
+        {
+            var n = names[child.name] = names.GetValueOrDefault(child.name) + 1;
+            foreach (var entry in Walk(child.gameObject, path + "/" + child.name + (n > 1 ? "#" + n : "")))
                 yield return entry;
+        }
     }
 
     public static GameObject Find(string path) => ActiveObjects().Where(e => e.Item1 == path).Select(e => e.Item2).FirstOrDefault();
@@ -112,6 +278,10 @@ public static class GamePlayer
     public static void Click(GameObject target)
     {
         var data = new PointerEventData(EventSystem.current);
+        // A tap: the finger comes down on the object (entering it pressed), then lifts as a click.
+        Input.SetTouches(new Touch());
+        foreach (var handler in target.GetComponents<IPointerEnterHandler>()) handler.OnPointerEnter(data);
+        Input.SetTouches();
         if (target.GetComponent<Button>() is Button button && button && button.interactable) button.onClick.Invoke();
         if (target.GetComponent<Toggle>() is Toggle toggle && toggle && toggle.interactable) toggle.isOn = !toggle.isOn;
         foreach (var handler in target.GetComponents<IPointerClickHandler>()) handler.OnPointerClick(data);

@@ -257,7 +257,7 @@ public class ModelTests
         LoadModelScene();
         var map = JsonUtil.Deserialize<MapData>(Resources.Load<TextAsset>("Maps/map_1").text);
         var tutorialTile = map._tiles[0, 0];
-        var vipTile = map._tiles[1, 1];
+        var vipTile = map._tiles[3, 1];
 
         Assert.Equal(1, tutorialTile.GetBlockId(new Vector3Int(7, 0, 1)));
         Assert.Equal(6, tutorialTile.GetTileBlocksOrdered(0).Single(g => g.Key == 1).Count());

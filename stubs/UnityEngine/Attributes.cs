@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's script attributes (inspector and menu markers). SerializeField
-// marks the fields the engine stand-in reads and fills; RequireComponent keeps its types.
+// marks the fields the engine stand-in reads and fills; AddComponent adds RequireComponent's types.
 using System;
 
 namespace UnityEngine

@@ -89,6 +89,10 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
+            // The components the type requires come first, as Unity adds them.
+            foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var required in new[] { require.m_Type0, require.m_Type1 })
+                    if (required is not null && !components.Any(required.IsInstanceOfType)) AddComponent(required);
             var component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
             EnginePlayer.Refresh(this);

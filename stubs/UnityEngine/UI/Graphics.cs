@@ -7,7 +7,10 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public virtual Material material { get; set; }
+        private Material _material;
+
+        /// <summary>The material set on it, else a default one, as Unity's defaultMaterial.</summary>
+        public virtual Material material { get => _material ??= new Material(); set => _material = value; }
         public RectTransform rectTransform => transform as RectTransform;
     }
 
