@@ -121,6 +121,10 @@ public static class GamePlayer
                      typeof(VipPopup),
                  })
             View(type, root, false);
+        // The notify-me switch's on and off sprites.
+        foreach (Transform child in root)
+            if (child.GetComponent<OutOfEnergyPopup>() is OutOfEnergyPopup popup)
+                Set(popup, "_onOffSprites", new[] { Resources.Load<Sprite>("switch_on"), Resources.Load<Sprite>("switch_off") });
         foreach (var (type, id) in new[]
                  {
                      (typeof(CollectCoinsFromRVPopup), "CoinsFromRV"), (typeof(CollectEnergyFromRVPopup), "EnergyFromRV"),
