@@ -209,8 +209,13 @@ public static class GamePlayer
                     output.WriteLine("no active object at " + words[1]);
                     break;
                 }
-                if (words[0] == "click") Click(target);
-                else Drag(target, new Vector2(Number(words[2]), Number(words[3])));
+                // As under Unity's event system, a handler's exception is logged and play goes on.
+                try
+                {
+                    if (words[0] == "click") Click(target);
+                    else Drag(target, new Vector2(Number(words[2]), Number(words[3])));
+                }
+                catch (Exception e) { Debug.LogException(e); }
                 Run(0.5f);
                 break;
             default:

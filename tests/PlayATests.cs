@@ -1,0 +1,204 @@
+using System;
+using System.IO;
+using System.Linq;
+using Assets.Core.HyperEngine.Scripts.Meta;
+using Billing;
+using ColorGarden;
+using ColorGarden.Communication;
+using ColorGarden.Initialization.Service.Analyticks.Settings;
+using ColorGarden.Player;
+using Core.HyperEngine.Scripts.Engine;
+using Game.Scripts.UI.GameTopPanel;
+using Infra.Core;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+/// <summary>
+/// The lobby's economy, out-of-energy, store, VIP and saving jobs, played through the program's
+/// start and commands against the server stand-in, for a player past the tutorial.
+/// </summary>
+[Collection("Engine")]
+public class PlayATests : IDisposable
+{
+    private const string Map = "click Lobby/MapsOverviewScreen/_content/MapPreview(Clone)/_button";
+    private const string Coins = "Lobby/TopPanelView/_coinsViewContainer/CoinsView/";
+    private const string Energy = "Lobby/TopPanelView/_energyViewContainer/BlockBoxView/";
+    private const string OutOfEnergy = "Lobby/OutOfEnergyPopup/";
+
+    private readonly ServerStandIn _server = new ServerStandIn(ServerStandIn.FreePort());
+
+    public PlayATests() =>
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Directory.CreateTempSubdirectory("play-a").FullName);
+
+    public void Dispose()
+    {
+        try { _server.Dispose(); }
+        catch (InvalidOperationException) { } // already stopped by the test
+    }
+
+    /// <summary>A returning player's data (terms accepted, no tutorial) as the setup leaves it.</summary>
+    private static PlayerProgressData Returning(int energy, Action<PlayerProgressData> setup = null)
+    {
+        EnginePlayer.Reset();
+        var data = new PlayerProgressData { TutorialActive = false, CachedId = 1 };
+        data.GameWealth.PaidCoins = new PaidCoins { Amount = 100, LastAccumulationCoinsDate = DateTime.Now.AddHours(1) };
+        data.GameWealth.BlockEnergy = new BlockEnergy { Amount = energy, UpdateDate = DateTime.Now.AddHours(1) };
+        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
+        setup?.Invoke(data);
+        PlayerProgression.SetPlayerProgressData(data);
+        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
+        return data;
+    }
+
+    /// <summary>Starts the program against the server stand-in; returns what the commands and a last `screen` print.</summary>
+    private string Play(params string[] commands)
+    {
+        ProjectContext.Reset();
+        ((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings))).ServerUrl = _server.Url;
+        ((AnalyticsSettings)EnginePlayer.LoadAsset(typeof(AnalyticsSettings))).EndpointUrl = _server.Url + "/analytics";
+        GamePlayer.Boot();
+        return Then(commands.Prepend("wait 1").ToArray());
+    }
+
+    private static string Then(params string[] commands)
+    {
+        var output = new StringWriter();
+        foreach (var command in commands.Append("screen"))
+            GamePlayer.Execute(command, output);
+        return output.ToString();
+    }
+
+    private static PlayerProgressData Saved => PlayerProgression.GetPlayerProgress();
+
+    /// <summary>A tile whose earned stars harvest 1440 coins a day: one coin a minute.</summary>
+    private static void Harvesting(PlayerProgressData data) => data.TilesPersistency.AddTile(
+        new TileState { MapId = "map_1", Coords = new Coords2D { x = 1, y = 0 }, EarnedStars = 1, StarsHarvestingAmount = 1440 });
+
+    [Fact]
+    public void TopPanel_AddsOfflineEnergy_CountsTheHarvestDown_AndCollectsIt()
+    {
+        Returning(3, data =>
+        {
+            Harvesting(data);
+            data.GameWealth.BlockEnergy.UpdateDate = DateTime.Now.AddHours(-0.6);
+        });
+
+        var screen = Play("wait 1.5");
+        Assert.Contains(Energy + "_blockEnergyAmountTxt \"6\"", screen);
+        Assert.Contains(Coins + "_timerState/_collectTimerText \"COLLECT IN: 00:59:5", screen);
+        Assert.Contains(Coins + "_infoCoinPerMin \"2 / HOUR\"", screen);
+
+        UnityEngine.Object.FindObjectOfType<CoinsView>().CollectHarvestedCoins();
+        screen = Then("wait 0.5", "screen", "click Lobby/CollectHarvestingPopup/_collectButton");
+        Assert.Contains("Lobby/CollectHarvestingPopup/_coinsAmountText \"1.0\"", screen);
+        Assert.Equal(101, Saved.GameWealth.PaidCoins.Amount, 3);
+    }
+
+    [Fact]
+    public void TopPanel_RefillsEnergyByTheVipMultiplier_AndAnAdDoublesTheHarvest()
+    {
+        Returning(3, data =>
+        {
+            Harvesting(data);
+            data.IsSubscribed = true;
+            data.GameWealth.BlockEnergy.UpdateDate = DateTime.Now.AddSeconds(1);
+        });
+
+        Assert.Contains(Energy + "_blockEnergyAmountTxt \"5\"", Play("wait 1"));
+
+        UnityEngine.Object.FindObjectOfType<CoinsView>().CollectHarvestedCoins();
+        Then("wait 0.5", "click Lobby/CollectHarvestingPopup/_watchAdAndMultiplyButton", "wait 2");
+        Assert.Equal(100 + 2 * 1.2, Saved.GameWealth.PaidCoins.Amount, 3);
+    }
+
+    [Fact]
+    public void OutOfEnergy_AdCreditsAPack_CountedPerMap_NotifyMeIsKept_RefillOpensTheStore()
+    {
+        Returning(0);
+
+        var screen = Play(Map, "click Lobby/TileManager/_tileContainer/WorldTile[1,0]",
+            "click Lobby/SpentEnergyForColorTilePopup/_submitButton", "click " + OutOfEnergy + "_switchButton", "screen",
+            "click " + OutOfEnergy + "_getRewardButton", "wait 2", "screen", "click Lobby/EnergyFromRV/_submitButton", "wait 2");
+
+        Assert.Contains(OutOfEnergy + "_switchButton [button] [image switch_on]", screen);
+        Assert.Contains("Lobby/EnergyFromRV/_amountText \"1 PACK\"", screen);
+        Assert.Contains(Energy + "_blockEnergyAmountTxt \"1\"", screen.Split("scene ").Last());
+        Assert.Equal(1, Saved.GameWealth.BlockEnergy.Amount);
+        Assert.Equal(1, Saved.EnergyRVCounters["map_1"]);
+        Assert.True(Saved.IsNotifyMe);
+    }
+
+    [Fact]
+    public void OutOfEnergy_AtTheDailyAdLimit_OffersNoVideo_AndRefillOpensTheStore()
+    {
+        Returning(0, data => data.NextEnergyRVDates["map_1"] = DateTime.Now.AddHours(1));
+
+        var screen = Play(Map, "click Lobby/TileManager/_tileContainer/WorldTile[1,0]",
+            "click Lobby/SpentEnergyForColorTilePopup/_submitButton", "screen", "click " + OutOfEnergy + "_submitButton");
+
+        Assert.Contains(OutOfEnergy + "_getRewardButton [button off]", screen);
+        Assert.Contains("Lobby/PurchaseStore/_productsContent/energy_10 [button]", screen.Split("scene ").Last());
+    }
+
+    [Fact]
+    public void Store_OpensFromBothPanels_BillingAnswersUnpaid_NothingIsCredited_CloseReturns()
+    {
+        Returning(5);
+
+        var screen = Play("click " + Energy + "_addMoreButton", "click Lobby/PurchaseStore/_closeButton",
+            "click Lobby/BottomPanelView/_storeButton/_button", "click Lobby/PurchaseStore/_productsContent/coins_1000", "wait 1",
+            "click Lobby/PurchaseStore/_closeButton");
+
+        Assert.Contains(Coins + "_coinAmountLabel \"100\"", screen.Split("scene ").Last());
+        Assert.Equal(100, Saved.GameWealth.PaidCoins.Amount);
+        var events = _server.WaitFor("TriggeredBy: \"BottomPanel/StoreButton\"");
+        Assert.Contains("TriggeredBy: \"TopPanel/AddMoreEnergyButtonClicked\"", events);
+        Assert.Equal(2, _server.Count("analytics event Store_Closed"));
+    }
+
+    [Fact]
+    public void Store_APaidPurchase_IsCredited_AndSavedLocallyAndOnTheServer()
+    {
+        Returning(5);
+
+        Play("click " + Coins + "_addMoreButton");
+        BillingClient.PayNextPurchase();
+        Then("click Lobby/PurchaseStore/_productsContent/coins_1000", "wait 3");
+
+        Assert.Equal(1100, Saved.GameWealth.PaidCoins.Amount);
+        Assert.Contains("data saved", _server.WaitFor("data saved"));
+    }
+
+    [Fact]
+    public void Vip_TheButtonAndAVipTileOfferIt_ASubscriptionShowsTheMemberPopup_ReloadsAndSaves()
+    {
+        Returning(5);
+
+        var screen = Play(Map, "click Lobby/BottomPanelView/_vipButton/_button", "click Lobby/VipPopup/_closeButton",
+            "click Lobby/TileManager/_tileContainer/WorldTile[3,1]");
+        Assert.Contains("Lobby/VipPopup/_subscribeButton [button]", screen);
+        Assert.Contains("TriggeredBy: \"Pressed premium level\"", _server.WaitFor("Pressed premium level"));
+
+        GameManager.instance.SetSubscription(true);
+        screen = Then("wait 1", "screen", "click Lobby/VipMemberPopup/_closeButton", "wait 1");
+        Assert.Contains("Lobby/VipMemberPopup/", screen);
+        Assert.True(Saved.IsSubscribed);
+        Assert.Contains("data saved", _server.WaitFor("data saved"));
+        Assert.Contains(Energy + "_blockEnergyAmountTxt \"10\"", screen.Split("scene ").Last());
+    }
+
+    [Fact]
+    public void Saving_WithTheServerUnreachable_KeepsTheLocalSave()
+    {
+        Returning(5);
+        var screen = Play();
+        _server.Dispose();
+
+        GameManager.instance.SetSubscription(true);
+        Then("wait 2");
+
+        Assert.Contains("scene Lobby", screen);
+        Assert.Contains("\"IsSubscribed\":true", PlayerPrefs.GetString("PlayerProgress"));
+    }
+}
