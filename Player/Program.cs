@@ -38,6 +38,8 @@ public static class GamePlayer
     public static void Boot()
     {
         EnginePlayer.Install();
+        // A build in debug mode is a development build (its debug panel shows the toggle button).
+        EnginePlayer.DebugBuild = GameConfiguration.DebugMode;
         // The project context: every installer asset of Assets/, then the project's installer.
         var assets = typeof(ProjectContextInstaller).Assembly.GetTypes()
             .Where(t => t.IsSubclassOf(typeof(ScriptableObjectInstaller)) && !t.IsAbstract)
@@ -121,6 +123,8 @@ public static class GamePlayer
                      typeof(VipPopup),
                  })
             View(type, root, false);
+        Panel(root.gameObject.GetComponentsInChildren<DebugPanel>(true)[0], "_panel", false,
+            "_adsButton", "_resetButton", "_coinsButton", "_energyButton", "_vipButton", "_expButton", "_finishLayer", "_skipTutorial");
         foreach (var (type, id) in new[]
                  {
                      (typeof(CollectCoinsFromRVPopup), "CoinsFromRV"), (typeof(CollectEnergyFromRVPopup), "EnergyFromRV"),
