@@ -94,9 +94,10 @@ public class LobbyController : ControllerWithResultBase<LobbyResult>
 	{
 		if (_data.LobbyState == LobbyState.FromTile)
 		{
-			// The rate-us popup is tried only on return from a tile, and background music starts
+			// The rate-us popup and the interstitial are tried only on return from a tile, and background music starts
 			// only on a fresh entry.
 			TryToOpenRateUsPopup();
+			ShowIntersitial();
 		}
 		else if (_data.LobbyState == LobbyState.None)
 		{
