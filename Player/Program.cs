@@ -38,6 +38,8 @@ public static class GamePlayer
     public static void Boot()
     {
         EnginePlayer.Install();
+        // A build in debug mode is a development build (its debug panel shows the toggle button).
+        EnginePlayer.DebugBuild = GameConfiguration.DebugMode;
         // The project context: every installer asset of Assets/, then the project's installer.
         var assets = typeof(ProjectContextInstaller).Assembly.GetTypes()
             .Where(t => t.IsSubclassOf(typeof(ScriptableObjectInstaller)) && !t.IsAbstract)
@@ -122,9 +124,10 @@ public static class GamePlayer
                  })
             View(type, root, false);
         // The notify-me switch's on and off sprites.
-        foreach (Transform child in root)
-            if (child.GetComponent<OutOfEnergyPopup>() is OutOfEnergyPopup popup)
-                Set(popup, "_onOffSprites", new[] { Resources.Load<Sprite>("switch_on"), Resources.Load<Sprite>("switch_off") });
+        Set(root.gameObject.GetComponentsInChildren<OutOfEnergyPopup>(true)[0], "_onOffSprites",
+            new[] { Resources.Load<Sprite>("switch_on"), Resources.Load<Sprite>("switch_off") });
+        Panel(root.gameObject.GetComponentsInChildren<DebugPanel>(true)[0], "_panel", false,
+            "_adsButton", "_resetButton", "_coinsButton", "_energyButton", "_vipButton", "_expButton", "_finishLayer", "_skipTutorial");
         foreach (var (type, id) in new[]
                  {
                      (typeof(CollectCoinsFromRVPopup), "CoinsFromRV"), (typeof(CollectEnergyFromRVPopup), "EnergyFromRV"),
