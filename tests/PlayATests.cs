@@ -81,18 +81,21 @@ public class PlayATests : IDisposable
         Returning(3, data =>
         {
             Harvesting(data);
+            // Away 0.6 h (2.4 energy periods) and 10.5 min (11 harvest periods at 2 coins, 0.8 offline).
             data.GameWealth.BlockEnergy.UpdateDate = DateTime.Now.AddHours(-0.6);
+            data.GameWealth.PaidCoins = new PaidCoins { Amount = 100, CoinsPerMin = 2, LastAccumulationCoinsDate = DateTime.Now.AddMinutes(-10.5) };
         });
 
         var screen = Play("wait 1.5");
         Assert.Contains(Energy + "_blockEnergyAmountTxt \"6\"", screen);
-        Assert.Contains(Coins + "_timerState/_collectTimerText \"COLLECT IN: 00:59:5", screen);
+        Assert.Contains(Coins + "_coinAmountLabel \"118\"", screen);
+        Assert.Contains(Coins + "_timerState/_collectTimerText \"COLLECT IN: 00:00:2", screen);
         Assert.Contains(Coins + "_infoCoinPerMin \"2 / HOUR\"", screen);
 
         UnityEngine.Object.FindObjectOfType<CoinsView>().CollectHarvestedCoins();
         screen = Then("wait 0.5", "screen", "click Lobby/CollectHarvestingPopup/_collectButton");
         Assert.Contains("Lobby/CollectHarvestingPopup/_coinsAmountText \"1.0\"", screen);
-        Assert.Equal(101, Saved.GameWealth.PaidCoins.Amount, 3);
+        Assert.Equal(118.6, Saved.GameWealth.PaidCoins.Amount, 3);
     }
 
     [Fact]
