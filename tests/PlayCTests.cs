@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Linq;
+using Assets.Core.HyperEngine.Scripts.Meta;
+using ColorGarden;
+using ColorGarden.Communication;
+using ColorGarden.Initialization.Service.Analyticks.Settings;
+using Core.HyperEngine.Scripts.Engine;
+using Infra.Core;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+/// <summary>
+/// The tile builder, out of coins, share, tutorial and pan/pinch jobs, played through the
+/// program's own start and commands against the server stand-in on a fresh data folder.
+/// </summary>
+[Collection("Engine")]
+public class PlayCTests : IDisposable
+{
+    private const string Blocks = "Lobby/BlockManager/_blocksContainer/";
+    private const string Button = "click Lobby/BlockSelectorView/_blockButtonContainer/BlockButton(Clone)";
+    private const string Overview = "click Lobby/MapsOverviewScreen/_content/MapPreview(Clone)/_button";
+
+    private ServerStandIn _server = new ServerStandIn(ServerStandIn.FreePort());
+
+    public PlayCTests() =>
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Directory.CreateTempSubdirectory("playc-tests").FullName);
+
+    public void Dispose() => _server?.Dispose();
+
+    /// <summary>Boots the program against the server stand-in, runs the commands, then `screen`.</summary>
+    private string Play(params string[] commands)
+    {
+        EnginePlayer.Reset();
+        ProjectContext.Reset();
+        PlayerProgression.SetPlayerProgressData(null);
+        ((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings))).ServerUrl = _server?.Url ?? "http://127.0.0.1:1";
+        ((AnalyticsSettings)EnginePlayer.LoadAsset(typeof(AnalyticsSettings))).EndpointUrl = (_server?.Url ?? "http://127.0.0.1:1") + "/analytics";
+        GamePlayer.Boot();
+        var output = new StringWriter();
+        foreach (var command in commands.Append("screen"))
+            GamePlayer.Execute(command, output);
+        return output.ToString();
+    }
+
+    /// <summary>A player past the tutorial and the terms, with that many coins, in map_1's first tile.</summary>
+    private static string[] InFirstTile(double coins)
+    {
+        EnginePlayer.Reset();
+        var data = new PlayerProgressData { TutorialActive = false };
+        data.GameWealth.BlockEnergy = new BlockEnergy { Amount = 5, UpdateDate = DateTime.Now.AddHours(1) };
+        data.GameWealth.PaidCoins.Amount = coins;
+        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
+        PlayerProgression.SetPlayerProgressData(data);
+        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
+        return new[] { "wait 1", Overview, "wait 1", "click Lobby/TileManager/_tileContainer/WorldTile[0,0]",
+            "click Lobby/SpentEnergyForColorTilePopup/_submitButton" };
+    }
+
+    /// <summary>Colours the first tile's two lower rows, tapping its first block twice.</summary>
+    private static readonly string[] LowerRows =
+    {
+        Button, "click " + Blocks + "Block[7,0,1]", "click " + Blocks + "Block[7,0,1]", "click " + Blocks + "Block[7,0,2]",
+        "click " + Blocks + "Block[6,0,1]", "click " + Blocks + "Block[6,0,2]", "click " + Blocks + "Block[3,0,3]",
+        "click " + Blocks + "Block[3,0,6]", Button, "click " + Blocks + "Block[7,1,1]", "click " + Blocks + "Block[6,1,2]", "wait 3",
+    };
+
+    private static TileState FirstTile() => PlayerProgression.GetPlayerProgress().TilesPersistency.GetTileState("map_1_0_0");
+
+    [Fact]
+    public void TileBuilder_ColoursRowByRow_StarsAtTheirThresholds_BackSendsSavesAndReturns()
+    {
+        var start = Play(InFirstTile(coins: 500).Concat(new[] { "screen", Button }).ToArray());
+        Assert.Contains(Blocks + "Block[7,0,1]/_image [image grass tinted]", start);
+        Assert.DoesNotContain("Block[7,1,1]", start.Split("scene ").Last());
+
+        var output = new StringWriter();
+        foreach (var command in LowerRows.Take(3).Append("screen")) GamePlayer.Execute(command, output);
+        Assert.Contains(Blocks + "Block[7,0,1]/_image [image grass]", output.ToString());
+        Assert.Equal(1, FirstTile().BlocksAlreadyDrawn.Count);
+        foreach (var command in LowerRows.Skip(3).Append("screen")) GamePlayer.Execute(command, output);
+        var lower = output.ToString().Split("scene ").Last();
+        Assert.Contains("Lobby/TopPanelView/_starsView/_starsText \"1\"", lower);
+        Assert.Contains("_priceLabel \"10\"", lower);
+
+        // One tree is half of the top row: the second star, and 10 coins paid once for a double tap.
+        foreach (var command in new[] { Button, "click " + Blocks + "Block[3,2,6]", "click " + Blocks + "Block[3,2,6]", "wait 2", "screen",
+                     Button + "#2", "click " + Blocks + "Block[3,2,3]", "wait 2", "screen", "click Lobby/TileBackButtonView/_button", "wait 1", "screen" })
+            GamePlayer.Execute(command, output);
+        var screens = output.ToString().Split("scene ");
+        Assert.Contains("_starsText \"2\"", screens[^3]);
+        Assert.Contains("_coinAmountLabel \"490\"", screens[^3]);
+        Assert.Contains("_starsText \"3\"", screens[^2]);
+        Assert.Contains("Lobby/TileManager/_tileContainer/WorldTile[0,0]", screens[^1]);
+        Assert.Contains("StarsWon: 3", _server.WaitFor("analytics event Tile_Played"));
+        _server.WaitFor("data saved");
+        Assert.Equal(3, FirstTile().EarnedStars);
+        Assert.Equal(480, PlayerProgression.GetPlayerProgress().GameWealth.PaidCoins.Amount);
+    }
+
+    [Fact]
+    public void AFailedServerSave_KeepsTheLocalOne()
+    {
+        var commands = InFirstTile(coins: 500).Concat(LowerRows).ToArray();
+        Play(commands);
+        _server.Dispose();
+        _server = null;
+        GamePlayer.Execute("click Lobby/TileBackButtonView/_button", TextWriter.Null);
+        GamePlayer.Run(1);
+
+        Play("wait 1");
+        Assert.Equal(1, FirstTile().EarnedStars);
+        Assert.Equal(2, FirstTile().CompletedHight);
+    }
+}
