@@ -123,6 +123,9 @@ public static class GamePlayer
                      typeof(VipPopup),
                  })
             View(type, root, false);
+        // The notify-me switch's on and off sprites.
+        Set(root.gameObject.GetComponentsInChildren<OutOfEnergyPopup>(true)[0], "_onOffSprites",
+            new[] { Resources.Load<Sprite>("switch_on"), Resources.Load<Sprite>("switch_off") });
         Panel(root.gameObject.GetComponentsInChildren<DebugPanel>(true)[0], "_panel", false,
             "_adsButton", "_resetButton", "_coinsButton", "_energyButton", "_vipButton", "_expButton", "_finishLayer", "_skipTutorial");
         foreach (var (type, id) in new[]
@@ -209,8 +212,13 @@ public static class GamePlayer
                     output.WriteLine("no active object at " + words[1]);
                     break;
                 }
-                if (words[0] == "click") Click(target);
-                else Drag(target, new Vector2(Number(words[2]), Number(words[3])));
+                // As under Unity's event system, a handler's exception is logged and play goes on.
+                try
+                {
+                    if (words[0] == "click") Click(target);
+                    else Drag(target, new Vector2(Number(words[2]), Number(words[3])));
+                }
+                catch (Exception e) { Debug.LogException(e); }
                 Run(0.5f);
                 break;
             default:
