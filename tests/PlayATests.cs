@@ -180,7 +180,7 @@ public class PlayATests : IDisposable
 
         var screen = Play(Map, "click Lobby/BottomPanelView/_vipButton/_button", "click Lobby/VipPopup/_closeButton",
             "click Lobby/TileManager/_tileContainer/WorldTile[3,1]");
-        Assert.Contains("Lobby/VipPopup/_subscribeButton [button]", screen);
+        Assert.Contains("Lobby/VipPopup/_packsPerDayLabel \"100% More packs per day\"", screen);
         Assert.Contains("TriggeredBy: \"Pressed premium level\"", _server.WaitFor("Pressed premium level"));
 
         GameManager.instance.SetSubscription(true);

@@ -49,9 +49,8 @@ namespace ColorGarden.Lobby.Views.Popups
         {
             base.Awake();
             _packsInstantlyLabel.text = $"{_vipSubscriptionConfig.EnergyInstantly} packs instantly";
-            // A multiplier of 4 shows "25% More packs per day". The configured multiplier must be
-            // non-zero.
-            _packsPerDayLabel.text = $"{(100 / _vipSubscriptionConfig.VipEnergyPerDurationMultiplier)}% More packs per day";
+            // A multiplier of 2 shows "100% More packs per day".
+            _packsPerDayLabel.text = $"{(_vipSubscriptionConfig.VipEnergyPerDurationMultiplier * 100 - 100)}% More packs per day";
             // A multiplier of 1.5 gives Round(150) - 100 = 50, which shows "50% More coins per
             // hour".
             _coinsPerMinBoostLabel.text = $"{Mathf.Round(_vipSubscriptionConfig.BoostCoinsPerMinMultiplier * 100) - 100}% More coins per hour";
