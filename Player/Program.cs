@@ -117,10 +117,12 @@ public static class GamePlayer
                      typeof(WorldNavigationBarView), typeof(MapsOverviewScreen), typeof(BottomPanelView),
                      typeof(TileBackButtonView), typeof(TileBuilderView), typeof(ShareTileButton), typeof(GalleryButton),
                      typeof(DebugPanel), typeof(SettingsPopup), typeof(RateGameView), typeof(CheatPopup), typeof(CollectHarvestingPopup),
-                     typeof(OutOfCoinsPopup), typeof(OutOfEnergyPopup), typeof(SpentEnergyForColorTilePopup), typeof(VipMemberPopup),
+                     typeof(OutOfCoinsPopup), typeof(SpentEnergyForColorTilePopup), typeof(VipMemberPopup),
                      typeof(VipPopup),
                  })
             View(type, root, false);
+        // The notify-me switch's on and off looks.
+        Set(View<OutOfEnergyPopup>(root, false), "_onOffSprites", new[] { Resources.Load<Sprite>("on"), Resources.Load<Sprite>("off") });
         foreach (var (type, id) in new[]
                  {
                      (typeof(CollectCoinsFromRVPopup), "CoinsFromRV"), (typeof(CollectEnergyFromRVPopup), "EnergyFromRV"),
@@ -196,6 +198,8 @@ public static class GamePlayer
             case "screen":
                 output.WriteLine("scene " + SceneManager.GetActiveScene().name);
                 foreach (var entry in ScreenLines()) output.WriteLine(entry);
+                foreach (var source in Object.FindObjectsOfType<AudioSource>().Where(a => a.loop && a.isPlaying))
+                    output.WriteLine("music " + source.clip.name + (source.mute ? " (muted)" : ""));
                 break;
             case "click":
             case "drag":
@@ -262,7 +266,7 @@ public static class GamePlayer
     /// <summary>An object and its shown children; a child sharing its name with earlier siblings gets #n.</summary>
     private static IEnumerable<(string, GameObject)> Walk(GameObject obj, string path)
     {
-        if (!obj.activeInHierarchy || obj.GetComponent<CanvasGroup>() is CanvasGroup group && group && group.alpha == 0) yield break;
+        if (!obj.activeInHierarchy) yield break;
         yield return (path, obj);
         var names = new Dictionary<string, int>();
         foreach (Transform child in obj.transform)

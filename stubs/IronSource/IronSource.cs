@@ -62,6 +62,15 @@ public class IronSourceEvents : MonoBehaviour
         if (!_instance) _instance = this;
     }
 
+    /// <summary>The relay goes only when the engine is reset (it outlives scenes): the SDK's listeners go with it.</summary>
+    private void OnDestroy()
+    {
+        onRewardedVideoAdOpenedEvent = onRewardedVideoAdClosedEvent = onRewardedVideoAdStartedEvent = onRewardedVideoAdEndedEvent = null;
+        onRewardedVideoAvailabilityChangedEvent = null;
+        onRewardedVideoAdRewardedEvent = null;
+        onRewardedVideoAdShowFailedEvent = null;
+    }
+
     internal static IEnumerator PlayRewardedVideo()
     {
         yield return null;

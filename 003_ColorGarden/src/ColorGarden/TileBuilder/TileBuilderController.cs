@@ -156,6 +156,8 @@ namespace ColorGarden.TileBuilder
             _tileBackButtonView.Clicked -= TileBackButtonViewOnClicked;
             _gameManager.VipPurchaseCompleted -= GameManagerOnVipPurchaseCompleted;
             _gameManager.AnimateStars -= OnAnimateStars;
+            BlockManager.instance.BlockPointerDown -= OnBlockClicked;
+            BlockManager.instance.BlockClicked -= OnBlockClicked;
             base.RemoveEventHandlers();
         }
 
