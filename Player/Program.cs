@@ -236,7 +236,7 @@ public static class GamePlayer
 
     private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
-    /// <summary>The active objects that show something: texts, buttons and toggles, by path.</summary>
+    /// <summary>The active objects that show something, by path: buttons, toggles, tap handlers, images and texts.</summary>
     public static IEnumerable<string> ScreenLines()
     {
         foreach (var (path, obj) in ActiveObjects())
