@@ -15,6 +15,9 @@ public class PlayerTests
         EnginePlayer.Install();
         EnginePlayer.Reset();
         ProjectContext.Reset();
+        var nowhere = "http://127.0.0.1:" + ServerStandIn.FreePort();
+        ((ColorGarden.Communication.CommunicationSettings)EnginePlayer.LoadAsset(typeof(ColorGarden.Communication.CommunicationSettings))).ServerUrl = nowhere;
+        ((ColorGarden.Initialization.Service.Analyticks.Settings.AnalyticsSettings)EnginePlayer.LoadAsset(typeof(ColorGarden.Initialization.Service.Analyticks.Settings.AnalyticsSettings))).EndpointUrl = nowhere;
 
         GamePlayer.Boot();
 
