@@ -50,7 +50,7 @@ public class PlayCTests : IDisposable
         EnginePlayer.Reset();
         var data = new PlayerProgressData { TutorialActive = false };
         data.GameWealth.BlockEnergy = new BlockEnergy { Amount = 5, UpdateDate = DateTime.Now.AddHours(1) };
-        data.GameWealth.PaidCoins.Amount = coins;
+        data.GameWealth.PaidCoins = new PaidCoins { Amount = coins, LastAccumulationCoinsDate = DateTime.Now.AddHours(1) };
         data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
         PlayerProgression.SetPlayerProgressData(data);
         new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
@@ -112,5 +112,22 @@ public class PlayCTests : IDisposable
         Play("wait 1");
         Assert.Equal(1, FirstTile().EarnedStars);
         Assert.Equal(2, FirstTile().CompletedHight);
+    }
+
+    [Fact]
+    public void OutOfCoins_TheAdCreditsTheCoinsAfterTheCollectPopup_RefillOpensTheStore()
+    {
+        const string popup = "Lobby/OutOfCoinsPopup/";
+        var tree = "click " + Blocks + "Block[3,2,6]";
+        var screens = Play(InFirstTile(coins: 5).Concat(LowerRows).Concat(new[] { Button, tree, "click " + popup + "_submitButton", "wait 1",
+            "screen", "click Lobby/PurchaseStore/_closeButton", tree, "screen", "click " + popup + "_getADsRewardButton", "wait 3", "screen",
+            "click Lobby/CoinsFromRV/_submitButton", "wait 3" }).ToArray()).Split("scene ");
+
+        Assert.Contains("Lobby/PurchaseStore/_productsContent/coins_1000 [button]", screens[^4]);
+        Assert.Contains(popup + "_rewardRVLabel \"Free 50 coins\"", screens[^3]);
+        Assert.Contains("Lobby/CoinsFromRV/_amountText \"50\"", screens[^2]);
+        Assert.Contains("_coinAmountLabel \"55\"", screens[^1]);
+        Assert.DoesNotContain("OutOfCoinsPopup", screens[^1]);
+        Assert.Equal(55, PlayerProgression.GetPlayerProgress().GameWealth.PaidCoins.Amount);
     }
 }
