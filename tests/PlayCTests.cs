@@ -130,4 +130,33 @@ public class PlayCTests : IDisposable
         Assert.DoesNotContain("OutOfCoinsPopup", screens[^1]);
         Assert.Equal(55, PlayerProgression.GetPlayerProgress().GameWealth.PaidCoins.Amount);
     }
+
+    [Fact]
+    public void Share_FromTheUpperRows_SavesThePicture_OpensTheSheet_PaysOncePerTile()
+    {
+        const string share = "click Lobby/ShareTileButton/_button";
+        var console = Console.Out;
+        var sheet = new StringWriter();
+        Console.SetOut(sheet);
+        string[] screens;
+        try
+        {
+            screens = Play(InFirstTile(coins: 0).Concat(new[] { "screen" }).Concat(LowerRows)
+                .Concat(new[] { "screen", share, "screen", share, "click Lobby/TileBackButtonView/_button", "wait 1",
+                    "click Lobby/TileManager/_tileContainer/WorldTile[0,0]", "wait 1" }).ToArray()).Split("scene ");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("ShareTileButton", screens[^4]);
+        Assert.Contains("Lobby/ShareTileButton/_rewardLabel \"50\"", screens[^3]);
+        Assert.Contains("_coinAmountLabel \"50\"", screens[^2]);
+        Assert.Contains("Lobby/ShareTileButton/_rewardLabel \"0\"", screens[^2]);
+        Assert.Contains("Lobby/ShareTileButton/_rewardLabel \"0\"", screens[^1]);
+        var shared = sheet.ToString().Split('\n').First(l => l.StartsWith("Share:"));
+        Assert.True(File.Exists(shared.Split("files=[")[1].TrimEnd(']', '\r')));
+        Assert.True(FirstTile().DidShare);
+        Assert.Equal(50, PlayerProgression.GetPlayerProgress().GameWealth.PaidCoins.Amount);
+    }
 }
