@@ -159,4 +159,44 @@ public class PlayCTests : IDisposable
         Assert.True(FirstTile().DidShare);
         Assert.Equal(50, PlayerProgression.GetPlayerProgress().GameWealth.PaidCoins.Amount);
     }
+
+    [Fact]
+    public void Tutorial_BuilderSteps_WithHandAndBlocker_SavedSoARestartResumes_ThenTheLobbyTileStep()
+    {
+        const string hole = "click Lobby/MainUI/TutorialBlocker/_hole";
+        var first = Play("wait 2", "click Load/TermsPopup/_agreeButton", "wait 3", "screen", hole, "wait 1", "click " + Blocks + "Block[7,0,1]")
+            .Split("scene ");
+        Assert.Contains("Lobby/MainUI/TutorialBlocker/_hole [button]", first[^2]);
+        Assert.Equal(2, PlayerProgression.GetPlayerProgress().TutorialStep);
+
+        var screens = Play(LowerRows.Concat(new[] { "screen", Button, "click " + Blocks + "Block[3,2,6]", Button + "#2",
+            "click " + Blocks + "Block[3,2,3]", "wait 3", "screen", hole, "wait 1", "screen",
+            "click Lobby/TileManager/_tileContainer/WorldTile[1,0]", "screen", hole, "wait 1" }).ToArray()).Split("scene ");
+        Assert.Contains(Blocks + "Block[7,0,1]/_image [image grass]", screens[^5]);
+        Assert.Contains("_starsText \"1\"", screens[^5]);
+        Assert.Contains("Lobby/TileBackButtonView/_button [button]", screens[^4]);
+        Assert.Contains("Lobby/MainUI/TutorialBlocker/_hole [button]", screens[^4]);
+        Assert.Contains("Lobby/WorldNavigationBarView/_title \"Meadow\"", screens[^3]);
+        Assert.Contains("Lobby/SpentEnergyForColorTilePopup/_submitButton [button]", screens[^2]);
+        Assert.Contains("Lobby/MainUI/TutorialBlocker/_hole [button]", screens[^2]);
+        Assert.Contains("Lobby/BlockSelectorView/_blockButtonContainer/BlockButton(Clone)/_tileImage [image grass]", screens[^1]);
+        Assert.Equal(5, PlayerProgression.GetPlayerProgress().TutorialStep);
+        Assert.Contains("TileID: \"map_1_1_0\"", _server.WaitFor("map_1_1_0"));
+    }
+
+    [Fact]
+    public void Tutorial_EndsWhenTheMapPickedOnTheOverviewHasLoaded()
+    {
+        EnginePlayer.Reset();
+        var data = new PlayerProgressData { TutorialStep = 10 };
+        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
+        PlayerProgression.SetPlayerProgressData(data);
+        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
+
+        var screen = Play("wait 2", "click Lobby/MapsOverviewScreen/_content/MapPreview(Clone)#2/_button", "wait 2");
+
+        Assert.Contains("Lobby/WorldNavigationBarView/_title \"Lakeside\"", screen);
+        Assert.Contains("TutorialEnd: true", _server.WaitFor("analytics event Tutorial_End"));
+        Assert.False(PlayerProgression.GetPlayerProgress().TutorialActive);
+    }
 }
