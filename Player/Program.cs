@@ -100,6 +100,14 @@ public static class GamePlayer
                      typeof(PinchZoom), typeof(TutorialView), typeof(LoadingScreenView), typeof(PhotoshootHelper),
                  })
             View(type, root);
+        // Pan moves the world map's tile container and pinch scales the scene's canvas; on the tile,
+        // pinch scales the blocks' container.
+        var tileManager = root.gameObject.GetComponentsInChildren<TileManager>()[0];
+        Set(tileManager, "_tileContainer", Child(tileManager.transform, "_tileContainer").transform);
+        Set(root.gameObject.GetComponentsInChildren<Panner>()[0], "_target", Field(tileManager, "_tileContainer").GetValue(tileManager));
+        root.gameObject.GetComponentsInChildren<PinchZoom>()[0].canvas = root.GetComponent<Canvas>();
+        var blockManager = root.gameObject.GetComponentsInChildren<BlockManager>()[0];
+        Set(blockManager, "_blocksContainer", Child(blockManager.transform, "_blocksContainer", false).transform);
         var mainUI = View<MainUI>(root);
         Set(mainUI, "_tutorialBlocker", View<TutorialBlocker>(mainUI.transform, false));
         // The top panel's coins and energy sit in the containers it shows and hides.
@@ -140,6 +148,8 @@ public static class GamePlayer
             (binding.Components, binding.Identifier) = (new[] { view }, id);
             if (id == "PurchaseVIPStore") Set(view, "_isVipStore", true);
         }
+        Set(root.gameObject.GetComponentsInChildren<TileBuilderView>(true)[0], "_tileBuilderZoom",
+            ((Transform)Field(blockManager, "_blocksContainer").GetValue(blockManager)).gameObject.AddComponent<TileBuilderZoom>());
         View<LobbySceneEntryPoint>(root);
     }
 

@@ -199,4 +199,36 @@ public class PlayCTests : IDisposable
         Assert.Contains("TutorialEnd: true", _server.WaitFor("analytics event Tutorial_End"));
         Assert.False(PlayerProgression.GetPlayerProgress().TutorialActive);
     }
+
+    [Fact]
+    public void PanAndPinch_MoveAndScaleWithinTheirLimits()
+    {
+        var enter = InFirstTile(coins: 0);
+        Play(enter.Take(3).ToArray());
+        var tiles = GamePlayer.Find("Lobby/TileManager/_tileContainer").transform;
+        var canvas = GamePlayer.Find("Lobby").GetComponent<Canvas>();
+
+        GamePlayer.Execute("drag Lobby/Panner 0 200", TextWriter.Null);
+        Assert.True(tiles.localPosition.y > 200);
+        GamePlayer.Execute("drag Lobby/Panner 0 5000", TextWriter.Null);
+        Assert.Equal(1400, tiles.localPosition.magnitude, 1);
+        Pinch();
+        Assert.Equal(2, canvas.scaleFactor, 3);
+
+        foreach (var command in enter.Skip(3)) GamePlayer.Execute(command, TextWriter.Null);
+        var blocks = GamePlayer.Find("Lobby/BlockManager/_blocksContainer").transform;
+        Assert.Equal(Vector3.zero, tiles.localPosition);
+        Pinch();
+        Assert.Equal(2.5f, blocks.localScale.x, 3);
+        Assert.Equal(1, canvas.scaleFactor, 3);
+
+        // Two fingers moving apart, for two seconds.
+        void Pinch()
+        {
+            Input.SetTouches(new Touch { deltaPosition = new Vector2(-10, 0) }, new Touch { position = new Vector2(100, 0), deltaPosition = new Vector2(10, 0) });
+            GamePlayer.Run(2);
+            Input.SetTouches();
+            GamePlayer.Run(0.1f);
+        }
+    }
 }
