@@ -38,6 +38,8 @@ public static class GamePlayer
     public static void Boot()
     {
         EnginePlayer.Install();
+        // A build in debug mode is a development build (its debug panel shows the toggle button).
+        EnginePlayer.DebugBuild = GameConfiguration.DebugMode;
         // The project context: every installer asset of Assets/, then the project's installer.
         var assets = typeof(ProjectContextInstaller).Assembly.GetTypes()
             .Where(t => t.IsSubclassOf(typeof(ScriptableObjectInstaller)) && !t.IsAbstract)
@@ -98,6 +100,14 @@ public static class GamePlayer
                      typeof(PinchZoom), typeof(TutorialView), typeof(LoadingScreenView), typeof(PhotoshootHelper),
                  })
             View(type, root);
+        // Pan moves the world map's tile container and pinch scales the scene's canvas; on the tile,
+        // pinch scales the blocks' container.
+        var tileManager = root.gameObject.GetComponentsInChildren<TileManager>()[0];
+        Set(tileManager, "_tileContainer", Child(tileManager.transform, "_tileContainer").transform);
+        Set(root.gameObject.GetComponentsInChildren<Panner>()[0], "_target", Field(tileManager, "_tileContainer").GetValue(tileManager));
+        root.gameObject.GetComponentsInChildren<PinchZoom>()[0].canvas = root.GetComponent<Canvas>();
+        var blockManager = root.gameObject.GetComponentsInChildren<BlockManager>()[0];
+        Set(blockManager, "_blocksContainer", Child(blockManager.transform, "_blocksContainer", false).transform);
         var mainUI = View<MainUI>(root);
         Set(mainUI, "_tutorialBlocker", View<TutorialBlocker>(mainUI.transform, false));
         // The top panel's coins and energy sit in the containers it shows and hides.
@@ -123,6 +133,8 @@ public static class GamePlayer
             View(type, root, false);
         // The notify-me switch's on and off looks.
         Set(View<OutOfEnergyPopup>(root, false), "_onOffSprites", new[] { Resources.Load<Sprite>("on"), Resources.Load<Sprite>("off") });
+        Panel(root.gameObject.GetComponentsInChildren<DebugPanel>(true)[0], "_panel", false,
+            "_adsButton", "_resetButton", "_coinsButton", "_energyButton", "_vipButton", "_expButton", "_finishLayer", "_skipTutorial");
         foreach (var (type, id) in new[]
                  {
                      (typeof(CollectCoinsFromRVPopup), "CoinsFromRV"), (typeof(CollectEnergyFromRVPopup), "EnergyFromRV"),
@@ -135,6 +147,8 @@ public static class GamePlayer
             (binding.Components, binding.Identifier) = (new[] { view }, id);
             if (id == "PurchaseVIPStore") Set(view, "_isVipStore", true);
         }
+        Set(root.gameObject.GetComponentsInChildren<TileBuilderView>(true)[0], "_tileBuilderZoom",
+            ((Transform)Field(blockManager, "_blocksContainer").GetValue(blockManager)).gameObject.AddComponent<TileBuilderZoom>());
         View<LobbySceneEntryPoint>(root);
     }
 
@@ -209,8 +223,13 @@ public static class GamePlayer
                     output.WriteLine("no active object at " + words[1]);
                     break;
                 }
-                if (words[0] == "click") Click(target);
-                else Drag(target, new Vector2(Number(words[2]), Number(words[3])));
+                // As under Unity's event system, a handler's exception is logged and play goes on.
+                try
+                {
+                    if (words[0] == "click") Click(target);
+                    else Drag(target, new Vector2(Number(words[2]), Number(words[3])));
+                }
+                catch (Exception e) { Debug.LogException(e); }
                 Run(0.5f);
                 break;
             default:
