@@ -132,7 +132,7 @@ public static class GamePlayer
                  })
             View(type, root, false);
         // The notify-me switch's on and off looks.
-        Set(View<OutOfEnergyPopup>(root, false), "_onOffSprites", new[] { Resources.Load<Sprite>("on"), Resources.Load<Sprite>("off") });
+        Set(View<OutOfEnergyPopup>(root, false), "_onOffSprites", new[] { Resources.Load<Sprite>("switch_on"), Resources.Load<Sprite>("switch_off") });
         Panel(root.gameObject.GetComponentsInChildren<DebugPanel>(true)[0], "_panel", false,
             "_adsButton", "_resetButton", "_coinsButton", "_energyButton", "_vipButton", "_expButton", "_finishLayer", "_skipTutorial");
         foreach (var (type, id) in new[]
