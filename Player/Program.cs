@@ -100,6 +100,14 @@ public static class GamePlayer
                      typeof(PinchZoom), typeof(TutorialView), typeof(LoadingScreenView), typeof(PhotoshootHelper),
                  })
             View(type, root);
+        // Pan moves the world map's tile container and pinch scales the scene's canvas; on the tile,
+        // pinch scales the blocks' container.
+        var tileManager = root.gameObject.GetComponentsInChildren<TileManager>()[0];
+        Set(tileManager, "_tileContainer", Child(tileManager.transform, "_tileContainer").transform);
+        Set(root.gameObject.GetComponentsInChildren<Panner>()[0], "_target", Field(tileManager, "_tileContainer").GetValue(tileManager));
+        root.gameObject.GetComponentsInChildren<PinchZoom>()[0].canvas = root.GetComponent<Canvas>();
+        var blockManager = root.gameObject.GetComponentsInChildren<BlockManager>()[0];
+        Set(blockManager, "_blocksContainer", Child(blockManager.transform, "_blocksContainer", false).transform);
         var mainUI = View<MainUI>(root);
         Set(mainUI, "_tutorialBlocker", View<TutorialBlocker>(mainUI.transform, false));
         // The top panel's coins and energy sit in the containers it shows and hides.
@@ -119,13 +127,12 @@ public static class GamePlayer
                      typeof(WorldNavigationBarView), typeof(MapsOverviewScreen), typeof(BottomPanelView),
                      typeof(TileBackButtonView), typeof(TileBuilderView), typeof(ShareTileButton), typeof(GalleryButton),
                      typeof(DebugPanel), typeof(SettingsPopup), typeof(RateGameView), typeof(CheatPopup), typeof(CollectHarvestingPopup),
-                     typeof(OutOfCoinsPopup), typeof(OutOfEnergyPopup), typeof(SpentEnergyForColorTilePopup), typeof(VipMemberPopup),
+                     typeof(OutOfCoinsPopup), typeof(SpentEnergyForColorTilePopup), typeof(VipMemberPopup),
                      typeof(VipPopup),
                  })
             View(type, root, false);
-        // The notify-me switch's on and off sprites.
-        Set(root.gameObject.GetComponentsInChildren<OutOfEnergyPopup>(true)[0], "_onOffSprites",
-            new[] { Resources.Load<Sprite>("switch_on"), Resources.Load<Sprite>("switch_off") });
+        // The notify-me switch's on and off looks.
+        Set(View<OutOfEnergyPopup>(root, false), "_onOffSprites", new[] { Resources.Load<Sprite>("switch_on"), Resources.Load<Sprite>("switch_off") });
         Panel(root.gameObject.GetComponentsInChildren<DebugPanel>(true)[0], "_panel", false,
             "_adsButton", "_resetButton", "_coinsButton", "_energyButton", "_vipButton", "_expButton", "_finishLayer", "_skipTutorial");
         foreach (var (type, id) in new[]
@@ -140,6 +147,8 @@ public static class GamePlayer
             (binding.Components, binding.Identifier) = (new[] { view }, id);
             if (id == "PurchaseVIPStore") Set(view, "_isVipStore", true);
         }
+        Set(root.gameObject.GetComponentsInChildren<TileBuilderView>(true)[0], "_tileBuilderZoom",
+            ((Transform)Field(blockManager, "_blocksContainer").GetValue(blockManager)).gameObject.AddComponent<TileBuilderZoom>());
         View<LobbySceneEntryPoint>(root);
     }
 
@@ -203,6 +212,8 @@ public static class GamePlayer
             case "screen":
                 output.WriteLine("scene " + SceneManager.GetActiveScene().name);
                 foreach (var entry in ScreenLines()) output.WriteLine(entry);
+                foreach (var source in Object.FindObjectsOfType<AudioSource>().Where(a => a.loop && a.isPlaying))
+                    output.WriteLine("music " + source.clip.name + (source.mute ? " (muted)" : ""));
                 break;
             case "click":
             case "drag":
@@ -244,7 +255,7 @@ public static class GamePlayer
 
     private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
-    /// <summary>The active objects that show something: texts, buttons and toggles, by path.</summary>
+    /// <summary>The active objects that show something, by path: buttons, toggles, tap handlers, images and texts.</summary>
     public static IEnumerable<string> ScreenLines()
     {
         foreach (var (path, obj) in ActiveObjects())
@@ -274,7 +285,7 @@ public static class GamePlayer
     /// <summary>An object and its shown children; a child sharing its name with earlier siblings gets #n.</summary>
     private static IEnumerable<(string, GameObject)> Walk(GameObject obj, string path)
     {
-        if (!obj.activeInHierarchy || obj.GetComponent<CanvasGroup>() is CanvasGroup group && group && group.alpha == 0) yield break;
+        if (!obj.activeInHierarchy) yield break;
         yield return (path, obj);
         var names = new Dictionary<string, int>();
         foreach (Transform child in obj.transform)

@@ -50,7 +50,7 @@ public class PlayCTests : IDisposable
         EnginePlayer.Reset();
         var data = new PlayerProgressData { TutorialActive = false };
         data.GameWealth.BlockEnergy = new BlockEnergy { Amount = 5, UpdateDate = DateTime.Now.AddHours(1) };
-        data.GameWealth.PaidCoins.Amount = coins;
+        data.GameWealth.PaidCoins = new PaidCoins { Amount = coins, LastAccumulationCoinsDate = DateTime.Now.AddHours(1) };
         data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
         PlayerProgression.SetPlayerProgressData(data);
         new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
@@ -112,5 +112,123 @@ public class PlayCTests : IDisposable
         Play("wait 1");
         Assert.Equal(1, FirstTile().EarnedStars);
         Assert.Equal(2, FirstTile().CompletedHight);
+    }
+
+    [Fact]
+    public void OutOfCoins_TheAdCreditsTheCoinsAfterTheCollectPopup_RefillOpensTheStore()
+    {
+        const string popup = "Lobby/OutOfCoinsPopup/";
+        var tree = "click " + Blocks + "Block[3,2,6]";
+        var screens = Play(InFirstTile(coins: 5).Concat(LowerRows).Concat(new[] { Button, tree, "click " + popup + "_submitButton", "wait 1",
+            "screen", "click Lobby/PurchaseStore/_closeButton", tree, "screen", "click " + popup + "_getADsRewardButton", "wait 3", "screen",
+            "click Lobby/CoinsFromRV/_submitButton", "wait 3" }).ToArray()).Split("scene ");
+
+        Assert.Contains("Lobby/PurchaseStore/_productsContent/coins_1000 [button]", screens[^4]);
+        Assert.Contains(popup + "_rewardRVLabel \"Free 50 coins\"", screens[^3]);
+        Assert.Contains("Lobby/CoinsFromRV/_amountText \"50\"", screens[^2]);
+        Assert.Contains("_coinAmountLabel \"55\"", screens[^1]);
+        Assert.DoesNotContain("OutOfCoinsPopup", screens[^1]);
+        Assert.Equal(55, PlayerProgression.GetPlayerProgress().GameWealth.PaidCoins.Amount);
+    }
+
+    [Fact]
+    public void Share_FromTheUpperRows_SavesThePicture_OpensTheSheet_PaysOncePerTile()
+    {
+        const string share = "click Lobby/ShareTileButton/_button";
+        var console = Console.Out;
+        var sheet = new StringWriter();
+        Console.SetOut(sheet);
+        string[] screens;
+        try
+        {
+            screens = Play(InFirstTile(coins: 0).Concat(new[] { "screen" }).Concat(LowerRows)
+                .Concat(new[] { "screen", share, "screen", share, "click Lobby/TileBackButtonView/_button", "wait 1",
+                    "click Lobby/TileManager/_tileContainer/WorldTile[0,0]", "wait 1" }).ToArray()).Split("scene ");
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("ShareTileButton", screens[^4]);
+        Assert.Contains("Lobby/ShareTileButton/_rewardLabel \"50\"", screens[^3]);
+        Assert.Contains("_coinAmountLabel \"50\"", screens[^2]);
+        Assert.Contains("Lobby/ShareTileButton/_rewardLabel \"0\"", screens[^2]);
+        Assert.Contains("Lobby/ShareTileButton/_rewardLabel \"0\"", screens[^1]);
+        var shared = sheet.ToString().Split('\n').First(l => l.StartsWith("Share:"));
+        Assert.True(File.Exists(shared.Split("files=[")[1].TrimEnd(']', '\r')));
+        Assert.True(FirstTile().DidShare);
+        Assert.Equal(50, PlayerProgression.GetPlayerProgress().GameWealth.PaidCoins.Amount);
+    }
+
+    [Fact]
+    public void Tutorial_BuilderSteps_WithHandAndBlocker_SavedSoARestartResumes_ThenTheLobbyTileStep()
+    {
+        const string hole = "click Lobby/MainUI/TutorialBlocker/_hole";
+        var first = Play("wait 2", "click Load/TermsPopup/_agreeButton", "wait 3", "screen", hole, "wait 1", "click " + Blocks + "Block[7,0,1]")
+            .Split("scene ");
+        Assert.Contains("Lobby/MainUI/TutorialBlocker/_hole [button]", first[^2]);
+        Assert.Equal(2, PlayerProgression.GetPlayerProgress().TutorialStep);
+
+        var screens = Play(LowerRows.Concat(new[] { "screen", Button, "click " + Blocks + "Block[3,2,6]", Button + "#2",
+            "click " + Blocks + "Block[3,2,3]", "wait 3", "screen", hole, "wait 1", "screen",
+            "click Lobby/TileManager/_tileContainer/WorldTile[1,0]", "screen", hole, "wait 1" }).ToArray()).Split("scene ");
+        Assert.Contains(Blocks + "Block[7,0,1]/_image [image grass]", screens[^5]);
+        Assert.Contains("_starsText \"1\"", screens[^5]);
+        Assert.Contains("Lobby/TileBackButtonView/_button [button]", screens[^4]);
+        Assert.Contains("Lobby/MainUI/TutorialBlocker/_hole [button]", screens[^4]);
+        Assert.Contains("Lobby/WorldNavigationBarView/_title \"Meadow\"", screens[^3]);
+        Assert.Contains("Lobby/SpentEnergyForColorTilePopup/_submitButton [button]", screens[^2]);
+        Assert.Contains("Lobby/MainUI/TutorialBlocker/_hole [button]", screens[^2]);
+        Assert.Contains("Lobby/BlockSelectorView/_blockButtonContainer/BlockButton(Clone)/_tileImage [image grass]", screens[^1]);
+        Assert.Equal(5, PlayerProgression.GetPlayerProgress().TutorialStep);
+        Assert.Contains("TileID: \"map_1_1_0\"", _server.WaitFor("map_1_1_0"));
+    }
+
+    [Fact]
+    public void Tutorial_EndsWhenTheMapPickedOnTheOverviewHasLoaded()
+    {
+        EnginePlayer.Reset();
+        var data = new PlayerProgressData { TutorialStep = 10 };
+        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
+        PlayerProgression.SetPlayerProgressData(data);
+        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
+
+        var screen = Play("wait 2", "click Lobby/MapsOverviewScreen/_content/MapPreview(Clone)#2/_button", "wait 2");
+
+        Assert.Contains("Lobby/WorldNavigationBarView/_title \"Lakeside\"", screen);
+        Assert.Contains("TutorialEnd: true", _server.WaitFor("analytics event Tutorial_End"));
+        Assert.False(PlayerProgression.GetPlayerProgress().TutorialActive);
+    }
+
+    [Fact]
+    public void PanAndPinch_MoveAndScaleWithinTheirLimits()
+    {
+        var enter = InFirstTile(coins: 0);
+        Play(enter.Take(3).ToArray());
+        var tiles = GamePlayer.Find("Lobby/TileManager/_tileContainer").transform;
+        var canvas = GamePlayer.Find("Lobby").GetComponent<Canvas>();
+
+        GamePlayer.Execute("drag Lobby/Panner 0 200", TextWriter.Null);
+        Assert.True(tiles.localPosition.y > 200);
+        GamePlayer.Execute("drag Lobby/Panner 0 5000", TextWriter.Null);
+        Assert.Equal(1400, tiles.localPosition.magnitude, 1);
+        Pinch();
+        Assert.Equal(2, canvas.scaleFactor, 3);
+
+        foreach (var command in enter.Skip(3)) GamePlayer.Execute(command, TextWriter.Null);
+        var blocks = GamePlayer.Find("Lobby/BlockManager/_blocksContainer").transform;
+        Assert.Equal(Vector3.zero, tiles.localPosition);
+        Pinch();
+        Assert.Equal(2.5f, blocks.localScale.x, 3);
+        Assert.Equal(1, canvas.scaleFactor, 3);
+
+        // Two fingers moving apart, for two seconds.
+        void Pinch()
+        {
+            Input.SetTouches(new Touch { deltaPosition = new Vector2(-10, 0) }, new Touch { position = new Vector2(100, 0), deltaPosition = new Vector2(10, 0) });
+            GamePlayer.Run(2);
+            Input.SetTouches();
+            GamePlayer.Run(0.1f);
+        }
     }
 }
