@@ -38,10 +38,23 @@ internal sealed class ServerStandIn : IDisposable
         Url = $"http://127.0.0.1:{port}";
         _process = Process.Start(new ProcessStartInfo("dotnet",
             $"\"{Path.Combine(AppContext.BaseDirectory, "GameServer.dll")}\" {port}")
-            { RedirectStandardOutput = true, UseShellExecute = false });
+            { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false });
+        // Its output goes to this test only, never to the test host's own streams, and it ends with
+        // the host: a server left running would keep the test run from ending.
         _process.OutputDataReceived += (_, e) => { lock (_lines) if (e.Data != null) _lines.Add(e.Data); };
+        _process.ErrorDataReceived += (_, e) => { lock (_lines) if (e.Data != null) _lines.Add(e.Data); };
         _process.BeginOutputReadLine();
-        WaitFor("GameServer listening");
+        _process.BeginErrorReadLine();
+        AppDomain.CurrentDomain.ProcessExit += (_, _) => Dispose();
+        try
+        {
+            WaitFor("GameServer listening");
+        }
+        catch
+        {
+            Dispose();
+            throw;
+        }
     }
 
     public string Url { get; }
@@ -77,8 +90,7 @@ internal sealed class ServerStandIn : IDisposable
 
     public void Dispose()
     {
-        _process.Kill();
-        _process.Dispose();
+        try { _process.Kill(); } catch (InvalidOperationException) { }
     }
 }
 
