@@ -88,6 +88,24 @@ internal sealed class ServerStandIn : IDisposable
         throw new TimeoutException($"The server never printed '{text}'");
     }
 
+    /// <summary>Starts the program against this server; returns what the commands and a last `screen` print.</summary>
+    public string Play(params string[] commands)
+    {
+        Zenject.ProjectContext.Reset();
+        ((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings))).ServerUrl = Url;
+        ((AnalyticsSettings)EnginePlayer.LoadAsset(typeof(AnalyticsSettings))).EndpointUrl = Url + "/analytics";
+        GamePlayer.Boot();
+        return Then(commands.Prepend("wait 1").ToArray());
+    }
+
+    public static string Then(params string[] commands)
+    {
+        var output = new StringWriter();
+        foreach (var command in commands.Append("screen"))
+            GamePlayer.Execute(command, output);
+        return output.ToString();
+    }
+
     public void Dispose()
     {
         try { _process.Kill(); } catch (InvalidOperationException) { }

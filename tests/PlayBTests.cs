@@ -51,23 +51,9 @@ public class PlayBTests : IDisposable
         new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
     }
 
-    /// <summary>Starts the program against the server stand-in; returns what the commands and a last `screen` print.</summary>
-    private string Play(params string[] commands)
-    {
-        ProjectContext.Reset();
-        ((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings))).ServerUrl = _server.Url;
-        ((AnalyticsSettings)EnginePlayer.LoadAsset(typeof(AnalyticsSettings))).EndpointUrl = _server.Url + "/analytics";
-        GamePlayer.Boot();
-        return Then(commands.Prepend("wait 1").ToArray());
-    }
+    private string Play(params string[] commands) => _server.Play(commands);
 
-    private static string Then(params string[] commands)
-    {
-        var output = new StringWriter();
-        foreach (var command in commands.Append("screen"))
-            GamePlayer.Execute(command, output);
-        return output.ToString();
-    }
+    private static string Then(params string[] commands) => ServerStandIn.Then(commands);
 
     private static T Lobby<T>(string path = "Lobby") => GamePlayer.Find(path).GetComponent<T>();
 
