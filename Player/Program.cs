@@ -147,8 +147,13 @@ public static class GamePlayer
             (binding.Components, binding.Identifier) = (new[] { view }, id);
             if (id == "PurchaseVIPStore") Set(view, "_isVipStore", true);
         }
-        Set(root.gameObject.GetComponentsInChildren<TileBuilderView>(true)[0], "_tileBuilderZoom",
-            ((Transform)Field(blockManager, "_blocksContainer").GetValue(blockManager)).gameObject.AddComponent<TileBuilderZoom>());
+        // On the tile, the builder's scroll rect moves the blocks' container and its zoom scales it.
+        var blocks = (RectTransform)Field(blockManager, "_blocksContainer").GetValue(blockManager);
+        var builderView = root.gameObject.GetComponentsInChildren<TileBuilderView>(true)[0];
+        Set(builderView, "_tileBuilderZoom", blocks.gameObject.AddComponent<TileBuilderZoom>());
+        var scroll = Child(builderView.transform, "_scrollRect").AddComponent<TileBuilderScrollRect>();
+        scroll.content = blocks;
+        Set(builderView, "_scrollRect", scroll);
         View<LobbySceneEntryPoint>(root);
     }
 

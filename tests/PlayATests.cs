@@ -160,7 +160,7 @@ public class PlayATests : IDisposable
     }
 
     [Fact]
-    public void Vip_TheButtonAndAVipTileOfferIt_ASubscriptionShowsTheMemberPopup_ReloadsAndSaves()
+    public void Vip_TheButtonAndAVipTileOnTheMapAndInTheGalleryOfferIt_ASubscriptionShowsTheMemberPopup_ReloadsAndSaves()
     {
         Returning(5);
 
@@ -168,6 +168,9 @@ public class PlayATests : IDisposable
             "click Lobby/TileManager/_tileContainer/WorldTile[3,1]");
         Assert.Contains("Lobby/VipPopup/_packsPerDayLabel \"100% More packs per day\"", screen);
         Assert.Contains("TriggeredBy: \"Pressed premium level\"", _server.WaitFor("Pressed premium level"));
+        // The gallery's VIP tile (the sixth by order) offers it again.
+        Assert.Contains("Lobby/VipPopup/_subscribeButton", Then("click Lobby/VipPopup/_closeButton", "click Lobby/GalleryButton/_button",
+            "wait 1", "click Lobby/GalleryUI/_panel/_gridContainer/TilePreview(Clone)#6/_button", "wait 1"));
 
         GameManager.instance.SetSubscription(true);
         screen = Then("wait 1", "screen", "click Lobby/VipMemberPopup/_closeButton", "wait 1");
@@ -175,6 +178,46 @@ public class PlayATests : IDisposable
         Assert.True(Saved.IsSubscribed);
         Assert.Contains("data saved", _server.WaitFor("data saved"));
         Assert.Contains(Energy + "_blockEnergyAmountTxt \"10\"", screen.Split("scene ").Last());
+    }
+
+    [Fact]
+    public void Vip_APremiumBlockWithoutASubscription_OffersIt()
+    {
+        const string blocks = "click Lobby/BlockManager/_blocksContainer/";
+        const string button = "click Lobby/BlockSelectorView/_blockButtonContainer/BlockButton(Clone)";
+        Returning(5, data => data.IsSubscribed = true);
+        Play(Map, "click Lobby/TileManager/_tileContainer/WorldTile[3,1]", "click Lobby/SpentEnergyForColorTilePopup/_submitButton", "wait 1",
+            button, blocks + "Block[0,0,0]", blocks + "Block[0,0,1]", blocks + "Block[1,0,0]", blocks + "Block[1,0,1]", "wait 1",
+            button, blocks + "Block[1,1,0]", "wait 3");
+
+        // The subscription ends; the top row's fountain is a premium block.
+        GameManager.instance.SetSubscription(false);
+        var screen = Then(button + "#2", "wait 1");
+
+        Assert.Contains("Lobby/VipPopup/_subscribeButton", screen);
+        Assert.Contains("TriggeredBy: \"Pressed premium decoration\"", _server.WaitFor("Pressed premium decoration"));
+    }
+
+    [Fact]
+    public void WithNoVideoAvailable_TheOutOfEnergyAdCreditsNothing_AndTheHarvestAdButtonStops()
+    {
+        Returning(0, Harvesting);
+        IronSource.RewardedVideoAvailable = false;
+        try
+        {
+            var screen = Play(Map, "click Lobby/TileManager/_tileContainer/WorldTile[1,0]",
+                "click Lobby/SpentEnergyForColorTilePopup/_submitButton", "click " + OutOfEnergy + "_getRewardButton", "wait 2");
+            Assert.DoesNotContain("EnergyFromRV", screen);
+            Assert.DoesNotContain("TileBackButtonView", screen);
+            Assert.Equal(0, Saved.GameWealth.BlockEnergy.Amount);
+            Assert.Equal(0, _server.Count("analytics event RV_Shown"));
+
+            UnityEngine.Object.FindObjectOfType<CoinsView>().CollectHarvestedCoins();
+            Then("wait 0.5", "click Lobby/CollectHarvestingPopup/_watchAdAndMultiplyButton", "wait 2");
+            Assert.False(GamePlayer.Find("Lobby/CollectHarvestingPopup/_watchAdAndMultiplyButton").GetComponent<UnityEngine.UI.Button>().enabled);
+            Assert.Equal(100, Saved.GameWealth.PaidCoins.Amount);
+        }
+        finally { IronSource.RewardedVideoAvailable = true; }
     }
 
     [Fact]

@@ -185,6 +185,36 @@ public class PlayCTests : IDisposable
     }
 
     [Fact]
+    public void Tutorial_LobbySteps_BackFromTheSecondTile_TheGalleryAndItsNextTile_ThenTheMapsButton_OnceTheMapIsDone()
+    {
+        const string hole = "click Lobby/MainUI/TutorialBlocker/_hole";
+        EnginePlayer.Reset();
+        var data = new PlayerProgressData { TutorialStep = 5, LastMapPlayed = "map_1" };
+        data.GameWealth.BlockEnergy = new BlockEnergy { Amount = 5, UpdateDate = DateTime.Now.AddHours(1) };
+        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
+        // The tutorial's two by two corner of the map is coloured.
+        foreach (var (x, y) in new[] { (0, 0), (0, 1), (1, 0), (1, 1) })
+            data.TilesPersistency.AddTile(new TileState
+                { MapId = "map_1", Coords = new Coords2D { x = x, y = y }, EarnedStars = 3, CompletedHight = 3, IsBoughtByEnergy = true });
+        PlayerProgression.SetPlayerProgressData(data);
+        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
+
+        var screens = Play("wait 2", "click Lobby/TileManager/_tileContainer/WorldTile[1,0]", "wait 1", "click Lobby/TileBackButtonView/_button",
+            "wait 2", "screen", hole, "wait 2", "screen", hole, "wait 1", "screen", "click Lobby/TileBackButtonView/_button", "wait 2", "screen",
+            hole, "wait 1").Split("scene ");
+
+        Assert.Contains("Lobby/MainUI/TutorialBlocker/_hole [button]", screens[^5]);
+        Assert.Contains("Lobby/GalleryUI/_panel/_title \"Meadow\"", screens[^4]);
+        Assert.Contains("Lobby/TileBackButtonView/_button [button]", screens[^3]);
+        Assert.Contains(Blocks + "Block[", screens[^3]);
+        Assert.Contains("_blockEnergyAmountTxt \"3\"", screens[^3]);
+        Assert.Contains("Lobby/MainUI/TutorialBlocker/_hole [button]", screens[^2]);
+        Assert.Contains("Lobby/MapsOverviewScreen/_content/MapPreview(Clone)#2/_name \"Lakeside\"", screens[^1]);
+        Assert.Equal(10, PlayerProgression.GetPlayerProgress().TutorialStep);
+        Assert.True(PlayerProgression.GetPlayerProgress().TilesPersistency.GetTileState("map_1_2_0").IsBoughtByEnergy);
+    }
+
+    [Fact]
     public void Tutorial_EndsWhenTheMapPickedOnTheOverviewHasLoaded()
     {
         EnginePlayer.Reset();
@@ -218,6 +248,8 @@ public class PlayCTests : IDisposable
         foreach (var command in enter.Skip(3)) GamePlayer.Execute(command, TextWriter.Null);
         var blocks = GamePlayer.Find("Lobby/BlockManager/_blocksContainer").transform;
         Assert.Equal(Vector3.zero, tiles.localPosition);
+        GamePlayer.Execute("drag Lobby/TileBuilderView/_scrollRect 30 -20", TextWriter.Null);
+        Assert.Equal(new Vector3(30, -20, 0), blocks.localPosition);
         Pinch();
         Assert.Equal(2.5f, blocks.localScale.x, 3);
         Assert.Equal(1, canvas.scaleFactor, 3);

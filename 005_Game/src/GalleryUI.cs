@@ -17,7 +17,7 @@ using Zenject;
 /// Gallery screen for the current map: builds one preview per tile of the map's grid, ordered by
 /// earned stars, and reports tile clicks and locked premium tile presses.
 /// </summary>
-public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView
+public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView, IVipPopupEvent
 {
     private class TileCompareKey
     {

@@ -1,6 +1,6 @@
-// Stand-in for the ironSource ad SDK: a rewarded video is always available; showing one raises
-// opened, started, rewarded, ended and closed, one per frame, on the frames that follow, through
-// a coroutine on the IronSourceEvents object.
+// Stand-in for the ironSource ad SDK: a rewarded video is available unless a test's own call sets
+// RewardedVideoAvailable false; showing one raises opened, started, rewarded, ended and closed, one
+// per frame, on the frames that follow, through a coroutine on the IronSourceEvents object.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -17,7 +17,9 @@ public class IronSource
 
     public void onApplicationPause(bool isPaused) { }
 
-    public bool isRewardedVideoAvailable() => true;
+    public static bool RewardedVideoAvailable { get; set; } = true;
+
+    public bool isRewardedVideoAvailable() => RewardedVideoAvailable;
 
     public void showRewardedVideo()
     {

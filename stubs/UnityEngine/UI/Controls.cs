@@ -1,6 +1,7 @@
 // Stand-in for the Unity UI controls (UnityEngine.UI Selectable, Button, Toggle, Slider,
-// InputField, ScrollRect): they keep their state and call their listeners. A click (the start's
-// `click` command or a test) invokes Button.onClick or flips Toggle.isOn itself.
+// InputField, ScrollRect): they keep their state and call their listeners, and a ScrollRect's drag
+// moves its content. A click (the start's `click` command or a test) invokes Button.onClick or
+// flips Toggle.isOn itself.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -89,13 +90,18 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>A drag moves the content by the pointer's delta.</summary>
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
+        public RectTransform content;
         public float horizontalNormalizedPosition { get; set; }
         public float verticalNormalizedPosition { get; set; }
 
         public virtual void OnBeginDrag(PointerEventData eventData) { }
-        public virtual void OnDrag(PointerEventData eventData) { }
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (content) content.anchoredPosition += eventData.delta;
+        }
         public virtual void OnEndDrag(PointerEventData eventData) { }
     }
 }
