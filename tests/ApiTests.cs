@@ -91,7 +91,9 @@ internal sealed class ServerStandIn : IDisposable
     /// <summary>Starts the program against this server; returns what the commands and a last `screen` print.</summary>
     public string Play(params string[] commands)
     {
+        EnginePlayer.Reset();
         Zenject.ProjectContext.Reset();
+        PlayerProgression.SetPlayerProgressData(null);
         ((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings))).ServerUrl = Url;
         ((AnalyticsSettings)EnginePlayer.LoadAsset(typeof(AnalyticsSettings))).EndpointUrl = Url + "/analytics";
         GamePlayer.Boot();

@@ -4,15 +4,11 @@ using System.Linq;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Billing;
 using ColorGarden;
-using ColorGarden.Communication;
-using ColorGarden.Initialization.Service.Analyticks.Settings;
-using ColorGarden.Player;
 using Core.HyperEngine.Scripts.Engine;
 using Game.Scripts.UI.GameTopPanel;
 using Infra.Core;
 using UnityEngine;
 using Xunit;
-using Zenject;
 
 /// <summary>
 /// The lobby's economy, out-of-energy, store, VIP and saving jobs, played through the program's

@@ -4,7 +4,6 @@ using System.Linq;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using ColorGarden;
 using ColorGarden.Communication;
-using ColorGarden.Initialization.Service.Analyticks.Settings;
 using ColorGarden.Lobby.Controllers;
 using Core.HyperEngine.Scripts.Engine;
 using Game.Scripts.Data;
@@ -78,7 +77,6 @@ public class PlayBTests : IDisposable
         Assert.Contains("OpenURL: " + ((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings))).TermsUrl, printed.ToString());
         Assert.Contains("/support?source=cl&platform=", printed.ToString());
 
-        EnginePlayer.Reset();
         screen = Play("click Lobby/BottomPanelView/_settingsButton/_button");
         Assert.Contains($"{Settings}_soundToggle [toggle off]", screen);
         Assert.Contains($"{Settings}_soundFxToggle [toggle on]", screen);

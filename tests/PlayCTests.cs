@@ -3,13 +3,10 @@ using System.IO;
 using System.Linq;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using ColorGarden;
-using ColorGarden.Communication;
-using ColorGarden.Initialization.Service.Analyticks.Settings;
 using Core.HyperEngine.Scripts.Engine;
 using Infra.Core;
 using UnityEngine;
 using Xunit;
-using Zenject;
 
 /// <summary>
 /// The tile builder, out of coins, share, tutorial and pan/pinch jobs, played through the
@@ -22,27 +19,14 @@ public class PlayCTests : IDisposable
     private const string Button = "click Lobby/BlockSelectorView/_blockButtonContainer/BlockButton(Clone)";
     private const string Overview = "click Lobby/MapsOverviewScreen/_content/MapPreview(Clone)/_button";
 
-    private ServerStandIn _server = new ServerStandIn(ServerStandIn.FreePort());
+    private readonly ServerStandIn _server = new ServerStandIn(ServerStandIn.FreePort());
 
     public PlayCTests() =>
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", Directory.CreateTempSubdirectory("playc-tests").FullName);
 
-    public void Dispose() => _server?.Dispose();
+    public void Dispose() => _server.Dispose();
 
-    /// <summary>Boots the program against the server stand-in, runs the commands, then `screen`.</summary>
-    private string Play(params string[] commands)
-    {
-        EnginePlayer.Reset();
-        ProjectContext.Reset();
-        PlayerProgression.SetPlayerProgressData(null);
-        ((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings))).ServerUrl = _server?.Url ?? "http://127.0.0.1:1";
-        ((AnalyticsSettings)EnginePlayer.LoadAsset(typeof(AnalyticsSettings))).EndpointUrl = (_server?.Url ?? "http://127.0.0.1:1") + "/analytics";
-        GamePlayer.Boot();
-        var output = new StringWriter();
-        foreach (var command in commands.Append("screen"))
-            GamePlayer.Execute(command, output);
-        return output.ToString();
-    }
+    private string Play(params string[] commands) => _server.Play(commands);
 
     /// <summary>A player past the tutorial and the terms, with that many coins, in map_1's first tile.</summary>
     private static string[] InFirstTile(double coins)
@@ -105,7 +89,6 @@ public class PlayCTests : IDisposable
         var commands = InFirstTile(coins: 500).Concat(LowerRows).ToArray();
         Play(commands);
         _server.Dispose();
-        _server = null;
         GamePlayer.Execute("click Lobby/TileBackButtonView/_button", TextWriter.Null);
         GamePlayer.Run(1);
 

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using ColorGarden;
-using ColorGarden.Communication;
-using ColorGarden.Initialization.Service.Analyticks.Settings;
 using ColorGarden.Player;
 using Core.HyperEngine.Scripts.Engine;
 using Infra.Core;
@@ -31,23 +29,7 @@ public class StartTests : IDisposable
 
     public void Dispose() => _server.Dispose();
 
-    /// <summary>
-    /// Starts the program as its start command does, its settings pointing at the server stand-in,
-    /// runs the commands and returns what they and a last `screen` print.
-    /// </summary>
-    private string Play(params string[] commands)
-    {
-        EnginePlayer.Reset();
-        ProjectContext.Reset();
-        PlayerProgression.SetPlayerProgressData(null);
-        ((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings))).ServerUrl = _server.Url;
-        ((AnalyticsSettings)EnginePlayer.LoadAsset(typeof(AnalyticsSettings))).EndpointUrl = _server.Url + "/analytics";
-        GamePlayer.Boot();
-        var output = new StringWriter();
-        foreach (var command in commands.Append("screen"))
-            GamePlayer.Execute(command, output);
-        return output.ToString();
-    }
+    private string Play(params string[] commands) => _server.Play(commands);
 
     /// <summary>A player past the tutorial and the terms; map_2 (6 stars to unlock) is still locked.</summary>
     private static void Returning(int stars, int energy)

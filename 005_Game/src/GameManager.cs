@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Assets.Scripts;
@@ -126,67 +127,54 @@ public class GameManager : MonoSingleton<GameManager>, IGameManager
         }
     }
 
-    public int GetEnergyRVCounter(string mapId)
-    {
-        Data.EnergyRVCounters.TryGetValue(mapId, out int count);
-        return count;
-    }
+    public int GetEnergyRVCounter(string mapId) => ValueOf(Data.EnergyRVCounters, mapId);
 
-    public void UpdateEnergyRVCounter(int count, string mapId)
-    {
-        Data.EnergyRVCounters[mapId] = count;
-        Save();
-    }
+    public void UpdateEnergyRVCounter(int count, string mapId) => SetCounter(Data.EnergyRVCounters, count, mapId);
 
-    public DateTime GetNextRVEnergyDate(string mapId)
-    {
-        Data.NextEnergyRVDates.TryGetValue(mapId, out DateTime date);
-        return date;
-    }
+    public DateTime GetNextRVEnergyDate(string mapId) => ValueOf(Data.NextEnergyRVDates, mapId);
 
-    /// <summary>
-    /// Starts the wait after the day's last video: the counter starts again from zero.
-    /// </summary>
-    public void UpdateNextEnergyRVDate(DateTime nextDate, string mapId)
-    {
-        Data.NextEnergyRVDates[mapId] = nextDate;
-        Data.EnergyRVCounters[mapId] = 0;
-        Save();
-    }
+    public void UpdateNextEnergyRVDate(DateTime nextDate, string mapId) =>
+        SetNextDate(Data.NextEnergyRVDates, Data.EnergyRVCounters, nextDate, mapId);
 
     public bool IsEnergyRVAvailable(string mapId)
     {
         return GetNextRVEnergyDate(mapId) <= DateTime.Now;
     }
 
-    public int GetCoinsRVCounter(string mapId)
-    {
-        Data.CoinsRVCounters.TryGetValue(mapId, out int count);
-        return count;
-    }
+    public int GetCoinsRVCounter(string mapId) => ValueOf(Data.CoinsRVCounters, mapId);
 
-    public void UpdateCoinsRVCounter(int count, string mapId)
-    {
-        Data.CoinsRVCounters[mapId] = count;
-        Save();
-    }
+    public void UpdateCoinsRVCounter(int count, string mapId) => SetCounter(Data.CoinsRVCounters, count, mapId);
 
-    public DateTime GetNextRVCoinsDate(string mapId)
-    {
-        Data.NextCoinsRVDates.TryGetValue(mapId, out DateTime date);
-        return date;
-    }
+    public DateTime GetNextRVCoinsDate(string mapId) => ValueOf(Data.NextCoinsRVDates, mapId);
 
-    public void UpdateNextCoinsRVDate(DateTime nextDate, string mapId)
-    {
-        Data.NextCoinsRVDates[mapId] = nextDate;
-        Data.CoinsRVCounters[mapId] = 0;
-        Save();
-    }
+    public void UpdateNextCoinsRVDate(DateTime nextDate, string mapId) =>
+        SetNextDate(Data.NextCoinsRVDates, Data.CoinsRVCounters, nextDate, mapId);
 
     public bool IsCoinsRVAvailable(string mapId)
     {
         return GetNextRVCoinsDate(mapId) <= DateTime.Now;
+    }
+
+    /// <summary>The map's value, or the default for a map not seen yet.</summary>
+    private static T ValueOf<T>(Dictionary<string, T> values, string mapId)
+    {
+        values.TryGetValue(mapId, out T value);
+        return value;
+    }
+
+    private void SetCounter(Dictionary<string, int> counters, int count, string mapId)
+    {
+        counters[mapId] = count;
+        Save();
+    }
+
+    /// <summary>
+    /// Starts the wait after the day's last video: the counter starts again from zero.
+    /// </summary>
+    private void SetNextDate(Dictionary<string, DateTime> dates, Dictionary<string, int> counters, DateTime nextDate, string mapId)
+    {
+        dates[mapId] = nextDate;
+        SetCounter(counters, 0, mapId);
     }
 
     public bool GetIsNotifyMe()

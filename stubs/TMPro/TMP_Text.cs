@@ -17,25 +17,8 @@ namespace TMPro
 
     public class TextMeshPro : TMP_Text { }
 
-    public class TMP_InputField : Selectable
-    {
-        [System.Serializable] public class OnChangeEvent : UnityEvent<string> { }
-
-        private string _text = "";
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-
-        public string text
-        {
-            get => _text;
-            set
-            {
-                value ??= "";
-                if (_text == value) return;
-                _text = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-    }
+    /// <summary>Keeps its text and reports changes as the UI input field does.</summary>
+    public class TMP_InputField : InputField { }
 
     public static class TMP_TextUtilities
     {
