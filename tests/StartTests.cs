@@ -89,7 +89,9 @@ public class StartTests : IDisposable
         Assert.Contains("music Background", screen);
         Assert.Contains(Overview + "/_progress \"0/24\"", screen);
         Assert.Contains(Overview + "#2/_name \"Lakeside\"", screen);
-        Assert.Contains("StarBalance: 6", _server.WaitFor("analytics event Session_Start"));
+        var events = _server.WaitFor("analytics event Session_Start");
+        Assert.Contains("StarBalance: 6", events);
+        Assert.Contains("SessionNumber: 1", events);
         Assert.Contains("MapID: \"map_2\"", _server.WaitFor("analytics event Map_Unlocked"));
     }
 

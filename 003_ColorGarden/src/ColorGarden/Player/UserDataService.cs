@@ -39,7 +39,9 @@ namespace ColorGarden.Player
             }
             catch (Exception e)
             {
-                Debug.LogWarning($"Could not {what} the user data on the server: {e.Message}");
+                // A stopped caller only stops waiting: the request itself goes on.
+                if (!stopToken.IsCancellationRequested)
+                    Debug.LogWarning($"Could not {what} the user data on the server: {e.Message}");
                 return null;
             }
         }

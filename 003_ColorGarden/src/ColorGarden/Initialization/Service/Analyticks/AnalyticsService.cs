@@ -106,6 +106,8 @@ namespace ColorGarden.Initialization.Service.Analyticks
         public void SendSessionStartEvent(TileInventoryContainer tileInventoryContainer)
         {
             _sessionStartTime = Time.realtimeSinceStartup;
+            // Each start counts a session; every event after it carries the new number.
+            _userModel.SessionIndex++;
             Send(new AnalyticsEventStartSession { TileInventoryContainer = tileInventoryContainer });
         }
 
