@@ -41,8 +41,6 @@ namespace ColorGarden.Tutorial
         private readonly IAnalyticsService _analyticsService;
         private readonly TutorialView _tutorialView;
 
-        private LobbyData _data;
-
         public TutorialLobbyController(IGameManager gameManager, IGameLogicView gameLogicView, ISettingsPopup settingsPopup,
             IUserModel userModel, ITileManager tileManager, ILoadingScreenView loadingScreenView,
             InterstitialVideoReward interstitialVideoReward, ControllerFactory controllerFactory, IAudioManager audioManager,
@@ -63,12 +61,6 @@ namespace ColorGarden.Tutorial
         }
 
         private static TutorialBlocker Blocker => MonoSingleton<MainUI>.instance.TutorialBlocker;
-
-        protected override void SetArg(object arg)
-        {
-            base.SetArg(arg);
-            _data = arg as LobbyData;
-        }
 
         protected override void OnStart()
         {
@@ -166,19 +158,20 @@ namespace ColorGarden.Tutorial
             switch (nextStep?.Index)
             {
                 case TutorialStepId.LOBBY_CHOOSE_TILE:
-                    routine = Step_ChooseTile();
+                    routine = After(0.5f, Step_ChooseTile);
                     break;
                 case TutorialStepId.LOBBY_GALLERY_USING:
-                    routine = Step_OpenGallery();
+                    routine = After(0.5f, Step_OpenGallery);
                     break;
                 case TutorialStepId.LOBBY_GO_TO_TILE_FROM_GALLERY:
-                    routine = Step_GoToTileFromGallery();
+                    // The gallery adds its tiles one by one, so the hint waits until they are there.
+                    routine = After(1f, Step_GoToTileFromGallery);
                     break;
                 case TutorialStepId.LOBBY_NAVIGATE_TO_MAPS_OVERVIEW:
-                    routine = Step_NavigateToMapsOverview();
+                    routine = After(0.5f, Step_NavigateToMapsOverview);
                     break;
                 case TutorialStepId.LOBBY_CHOOSE_MAP_ON_OVERVIEW:
-                    routine = Step_ChooseMapOnOverview();
+                    routine = After(0.5f, Step_ChooseMapOnOverview);
                     break;
                 default:
                     // The player plays freely until the step due completes elsewhere.
@@ -190,6 +183,16 @@ namespace ColorGarden.Tutorial
             {
                 _tutorialView.StartCoroutine(routine);
             }
+        }
+
+        /// <summary>
+        /// Runs the step after the delay, unless the lobby has stopped by then.
+        /// </summary>
+        private IEnumerator After(float seconds, Action step)
+        {
+            yield return new WaitForSeconds(seconds);
+            if (!StopToken.IsCancellationRequested)
+                step();
         }
 
         private void CompleteStep()
@@ -218,24 +221,16 @@ namespace ColorGarden.Tutorial
                 .FirstOrDefault();
         }
 
-        private IEnumerator Step_ChooseTile()
+        private void Step_ChooseTile()
         {
-            yield return new WaitForSeconds(0.5f);
-            if (StopToken.IsCancellationRequested)
-                yield break;
-
             // Only the top bar is blocked, so the player taps the tile on the map.
             Vector2Int coords = NextTileToColour();
             Blocker.BlockTopBar();
             Blocker.TutorialHand.SetTipOn(TileManager.instance.GetTileByCoord(coords.x, coords.y).transform.position, -45, Vector3.zero);
         }
 
-        private IEnumerator Step_OpenGallery()
+        private void Step_OpenGallery()
         {
-            yield return new WaitForSeconds(0.5f);
-            if (StopToken.IsCancellationRequested)
-                yield break;
-
             Blocker.BlockAllElse(_galleryButton.RectTransform, () =>
             {
                 Blocker.TutorialHand.SetTipActive(false);
@@ -246,13 +241,8 @@ namespace ColorGarden.Tutorial
             Blocker.TutorialHand.SetTipOn(_galleryButton.RectTransform.position, 180, new Vector3(0, 0.75f, 0));
         }
 
-        private IEnumerator Step_GoToTileFromGallery()
+        private void Step_GoToTileFromGallery()
         {
-            // The gallery adds its tiles one by one, so the hint waits until they are there.
-            yield return new WaitForSeconds(1f);
-            if (StopToken.IsCancellationRequested)
-                yield break;
-
             Vector2Int coords = NextTileToColour();
             RectTransform tileButton = GalleryUI.instance.GetButtonOf(coords);
             Blocker.BlockAllElse(tileButton, () =>
@@ -264,12 +254,8 @@ namespace ColorGarden.Tutorial
             Blocker.TutorialHand.SetTipOn(tileButton.position, -60, new Vector3(-1.2f, -0.8f, 0));
         }
 
-        private IEnumerator Step_NavigateToMapsOverview()
+        private void Step_NavigateToMapsOverview()
         {
-            yield return new WaitForSeconds(0.5f);
-            if (StopToken.IsCancellationRequested)
-                yield break;
-
             RectTransform mapsButton = _bottomPanelTutorial.MapsOverviewButtonTransform;
             Blocker.BlockAllElse(mapsButton, () =>
             {
@@ -285,12 +271,8 @@ namespace ColorGarden.Tutorial
         /// Points at the map after the tutorial's; the preview takes the tap itself, and the step
         /// completes once the picked map has loaded.
         /// </summary>
-        private IEnumerator Step_ChooseMapOnOverview()
+        private void Step_ChooseMapOnOverview()
         {
-            yield return new WaitForSeconds(0.5f);
-            if (StopToken.IsCancellationRequested)
-                yield break;
-
             var preview = _mapsOverviewScreen.GetMapAt(Math.Min(1, _gameModel.GameData.maps.Count - 1)).transform as RectTransform;
             Blocker.BlockAllElse(preview);
             Blocker.TutorialHand.SetTipOn(preview.position, 180, new Vector3(0, 0.75f, 0));

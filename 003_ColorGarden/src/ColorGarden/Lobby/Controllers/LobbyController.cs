@@ -38,7 +38,7 @@ public class LobbyController : ControllerWithResultBase<LobbyResult>
 
 	private ControllerBase _currentController;
 
-	private LobbyData _data;
+	protected LobbyData _data;
 
 	private readonly InterstitialVideoReward _interstitialVideoReward;
 
