@@ -28,11 +28,6 @@ namespace Assets.Scripts
 
         private readonly List<TileBlockView> _blocks = new List<TileBlockView>();
 
-        /// <summary>
-        /// Uncoloured blocks left per block id and row.
-        /// </summary>
-        private readonly Dictionary<(int id, int height), int> _requirements = new Dictionary<(int id, int height), int>();
-
         private int _selectedBlockId;
 
         public List<BlockData> BlocksMetadata => _blocksLib.BlockList;
@@ -89,12 +84,6 @@ namespace Assets.Scripts
                         block.Clicked += OnBlockClicked;
                         block.PointerDown += OnBlockPointerDown;
                         _blocks.Add(block);
-
-                        if (!isColored)
-                        {
-                            _requirements.TryGetValue((blockData.Id, y), out int left);
-                            _requirements[(blockData.Id, y)] = left + 1;
-                        }
                     }
                 }
             }
@@ -124,23 +113,21 @@ namespace Assets.Scripts
             }
         }
 
+        /// <summary>
+        /// True when no block of this id is left uncoloured on this row.
+        /// </summary>
         public bool IsCompletedBlock(int blockId, int height)
         {
-            return !_requirements.TryGetValue((blockId, height), out int left) || left == 0;
+            return !_blocks.Any(b => b.Id == blockId && b.Coord.y == height && !b.IsColored);
         }
 
         /// <summary>
-        /// Counts one more block of this id coloured on this row; true when it was the row's last.
+        /// Called once a block of this id on this row is coloured; true when it was the row's last.
+        /// Only uncoloured blocks are passed on to be coloured, so each block counts once.
         /// </summary>
         public bool ReduceRequirementOfType(int blockId, int height)
         {
-            if (!_requirements.TryGetValue((blockId, height), out int left) || left == 0)
-            {
-                return false;
-            }
-
-            _requirements[(blockId, height)] = --left;
-            return left == 0;
+            return IsCompletedBlock(blockId, height);
         }
 
         /// <summary>
@@ -187,7 +174,6 @@ namespace Assets.Scripts
             }
 
             _blocks.Clear();
-            _requirements.Clear();
         }
 
         protected override void InternalInit()
