@@ -82,12 +82,14 @@ public static class GamePlayer
         Set(overview, "_configuration", configuration);
         context.ScriptableObjectInstallers.AddRange(new ScriptableObjectInstaller[] { atoB, overview });
 
-        Set(View<BlockManager>(root), "_blockPrefab", EnginePlayer.Prefab("Block").AddComponent<TileBlockView>());
+        var blockManager = View<BlockManager>(root);
+        Set(blockManager, "_blockPrefab", EnginePlayer.Prefab("Block").AddComponent<TileBlockView>());
         var logic = View<GameLogic>(root);
         logic._gameData = Resources.Load<TextAsset>("GameData");
         logic.WorldsAccess = new[] { "map_1", "map_2" }
             .Select(id => new GameLogic.WorldAccess { Id = id, JsonAsset = Resources.Load<TextAsset>("Maps/" + id) }).ToArray();
-        Set(View<TileManager>(root), "_tilePrefab", EnginePlayer.Prefab("Tile").AddComponent<TileView>());
+        var tileManager = View<TileManager>(root);
+        Set(tileManager, "_tilePrefab", EnginePlayer.Prefab("Tile").AddComponent<TileView>());
         var preview = EnginePlayer.Prefab("TilePreview").AddComponent<TilePreview>();
         Array<Image>(preview, "_progressObjects", 3);
         var gallery = View<GalleryUI>(root);
@@ -102,12 +104,12 @@ public static class GamePlayer
             View(type, root);
         // Pan moves the world map's tile container and pinch scales the scene's canvas; on the tile,
         // pinch scales the blocks' container.
-        var tileManager = root.gameObject.GetComponentsInChildren<TileManager>()[0];
-        Set(tileManager, "_tileContainer", Child(tileManager.transform, "_tileContainer").transform);
-        Set(root.gameObject.GetComponentsInChildren<Panner>()[0], "_target", Field(tileManager, "_tileContainer").GetValue(tileManager));
+        var tiles = Child(tileManager.transform, "_tileContainer").transform;
+        Set(tileManager, "_tileContainer", tiles);
+        Set(root.gameObject.GetComponentsInChildren<Panner>()[0], "_target", tiles);
         root.gameObject.GetComponentsInChildren<PinchZoom>()[0].canvas = root.GetComponent<Canvas>();
-        var blockManager = root.gameObject.GetComponentsInChildren<BlockManager>()[0];
-        Set(blockManager, "_blocksContainer", Child(blockManager.transform, "_blocksContainer", false).transform);
+        var blocks = (RectTransform)Child(blockManager.transform, "_blocksContainer", false).transform;
+        Set(blockManager, "_blocksContainer", blocks);
         var mainUI = View<MainUI>(root);
         Set(mainUI, "_tutorialBlocker", View<TutorialBlocker>(mainUI.transform, false));
         // The top panel's coins and energy sit in the containers it shows and hides.
@@ -148,7 +150,6 @@ public static class GamePlayer
             if (id == "PurchaseVIPStore") Set(view, "_isVipStore", true);
         }
         // On the tile, the builder's scroll rect moves the blocks' container and its zoom scales it.
-        var blocks = (RectTransform)Field(blockManager, "_blocksContainer").GetValue(blockManager);
         var builderView = root.gameObject.GetComponentsInChildren<TileBuilderView>(true)[0];
         Set(builderView, "_tileBuilderZoom", blocks.gameObject.AddComponent<TileBuilderZoom>());
         var scroll = Child(builderView.transform, "_scrollRect").AddComponent<TileBuilderScrollRect>();
