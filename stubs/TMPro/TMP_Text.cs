@@ -15,8 +15,6 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TextMeshPro : TMP_Text { }
-
     /// <summary>Keeps its text and reports changes as the UI input field does.</summary>
     public class TMP_InputField : InputField { }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's animation components: the legacy Animation with its
-// AnimationStates, and Animator with its parameters and StateMachineBehaviours. No clip data
+// AnimationStates, and Animator with its StateMachineBehaviours. No clip data
 // exists: a state's length is 0 unless set; Animator.Play moves to the named state, calling its
 // behaviours' OnStateExit for the state left and OnStateEnter for the state entered.
 using System.Collections.Generic;
@@ -18,24 +18,15 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
 
-        private string _playing;
-
         public AnimationState this[string name] =>
             _states.TryGetValue(name, out var state) ? state : _states[name] = new AnimationState();
 
-        public bool Play(string animation)
-        {
-            _playing = animation;
-            return true;
-        }
-
-        public bool IsPlaying(string name) => _playing == name;
+        public bool Play(string animation) => true;
     }
 
     public struct AnimatorStateInfo
     {
         internal string Name;
-        public int shortNameHash => Animator.StringToHash(Name);
         public bool IsName(string name) => name == Name;
     }
 
@@ -47,7 +38,6 @@ namespace UnityEngine
 
     public sealed class Animator : Behaviour
     {
-        private readonly Dictionary<int, object> _parameters = new Dictionary<int, object>();
         private string _state;
 
         /// <summary>Stand-in only: the behaviours on the states (its controller asset's, under Unity).</summary>
@@ -63,11 +53,8 @@ namespace UnityEngine
             }
         }
 
-        public void SetBool(int id, bool value) => _parameters[id] = value;
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
-        public void SetTrigger(string name) => _parameters[StringToHash(name)] = true;
-
-        public bool GetBool(string name) => _parameters.TryGetValue(StringToHash(name), out var v) && (bool) v;
+        public void SetBool(int id, bool value) { }
+        public void SetTrigger(string name) { }
 
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour => behaviours.OfType<T>().ToArray();
 

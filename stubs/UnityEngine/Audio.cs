@@ -11,7 +11,6 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
@@ -26,7 +25,6 @@ namespace UnityEngine
         }
 
         public void Stop() => _playingUntil = float.NegativeInfinity;
-        public void Pause() => Stop();
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {

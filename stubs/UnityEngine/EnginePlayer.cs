@@ -35,10 +35,8 @@ namespace UnityEngine
         private static readonly List<GameObject> BuildPrefabs = new List<GameObject>();
         private static readonly Dictionary<int, (string name, Action<Scene> build)> Registrations = new Dictionary<int, (string, Action<Scene>)>();
         private static readonly List<SceneData> Loaded = new List<SceneData>();
-        private static readonly Dictionary<Type, ScriptableObject> Assets = new Dictionary<Type, ScriptableObject>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> Messages = new Dictionary<(Type, string, int), MethodInfo>();
         private static EngineContext _context = new EngineContext();
-        private static Thread _mainThread;
         private static SceneData _active, _dontDestroyOnLoad, _building;
         private static int _deferring;
         private static string _assetsPath;
@@ -55,7 +53,7 @@ namespace UnityEngine
         public static event Action<Scene> SceneBuilt;
 
         /// <summary>Game time each Frame adds (before Time.timeScale).</summary>
-        public static float FrameSeconds { get; set; } = 1 / 30f;
+        private const float FrameSeconds = 1 / 30f;
 
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; private set; }
@@ -80,7 +78,6 @@ namespace UnityEngine
         /// <summary>Sets the engine's SynchronizationContext on the current thread, which becomes the main thread.</summary>
         public static void Install()
         {
-            _mainThread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(_context);
         }
 
@@ -148,7 +145,6 @@ namespace UnityEngine
             BuildPrefabs.Clear();
             Registrations.Clear();
             Loaded.Clear();
-            Assets.Clear();
             _active = _dontDestroyOnLoad = _building = null;
             _deferring = 0;
             _assetsPath = null;
@@ -156,7 +152,6 @@ namespace UnityEngine
             Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0;
             Time.frameCount = 0;
             Time.timeScale = 1;
-            FrameSeconds = 1 / 30f;
             QuitRequested = false;
             DebugBuild = false;
             PlayerPrefs.ForgetCache();
@@ -671,20 +666,14 @@ namespace UnityEngine
         // ---- assets ----
 
         /// <summary>The ScriptableObject asset of that type from Assets/&lt;TypeName&gt;.json (one per type), or null when there is no file.</summary>
-        public static ScriptableObject LoadAsset(Type type)
-        {
-            if (Assets.TryGetValue(type, out var asset)) return asset;
-            var file = Path.Combine(AssetsPath, type.Name + ".json");
-            Assets[type] = null;
-            return File.Exists(file) ? ReadAsset(type, file, read => Assets[type] = read) : null;
-        }
+        public static ScriptableObject LoadAsset(Type type) => (ScriptableObject)Resources.Load(type.Name, type);
 
         /// <summary>Reads the asset as JsonUtility.FromJsonOverwrite does and fills its own empty serialized fields.</summary>
-        internal static ScriptableObject ReadAsset(Type type, string file, Action<ScriptableObject> created = null)
+        internal static ScriptableObject ReadAsset(Type type, string file, Action<ScriptableObject> created)
         {
             var asset = (ScriptableObject)Activator.CreateInstance(type, true);
             asset.name = Path.GetFileNameWithoutExtension(file);
-            created?.Invoke(asset);
+            created(asset);
             JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
             FillFields(asset, null, 0, new Fill());
             SendMessage(asset, "Awake");
@@ -711,18 +700,6 @@ namespace UnityEngine
             private readonly ConcurrentQueue<(SendOrPostCallback, object)> _queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
 
             public override void Post(SendOrPostCallback d, object state) => _queue.Enqueue((d, state));
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                if (Thread.CurrentThread == _mainThread)
-                {
-                    d(state);
-                    return;
-                }
-                using var done = new ManualResetEventSlim();
-                Post(s => { try { d(s); } finally { done.Set(); } }, state);
-                done.Wait();
-            }
 
             public override SynchronizationContext CreateCopy() => this;
 

@@ -35,11 +35,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f,
             uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight) =>
-            new Sprite { texture = texture, rect = rect };
+            new Sprite { texture = texture };
 
         // The blank placeholder for missing sprite art.
         internal static Sprite Blank() => Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.one / 2);

@@ -117,7 +117,8 @@ namespace UnityEngine
             var file = new[] { ".json", ".txt", "" }.Select(ext => Path.Combine(EnginePlayer.AssetsPath, path + ext)).FirstOrDefault(File.Exists);
             Object asset = null;
             if (typeof(ScriptableObject).IsAssignableFrom(type))
-                asset = file is null ? null : EnginePlayer.ReadAsset(type, file);
+                // Kept before it is read, so an asset that refers to its own type gets itself.
+                asset = file is null ? null : EnginePlayer.ReadAsset(type, file, read => _loaded[(path, type)] = read);
             else if (type.GetConstructor(new[] { typeof(string) }) is { } textConstructor)
                 asset = file is null ? null : (Object)textConstructor.Invoke(new object[] { File.ReadAllText(file) });
             else if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's WWW request, as the analytics sender uses it: constructing it
-// with post data starts a real HTTP POST in the background; isDone, error and text report it.
+// with post data starts a real HTTP POST in the background; isDone and error report it.
 using System;
 using System.Net.Http;
 using System.Threading;
@@ -12,7 +12,6 @@ namespace UnityEngine
         private readonly CancellationTokenSource _cancel = new CancellationTokenSource();
         private volatile bool _isDone;
         private volatile string _error;
-        private volatile string _text = "";
 
         public WWW(string url, byte[] postData)
         {
@@ -21,7 +20,6 @@ namespace UnityEngine
 
         public bool isDone => _isDone;
         public string error => _error;
-        public string text => _text;
 
         private async void Post(string url, byte[] postData)
         {
@@ -30,7 +28,6 @@ namespace UnityEngine
                 using var content = new ByteArrayContent(postData);
                 content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
                 using var response = await Client.PostAsync(url, content, _cancel.Token).ConfigureAwait(false);
-                _text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                 if (!response.IsSuccessStatusCode)
                     _error = $"{(int) response.StatusCode} {response.ReasonPhrase}";
                 _isDone = true;

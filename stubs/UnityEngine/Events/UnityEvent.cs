@@ -11,14 +11,12 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> Listeners = new List<Delegate>();
-        public void RemoveAllListeners() => Listeners.Clear();
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Listeners.Add(call);
-        public void RemoveListener(UnityAction call) => Listeners.Remove(call);
         public void Invoke()
         {
             foreach (UnityAction call in Listeners.ToArray()) call();
@@ -29,7 +27,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Listeners.Remove(call);
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in Listeners.ToArray()) call(arg0);
