@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using ApiCommunication.API.Infra;
 using ApiCommunication.API.Infra.Conveyor;
 using Assets.Core.HyperEngine.Scripts.Meta;
+using ColorGarden;
 using ColorGarden.Authentication.Api;
 using ColorGarden.Communication;
 using ColorGarden.Communication.Authentication.Login;
@@ -18,6 +19,7 @@ using ColorGarden.Initialization.Service.Analyticks;
 using ColorGarden.Initialization.Service.Analyticks.Settings;
 using ColorGarden.Installers;
 using ColorGarden.Player;
+using Core.HyperEngine.Scripts.Engine;
 using Game.Scripts.Model;
 using Infra.Core;
 using JellyCommunication.WebGateway;
@@ -86,6 +88,20 @@ internal sealed class ServerStandIn : IDisposable
             Thread.Sleep(10);
         }
         throw new TimeoutException($"The server never printed '{text}'");
+    }
+
+    /// <summary>
+    /// Seeds a player for the program's next start: that data with map_1 (Meadow) unlocked, then what
+    /// setup adds, past the terms.
+    /// </summary>
+    public static PlayerProgressData Seed(PlayerProgressData data, Action<PlayerProgressData> setup = null)
+    {
+        EnginePlayer.Reset();
+        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
+        setup?.Invoke(data);
+        PlayerProgression.SetPlayerProgressData(data);
+        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
+        return data;
     }
 
     /// <summary>Starts the program against this server; returns what the commands and a last `screen` print.</summary>

@@ -4,9 +4,7 @@ using System.Linq;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Billing;
 using ColorGarden;
-using Core.HyperEngine.Scripts.Engine;
 using Game.Scripts.UI.GameTopPanel;
-using Infra.Core;
 using UnityEngine;
 using Xunit;
 
@@ -27,24 +25,15 @@ public class PlayATests : IDisposable
     public PlayATests() =>
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", Directory.CreateTempSubdirectory("play-a").FullName);
 
-    public void Dispose()
-    {
-        try { _server.Dispose(); }
-        catch (InvalidOperationException) { } // already stopped by the test
-    }
+    public void Dispose() => _server.Dispose();
 
     /// <summary>A returning player's data (terms accepted, no tutorial) as the setup leaves it.</summary>
     private static PlayerProgressData Returning(int energy, Action<PlayerProgressData> setup = null)
     {
-        EnginePlayer.Reset();
         var data = new PlayerProgressData { TutorialActive = false, CachedId = 1 };
         data.GameWealth.PaidCoins = new PaidCoins { Amount = 100, LastAccumulationCoinsDate = DateTime.Now.AddHours(1) };
         data.GameWealth.BlockEnergy = new BlockEnergy { Amount = energy, UpdateDate = DateTime.Now.AddHours(1) };
-        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
-        setup?.Invoke(data);
-        PlayerProgression.SetPlayerProgressData(data);
-        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
-        return data;
+        return ServerStandIn.Seed(data, setup);
     }
 
     private string Play(params string[] commands) => _server.Play(commands);

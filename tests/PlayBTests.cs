@@ -5,10 +5,8 @@ using Assets.Core.HyperEngine.Scripts.Meta;
 using ColorGarden;
 using ColorGarden.Communication;
 using ColorGarden.Lobby.Controllers;
-using Core.HyperEngine.Scripts.Engine;
 using Game.Scripts.Data;
 using Infra.AudioManager;
-using Infra.Core;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -40,14 +38,10 @@ public class PlayBTests : IDisposable
     /// <summary>A returning player's data: terms accepted, no tutorial, 100 coins and 5 energy.</summary>
     private static void Returning(Action<PlayerProgressData> setup = null)
     {
-        EnginePlayer.Reset();
         var data = new PlayerProgressData { TutorialActive = false };
         data.GameWealth.PaidCoins = new PaidCoins { Amount = 100, LastAccumulationCoinsDate = DateTime.Now.AddHours(1) };
         data.GameWealth.BlockEnergy = new BlockEnergy { Amount = 5, UpdateDate = DateTime.Now.AddHours(1) };
-        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
-        setup?.Invoke(data);
-        PlayerProgression.SetPlayerProgressData(data);
-        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
+        ServerStandIn.Seed(data, setup);
     }
 
     private string Play(params string[] commands) => _server.Play(commands);

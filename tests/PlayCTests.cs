@@ -3,8 +3,6 @@ using System.IO;
 using System.Linq;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using ColorGarden;
-using Core.HyperEngine.Scripts.Engine;
-using Infra.Core;
 using UnityEngine;
 using Xunit;
 
@@ -31,13 +29,10 @@ public class PlayCTests : IDisposable
     /// <summary>A player past the tutorial and the terms, with that many coins, in map_1's first tile.</summary>
     private static string[] InFirstTile(double coins)
     {
-        EnginePlayer.Reset();
         var data = new PlayerProgressData { TutorialActive = false };
         data.GameWealth.BlockEnergy = new BlockEnergy { Amount = 5, UpdateDate = DateTime.Now.AddHours(1) };
         data.GameWealth.PaidCoins = new PaidCoins { Amount = coins, LastAccumulationCoinsDate = DateTime.Now.AddHours(1) };
-        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
-        PlayerProgression.SetPlayerProgressData(data);
-        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
+        ServerStandIn.Seed(data);
         return new[] { "wait 1", Overview, "wait 1", "click Lobby/TileManager/_tileContainer/WorldTile[0,0]",
             "click Lobby/SpentEnergyForColorTilePopup/_submitButton" };
     }
@@ -59,20 +54,15 @@ public class PlayCTests : IDisposable
         Assert.Contains(Blocks + "Block[7,0,1]/_image [image grass tinted]", start);
         Assert.DoesNotContain("Block[7,1,1]", start.Split("scene ").Last());
 
-        var output = new StringWriter();
-        foreach (var command in LowerRows.Take(3).Append("screen")) GamePlayer.Execute(command, output);
-        Assert.Contains(Blocks + "Block[7,0,1]/_image [image grass]", output.ToString());
+        Assert.Contains(Blocks + "Block[7,0,1]/_image [image grass]", ServerStandIn.Then(LowerRows.Take(3).ToArray()));
         Assert.Equal(1, FirstTile().BlocksAlreadyDrawn.Count);
-        foreach (var command in LowerRows.Skip(3).Append("screen")) GamePlayer.Execute(command, output);
-        var lower = output.ToString().Split("scene ").Last();
+        var lower = ServerStandIn.Then(LowerRows.Skip(3).ToArray()).Split("scene ").Last();
         Assert.Contains("Lobby/TopPanelView/_starsView/_starsText \"1\"", lower);
         Assert.Contains("_priceLabel \"10\"", lower);
 
         // One tree is half of the top row: the second star, and 10 coins paid once for a double tap.
-        foreach (var command in new[] { Button, "click " + Blocks + "Block[3,2,6]", "click " + Blocks + "Block[3,2,6]", "wait 2", "screen",
-                     Button + "#2", "click " + Blocks + "Block[3,2,3]", "wait 2", "screen", "click Lobby/TileBackButtonView/_button", "wait 1", "screen" })
-            GamePlayer.Execute(command, output);
-        var screens = output.ToString().Split("scene ");
+        var screens = ServerStandIn.Then(Button, "click " + Blocks + "Block[3,2,6]", "click " + Blocks + "Block[3,2,6]", "wait 2", "screen",
+            Button + "#2", "click " + Blocks + "Block[3,2,3]", "wait 2", "screen", "click Lobby/TileBackButtonView/_button", "wait 1").Split("scene ");
         Assert.Contains("_starsText \"2\"", screens[^3]);
         Assert.Contains("_coinAmountLabel \"490\"", screens[^3]);
         Assert.Contains("_starsText \"3\"", screens[^2]);
@@ -171,16 +161,13 @@ public class PlayCTests : IDisposable
     public void Tutorial_LobbySteps_BackFromTheSecondTile_TheGalleryAndItsNextTile_ThenTheMapsButton_OnceTheMapIsDone()
     {
         const string hole = "click Lobby/MainUI/TutorialBlocker/_hole";
-        EnginePlayer.Reset();
         var data = new PlayerProgressData { TutorialStep = 5, LastMapPlayed = "map_1" };
         data.GameWealth.BlockEnergy = new BlockEnergy { Amount = 5, UpdateDate = DateTime.Now.AddHours(1) };
-        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
         // The tutorial's two by two corner of the map is coloured.
         foreach (var (x, y) in new[] { (0, 0), (0, 1), (1, 0), (1, 1) })
             data.TilesPersistency.AddTile(new TileState
                 { MapId = "map_1", Coords = new Coords2D { x = x, y = y }, EarnedStars = 3, CompletedHight = 3, IsBoughtByEnergy = true });
-        PlayerProgression.SetPlayerProgressData(data);
-        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
+        ServerStandIn.Seed(data);
 
         var screens = Play("wait 2", "click Lobby/TileManager/_tileContainer/WorldTile[1,0]", "wait 1", "click Lobby/TileBackButtonView/_button",
             "wait 2", "screen", hole, "wait 2", "screen", hole, "wait 1", "screen", "click Lobby/TileBackButtonView/_button", "wait 2", "screen",
@@ -200,11 +187,7 @@ public class PlayCTests : IDisposable
     [Fact]
     public void Tutorial_EndsWhenTheMapPickedOnTheOverviewHasLoaded()
     {
-        EnginePlayer.Reset();
-        var data = new PlayerProgressData { TutorialStep = 10 };
-        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
-        PlayerProgression.SetPlayerProgressData(data);
-        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
+        ServerStandIn.Seed(new PlayerProgressData { TutorialStep = 10 });
 
         var screen = Play("wait 2", "click Lobby/MapsOverviewScreen/_content/MapPreview(Clone)#2/_button", "wait 2");
 

@@ -34,34 +34,25 @@ public class StartTests : IDisposable
     /// <summary>A player past the tutorial and the terms; map_2 (6 stars to unlock) is still locked.</summary>
     private static void Returning(int stars, int energy)
     {
-        EnginePlayer.Reset();
         var data = new PlayerProgressData { TutorialActive = false, StarsCollected = stars };
         data.GameWealth.BlockEnergy = new BlockEnergy { Amount = energy, UpdateDate = DateTime.Now.AddHours(1) };
-        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_1", MapName = "Meadow", IsMapUnlocked = true });
-        data.WorldsPersistence.AddWorld(new WorldState { MapId = "map_2", MapName = "Lakeside", RequiredStars = 6 });
-        PlayerProgression.SetPlayerProgressData(data);
-        new PlayerPrefsLocalStorage().SetData(AppConstants.TermsAgreement, true);
+        ServerStandIn.Seed(data, seeded =>
+            seeded.WorldsPersistence.AddWorld(new WorldState { MapId = "map_2", MapName = "Lakeside", RequiredStars = 6 }));
     }
 
     [Fact]
-    public void FirstStart_ShowsTheTerms_AgreeingIsKeptAndReported_SecondStartSkipsThem()
+    public void FirstStart_ShowsTheTerms_AgreeingIsKeptAndReported_GetsTheStartEnergy_SecondStartSkipsThem_ALaterStartTakesTheServerCopyOnlyWhenNewer()
     {
         var first = Play("wait 2", "screen", "click Load/TermsPopup/_agreeButton", "wait 2");
 
         Assert.Contains("Load/TermsPopup/_agreeButton [button]", first);
         Assert.Contains("PrivacyPolicyLink: \"http://127.0.0.1:5080/privacy\"", _server.WaitFor("analytics event GDPR"));
         Assert.True(new PlayerPrefsLocalStorage().GetData<bool>(AppConstants.TermsAgreement));
+        Assert.Contains("EnergyAmount: 5", _server.WaitFor("analytics event Energy_Update"));
 
         var second = Play("screen");
         Assert.DoesNotContain("TermsPopup", second);
         Assert.Equal(1, _server.Count("analytics event GDPR"));
-    }
-
-    [Fact]
-    public void FirstLaunch_GetsTheStartEnergy_ALaterStartTakesTheServerCopyOnlyWhenNewer()
-    {
-        Play("wait 2", "click Load/TermsPopup/_agreeButton", "wait 2");
-        Assert.Contains("EnergyAmount: 5", _server.WaitFor("analytics event Energy_Update"));
         var local = PlayerProgression.GetPlayerProgress();
 
         // The same player's copy on the server: kept below the local counter, then above it.
