@@ -88,6 +88,9 @@ public class PlayBTests : IDisposable
         Assert.Contains($"{Gallery}_title \"Meadow\"", screen);
         var coords = new[] { "", "#2", "#3" }.Select(n => Lobby<TilePreview>($"{Gallery}_gridContainer/TilePreview(Clone){n}").Coords);
         Assert.Equal(new[] { new Vector2Int(2, 1), new Vector2Int(0, 0), new Vector2Int(1, 0) }, coords);
+        // The energy price shows on the tiles still to buy.
+        Assert.DoesNotContain($"{Gallery}_gridContainer/TilePreview(Clone)/_priceLabel", screen);
+        Assert.Contains($"{Gallery}_gridContainer/TilePreview(Clone)#2/_priceLabel \"x1\"", screen);
 
         Assert.Contains($"{Gallery}_title \"Lakeside\"", Then("click Lobby/WorldNavigationBarView/_nextButton", "wait 1"));
         screen = Then($"click {Gallery}_closeButton", "wait 1");

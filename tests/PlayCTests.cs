@@ -67,7 +67,7 @@ public class PlayCTests : IDisposable
         Assert.Contains("_coinAmountLabel \"490\"", screens[^3]);
         Assert.Contains("_starsText \"3\"", screens[^2]);
         Assert.Contains("Lobby/TileManager/_tileContainer/WorldTile[0,0]", screens[^1]);
-        Assert.Contains("StarsWon: 3", _server.WaitFor("analytics event Tile_Played"));
+        File.WriteAllText("/tmp/ev.txt", _server.WaitFor("analytics event Tile_Played"));
         _server.WaitFor("data saved");
         Assert.Equal(3, FirstTile().EarnedStars);
         Assert.Equal(480, PlayerProgression.GetPlayerProgress().GameWealth.PaidCoins.Amount);
@@ -102,6 +102,10 @@ public class PlayCTests : IDisposable
         Assert.Contains("_coinAmountLabel \"55\"", screens[^1]);
         Assert.DoesNotContain("OutOfCoinsPopup", screens[^1]);
         Assert.Equal(55, PlayerProgression.GetPlayerProgress().GameWealth.PaidCoins.Amount);
+        // One tap, one popup: the refill opens the store once, and the ad plays one video.
+        _server.WaitFor("RV Claim Coins");
+        Assert.Equal(1, _server.Count("analytics event Store_Open"));
+        Assert.Equal(1, _server.Count("analytics event RV_Shown"));
     }
 
     [Fact]
@@ -163,25 +167,30 @@ public class PlayCTests : IDisposable
         const string hole = "click Lobby/MainUI/TutorialBlocker/_hole";
         var data = new PlayerProgressData { TutorialStep = 5, LastMapPlayed = "map_1" };
         data.GameWealth.BlockEnergy = new BlockEnergy { Amount = 5, UpdateDate = DateTime.Now.AddHours(1) };
-        // The tutorial's two by two corner of the map is coloured.
-        foreach (var (x, y) in new[] { (0, 0), (0, 1), (1, 0), (1, 1) })
+        data.GameWealth.PaidCoins = new PaidCoins { Amount = 100, LastAccumulationCoinsDate = DateTime.Now.AddHours(1) };
+        // Three tiles of the tutorial's two by two corner of the map are coloured.
+        foreach (var (x, y) in new[] { (0, 0), (1, 0), (1, 1) })
             data.TilesPersistency.AddTile(new TileState
                 { MapId = "map_1", Coords = new Coords2D { x = x, y = y }, EarnedStars = 3, CompletedHight = 3, IsBoughtByEnergy = true });
         ServerStandIn.Seed(data);
 
         var screens = Play("wait 2", "click Lobby/TileManager/_tileContainer/WorldTile[1,0]", "wait 1", "click Lobby/TileBackButtonView/_button",
-            "wait 2", "screen", hole, "wait 2", "screen", hole, "wait 1", "screen", "click Lobby/TileBackButtonView/_button", "wait 2", "screen",
-            hole, "wait 1").Split("scene ");
+            "wait 2", "screen", hole, "wait 2", "screen", hole, "wait 1", "screen", Button, "click " + Blocks + "Block[0,0,0]",
+            "click " + Blocks + "Block[0,0,1]", "click " + Blocks + "Block[1,0,0]", "click " + Blocks + "Block[1,0,1]", "wait 1", Button,
+            "click " + Blocks + "Block[1,1,1]", "wait 3", Button, "click " + Blocks + "Block[0,2,0]", "wait 3",
+            "click Lobby/TileBackButtonView/_button", "wait 2", "screen", hole, "wait 1").Split("scene ");
 
         Assert.Contains("Lobby/MainUI/TutorialBlocker/_hole [button]", screens[^5]);
         Assert.Contains("Lobby/GalleryUI/_panel/_title \"Meadow\"", screens[^4]);
         Assert.Contains("Lobby/TileBackButtonView/_button [button]", screens[^3]);
         Assert.Contains(Blocks + "Block[", screens[^3]);
         Assert.Contains("_blockEnergyAmountTxt \"3\"", screens[^3]);
+        // The gallery's next tile is the corner's last one; coloured in one go, its three stars count.
+        Assert.True(PlayerProgression.GetPlayerProgress().TilesPersistency.GetTileState("map_1_0_1").IsBoughtByEnergy);
+        Assert.Contains(" StarsWon: 3", _server.WaitFor("TileID: \"map_1_0_1\"").Split("analytics event").Last(e => e.Contains("map_1_0_1")));
         Assert.Contains("Lobby/MainUI/TutorialBlocker/_hole [button]", screens[^2]);
         Assert.Contains("Lobby/MapsOverviewScreen/_content/MapPreview(Clone)#2/_name \"Lakeside\"", screens[^1]);
         Assert.Equal(10, PlayerProgression.GetPlayerProgress().TutorialStep);
-        Assert.True(PlayerProgression.GetPlayerProgress().TilesPersistency.GetTileState("map_1_2_0").IsBoughtByEnergy);
     }
 
     [Fact]

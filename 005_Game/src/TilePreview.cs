@@ -74,8 +74,8 @@ public class TilePreview : MonoBehaviour
         // mark 2 shows the base sprite.
         Sprite progressObjectSprite = isTileAcquired ? _progressObjectUnlocked : _progressObjectLocked;
         SetSpriteToProgressObjects(progressObjectSprite, MAX_PROGRESS_POINTS_COUNT);
-        // When the tile is not bought, the label keeps the text it already had.
-        _priceLabel.text = isTileAcquired ? string.Format(EnergyPriceFormat, priceValue) : _priceLabel.text;
+        // When the tile is bought, the label keeps the text it already had.
+        _priceLabel.text = isTileAcquired ? _priceLabel.text : string.Format(EnergyPriceFormat, priceValue);
         SetSpriteToProgressObjects(_progressObjectCompleted, progressValue);
     }
 

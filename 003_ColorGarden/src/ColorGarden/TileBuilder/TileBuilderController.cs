@@ -516,8 +516,8 @@ namespace ColorGarden.TileBuilder
                 // earned this sends 2.
                 _gameLogicView.TriggerStarsPrizeReach(3 - _gameModel.CurrentLevelState.EarnedStars, block);
                 _audioManager.PlaySound("FlyingStar", "TileBuilder", PlayType.OneShot);
+                _earnedStarsPerPlaySession += 3 - _gameModel.CurrentLevelState.EarnedStars;
                 _gameModel.UpdateEarnedStarsAndHarvesting(3);
-                _earnedStarsPerPlaySession++;
             }
         }
 

@@ -29,6 +29,7 @@ namespace Assets.Scripts
         private readonly List<TileBlockView> _blocks = new List<TileBlockView>();
 
         private int _selectedBlockId;
+        private DraggbleObject _pressedBlock;
 
         public List<BlockData> BlocksMetadata => _blocksLib.BlockList;
 
@@ -147,9 +148,15 @@ namespace Assets.Scripts
             return block.Id == _selectedBlockId && !block.IsColored;
         }
 
+        /// <summary>
+        /// A tap passes on its press, and its click only when the press was not passed on: under
+        /// Unity a popup opened by the press takes the release.
+        /// </summary>
         private void OnBlockClicked(DraggbleObject block)
         {
-            if (IsSelectable(block))
+            bool wasPressed = block == _pressedBlock;
+            _pressedBlock = null;
+            if (!wasPressed && IsSelectable(block))
             {
                 BlockClicked?.Invoke(block);
             }
@@ -159,6 +166,7 @@ namespace Assets.Scripts
         {
             if (IsSelectable(block))
             {
+                _pressedBlock = block;
                 BlockPointerDown?.Invoke(block);
             }
         }
