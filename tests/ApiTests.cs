@@ -35,11 +35,11 @@ internal sealed class ServerStandIn : IDisposable
     private readonly Process _process;
     private readonly List<string> _lines = new List<string>();
 
-    public ServerStandIn(int port)
+    public ServerStandIn(int port, double? sessionSeconds = null)
     {
         Url = $"http://127.0.0.1:{port}";
         _process = Process.Start(new ProcessStartInfo("dotnet",
-            $"\"{Path.Combine(AppContext.BaseDirectory, "GameServer.dll")}\" {port}")
+            $"\"{Path.Combine(AppContext.BaseDirectory, "GameServer.dll")}\" {port} {sessionSeconds}")
             { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false });
         // Its output goes to this test only, never to the test host's own streams, and it ends with
         // the host: a server left running would keep the test run from ending.
@@ -73,6 +73,12 @@ internal sealed class ServerStandIn : IDisposable
     public int Count(string text)
     {
         lock (_lines) return _lines.Count(l => l.Contains(text));
+    }
+
+    /// <summary>The analytics events of that name it printed, each with its fields.</summary>
+    public string[] Events(string name)
+    {
+        lock (_lines) return string.Join("\n", _lines).Split("analytics event ").Where(e => e.StartsWith(name + " ")).ToArray();
     }
 
     /// <summary>
@@ -223,6 +229,22 @@ public class ApiTests
         var read = Pump(client.UserData.GetUserData(CancellationToken.None));
 
         Assert.Equal(JsonConvert.SerializeObject(sent), JsonConvert.SerializeObject(read.userData));
+    }
+
+    [Fact]
+    public void AnExpiredSession_IsRefreshed_AndTheSaveMadeAgain()
+    {
+        using var server = new ServerStandIn(ServerStandIn.FreePort(), sessionSeconds: 1);
+        var client = new Client(server.Url);
+        client.Start();
+        var session = client.Session.UserSession;
+        Thread.Sleep(1500);
+
+        Pump(client.UserData.SaveUserData(new PlayerProgressData { CachedId = 3 }, CancellationToken.None));
+
+        Assert.Equal(1, server.Count("session refreshed"));
+        Assert.Equal(1, server.Count("data saved, CachedId 3"));
+        Assert.NotEqual(session.RefreshToken, client.Session.UserSession.RefreshToken);
     }
 
     [Fact]

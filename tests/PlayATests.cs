@@ -101,6 +101,16 @@ public class PlayATests : IDisposable
         Assert.Equal(1, Saved.GameWealth.BlockEnergy.Amount);
         Assert.Equal(1, Saved.EnergyRVCounters["map_1"]);
         Assert.True(Saved.IsNotifyMe);
+
+        // The ad's energy and the energy spent on a tile reach the collector with their triggers;
+        // each popup's close names what opened it, the outer one's after the inner one's.
+        Then("click Lobby/TileManager/_tileContainer/WorldTile[1,0]", "click Lobby/SpentEnergyForColorTilePopup/_submitButton", "wait 1");
+        _server.WaitFor("TriggeredBy: \"TileAccess\"");
+        var energy = _server.Events("Energy_Update");
+        Assert.Contains(energy, e => e.Contains("TriggeredBy: \"RV_Completed\"") && e.Contains("EnergyAmount: 1\n"));
+        Assert.Contains(energy, e => e.Contains("TriggeredBy: \"TileAccess\"") && e.Contains("EnergyAmount: 0\n"));
+        Assert.Equal(new[] { "Bought Tile (1, 0) ForEnergy", "RV Claim Energy", "OutOfEnergy", "Bought Tile (1, 0) ForEnergy" },
+            _server.Events("Popup_Closed").Select(e => e.Split("TriggeredBy: \"")[1].Split('"')[0]));
     }
 
     [Fact]

@@ -65,7 +65,7 @@ public class StartTests : IDisposable
             Play("wait 1");
             Assert.Equal(stars == 42 ? 42 : 0, PlayerProgression.GetPlayerProgress().StarsCollected);
         }
-        Assert.Equal(1, _server.Count("analytics event Energy_Update"));
+        Assert.Equal(1, _server.Count("TriggeredBy: \"Initialize First Launch Block Energy Amount\""));
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stands in for the game's server: registration, login and session refresh with tokens it
 // generates, each user's data kept in memory (get-user-data, set-user-data), and the analytics
-// collector, which decodes each event and prints its name and fields. Usage: GameServer PORT
+// collector, which decodes each event and prints its name and fields.
+// Usage: GameServer PORT [SESSION_SECONDS] (a session lasts an hour unless SESSION_SECONDS says otherwise)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +14,7 @@ namespace GameServer;
 
 internal static class Program
 {
-    private static readonly TimeSpan SessionLifetime = TimeSpan.FromHours(1);
+    private static TimeSpan SessionLifetime = TimeSpan.FromHours(1);
 
     private class User
     {
@@ -34,6 +35,8 @@ internal static class Program
     public static void Main(string[] args)
     {
         var prefix = $"http://127.0.0.1:{int.Parse(args[0])}/";
+        if (args.Length > 1)
+            SessionLifetime = TimeSpan.FromSeconds(double.Parse(args[1]));
         var listener = new HttpListener();
         listener.Prefixes.Add(prefix);
         listener.Start();
@@ -153,13 +156,9 @@ internal static class Program
 
     private static User SessionUser(string sessionToken)
     {
-        if (sessionToken == null || !Sessions.TryGetValue(sessionToken, out var session))
+        // An expired session stays, so its refresh token can still prolong it.
+        if (sessionToken == null || !Sessions.TryGetValue(sessionToken, out var session) || session.Expires < DateTime.UtcNow)
             return null;
-        if (session.Expires < DateTime.UtcNow)
-        {
-            Sessions.Remove(sessionToken);
-            return null;
-        }
         return session.User;
     }
 

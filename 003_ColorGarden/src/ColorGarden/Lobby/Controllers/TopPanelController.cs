@@ -161,6 +161,7 @@ namespace ColorGarden.Lobby.Controllers
             _gameManager.DoAddStars += GameManagerOnDoAddStars;
             _gameManager.UpgradeGameResources += GameManagerOnUpgradeGameResources;
             _gameManager.ResetBoost += GameManagerOnResetBoost;
+            _gameManager.UpdatedEnergyAmount += _analyticsService.SendEnergyUpdateEvent;
 
             _topPanelView.DoUpdateEnergy += TopPanelViewOnDoUpdateEnergy;
             _topPanelView.DoUpdate += TopPanelViewOnDoUpdate;
@@ -179,6 +180,7 @@ namespace ColorGarden.Lobby.Controllers
             _gameManager.DoAddStars -= GameManagerOnDoAddStars;
             _gameManager.UpgradeGameResources -= GameManagerOnUpgradeGameResources;
             _gameManager.ResetBoost -= GameManagerOnResetBoost;
+            _gameManager.UpdatedEnergyAmount -= _analyticsService.SendEnergyUpdateEvent;
 
             _topPanelView.DoUpdateEnergy -= TopPanelViewOnDoUpdateEnergy;
             _topPanelView.DoUpdate -= TopPanelViewOnDoUpdate;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ColorGarden.Communication.Authentication.Standalone;
 using ColorGarden.Initialization.Service.Analyticks.Settings;
 using ColorGarden.Player;
@@ -27,7 +28,7 @@ namespace ColorGarden.Initialization.Service.Analyticks
         private int _adNumber;
         private int _rewardedVideoNumber;
         private float _sessionStartTime;
-        private string _lastPopupTriggeredBy;
+        private readonly Stack<string> _openPopupTriggers = new Stack<string>();
 
         public AnalyticsService(AnalyticsSettings settings, IUserModel userModel, GameSession gameSession,
             IAdvertisingIdProviderService advertisingIdProviderService)
@@ -127,16 +128,17 @@ namespace ColorGarden.Initialization.Service.Analyticks
 
         public void SendPopupOpenedEvent(string triggeredBy, bool isPushed = false)
         {
-            _lastPopupTriggeredBy = triggeredBy;
+            _openPopupTriggers.Push(triggeredBy);
             Send(new AnalyticsEventPopupOpened { PopupActionTaken = "Open", IsPushed = isPushed, TriggeredBy = triggeredBy });
         }
 
         /// <summary>
-        /// Reported as triggered by what opened the last popup.
+        /// Reported as triggered by what opened the popup it closes: popups close innermost first.
         /// </summary>
         public void SendPopupClosedEvent()
         {
-            Send(new AnalyticsEventPopupClosed { PopupActionTaken = "Close", TriggeredBy = _lastPopupTriggeredBy });
+            _openPopupTriggers.TryPop(out string triggeredBy);
+            Send(new AnalyticsEventPopupClosed { PopupActionTaken = "Close", TriggeredBy = triggeredBy });
         }
 
         private void Send(AnalyticsEventBase analyticsEvent)
