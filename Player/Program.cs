@@ -8,6 +8,8 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Assets.Scripts;
+using Assets.Scripts.UI;
+using Billing;
 using ColorGarden;
 using ColorGarden.BottomPanel;
 using ColorGarden.Configurations;
@@ -34,6 +36,9 @@ using Object = UnityEngine.Object;
 
 public static class GamePlayer
 {
+    /// <summary>The game's page in the store, where the rate-us offer sends the player.</summary>
+    private const string StorePage = "market://details?id=com.example.game";
+
     /// <summary>Registers the scenes, loads scene 0 and runs the first frames.</summary>
     public static void Boot()
     {
@@ -130,13 +135,30 @@ public static class GamePlayer
                      typeof(TileBackButtonView), typeof(TileBuilderView), typeof(ShareTileButton), typeof(GalleryButton),
                      typeof(DebugPanel), typeof(SettingsPopup), typeof(RateGameView), typeof(CheatPopup), typeof(CollectHarvestingPopup),
                      typeof(OutOfCoinsPopup), typeof(SpentEnergyForColorTilePopup), typeof(VipMemberPopup),
-                     typeof(VipPopup),
                  })
             View(type, root, false);
+        Set(root.gameObject.GetComponentsInChildren<RateGameView>(true)[0], "_storeUrl", StorePage);
+        // The VIP offer's subscribe and trial buttons hold the VIP purchase, as the scene's purchase
+        // buttons would: billing answers, and a paid purchase subscribes.
+        var vip = View<VipPopup>(root, false);
+        foreach (var (field, product) in new[] { ("_trialButton", "vip_trial"), ("_subscribeButton", "vip_subscription") })
+        {
+            var button = Child(vip.transform, field).AddComponent<Button>();
+            Set(vip, field, button);
+            button.onClick.AddListener(() => BillingClient.Purchase(product, paid =>
+            {
+                if (paid) GameManager.instance.SetSubscription(true);
+            }));
+        }
         // The notify-me switch's on and off looks.
         Set(View<OutOfEnergyPopup>(root, false), "_onOffSprites", new[] { Resources.Load<Sprite>("switch_on"), Resources.Load<Sprite>("switch_off") });
-        Panel(root.gameObject.GetComponentsInChildren<DebugPanel>(true)[0], "_panel", false,
-            "_adsButton", "_resetButton", "_coinsButton", "_energyButton", "_vipButton", "_expButton", "_finishLayer", "_skipTutorial");
+        var debugPanel = root.gameObject.GetComponentsInChildren<DebugPanel>(true)[0];
+        var debugButtons = Panel(debugPanel, "_panel", false, "_adsButton", "_resetButton", "_coinsButton", "_energyButton",
+            "_vipButton", "_expButton", "_finishLayer", "_skipTutorial", "_cheatButton");
+        // The ads button's label: the text that its adapter wraps.
+        var adsText = Child(debugButtons.transform, "_adsBtnText");
+        adsText.AddComponent<Text>();
+        Set(debugPanel, "_adsBtnText", adsText.AddComponent<TextAdapter>());
         foreach (var (type, id) in new[]
                  {
                      (typeof(CollectCoinsFromRVPopup), "CoinsFromRV"), (typeof(CollectEnergyFromRVPopup), "EnergyFromRV"),

@@ -167,8 +167,11 @@ public class PlayATests : IDisposable
         Assert.Contains("Lobby/VipPopup/_subscribeButton", Then("click Lobby/VipPopup/_closeButton", "click Lobby/GalleryButton/_button",
             "wait 1", "click Lobby/GalleryUI/_panel/_gridContainer/TilePreview(Clone)#6/_button", "wait 1"));
 
-        GameManager.instance.SetSubscription(true);
-        screen = Then("wait 1", "screen", "click Lobby/VipMemberPopup/_closeButton", "wait 1");
+        // Billing answers the trial unpaid, then pays for the subscription.
+        Then("click Lobby/VipPopup/_trialButton", "wait 1");
+        Assert.False(Saved.IsSubscribed);
+        BillingClient.PayNextPurchase();
+        screen = Then("click Lobby/VipPopup/_subscribeButton", "wait 1", "screen", "click Lobby/VipMemberPopup/_closeButton", "wait 1");
         Assert.Contains("Lobby/VipMemberPopup/", screen);
         Assert.True(Saved.IsSubscribed);
         Assert.Contains("data saved", _server.WaitFor("data saved"));

@@ -119,21 +119,30 @@ public class PlayBTests : IDisposable
         debugMode.SetValue(GameConfiguration.instance, true);
         try
         {
-            Assert.DoesNotContain(Debug, Play());
+            var console = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try { Assert.DoesNotContain(Debug, Play()); }
+            finally { Console.SetOut(console); }
+            Assert.DoesNotContain("Exception", printed.ToString());
             var screen = Then("click Lobby/DebugPanel/_debugButton", $"click {Debug}_coinsButton", $"click {Debug}_energyButton", $"click {Debug}_expButton");
             Assert.Contains("CoinsView/_coinAmountLabel \"1,100\"", screen);
             Assert.Contains("BlockBoxView/_blockEnergyAmountTxt \"12\"", screen);
             Assert.Contains("_starsView/_starsText \"10\"", screen);
 
+            // The panel's cheat button opens the tuning popup: submitting writes the values, closing leaves them.
             var config = Scene.Resolve<GameResourcesConfig>();
-            Scene.Resolve<CheatPopupController>().Start(config);
-            foreach (var field in new[] { "_respawnTI", "_energyRewardTI", "_energyCapTI", "_initHarvestingPerMinTI", "_harvestingPerStarTI",
-                         "_harvestingOfflineRateTi", "_harvestingUpdateUITI", "_harvestingPerDayPeriod", "_startNewUserCoinsTI" })
-                Lobby<TMPro.TMP_InputField>("Lobby/CheatPopup/" + field).text = "90";
-            Then("click Lobby/CheatPopup/_submitButton");
-            Assert.Equal((1.5f, 90, 90, 90f, 90), (config.EnergyTimerPeriod, config.MaxEnergyAmount, config.StartCoinsPerPeriod,
-                config.HarvestingCoinsPeriod, config.StartCoinsForNewUsers));
-            Assert.Null(GamePlayer.Find("Lobby/CheatPopup"));
+            foreach (var value in new[] { "90", "70" })
+            {
+                Then($"click {Debug}_cheatButton");
+                foreach (var field in new[] { "_respawnTI", "_energyRewardTI", "_energyCapTI", "_initHarvestingPerMinTI", "_harvestingPerStarTI",
+                             "_harvestingOfflineRateTi", "_harvestingUpdateUITI", "_harvestingPerDayPeriod", "_startNewUserCoinsTI" })
+                    Lobby<TMPro.TMP_InputField>("Lobby/CheatPopup/" + field).text = value;
+                Then(value == "90" ? "click Lobby/CheatPopup/_submitButton" : "click Lobby/CheatPopup/_closeButton");
+                Assert.Equal((1.5f, 90, 90, 90f, 90), (config.EnergyTimerPeriod, config.MaxEnergyAmount, config.StartCoinsPerPeriod,
+                    config.HarvestingCoinsPeriod, config.StartCoinsForNewUsers));
+                Assert.Null(GamePlayer.Find("Lobby/CheatPopup"));
+            }
         }
         finally { debugMode.SetValue(GameConfiguration.instance, false); }
     }

@@ -128,5 +128,14 @@ public class StartTests : IDisposable
         Assert.Contains(Tiles + "WorldTile[1,0] [clickable]", screen);
         Assert.Contains("Lobby/RateGameView/_rateButton [button]", screen);
         Assert.DoesNotContain("MapsOverviewScreen", screen);
+
+        // Rating opens the game's store page.
+        var console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try { screen = ServerStandIn.Then("click Lobby/RateGameView/_rateButton"); }
+        finally { Console.SetOut(console); }
+        Assert.Contains("OpenURL: market://details?id=", printed.ToString());
+        Assert.DoesNotContain("RateGameView", screen);
     }
 }

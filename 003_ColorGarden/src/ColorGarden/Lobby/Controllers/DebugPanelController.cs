@@ -2,8 +2,10 @@ using System.Net;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using Assets.Scripts;
 using ColorGarden.Initialization.Service;
+using ColorGarden.Lobby.Controllers.Results;
 using ColorGarden.Lobby.Model;
 using Game.BELBEREL_Engine.Scripts.Common;
+using Game.Scripts.Data;
 using Game.Scripts.Model;
 using Game.Scripts.UI.GameTopPanel;
 using Infra.Communication;
@@ -38,9 +40,11 @@ public class DebugPanelController : ControllerWithResultBase
 
 	private readonly IUserModel _userModel;
 
+	private readonly GameResourcesConfig _gameResourcesConfig;
+
 	private bool _isPanelOpen;
 
-	public DebugPanelController(IProxyService proxyService, IDebugPanelView debugPanel, IGameManager gameManger, ITopPanelView topPanel, ILocalStorage localStorage, IUserModel userModel, IGameModel gameModel, ProxyInfoProvider proxyInfoProvider, ControllerFactory controllerFactory)
+	public DebugPanelController(IProxyService proxyService, IDebugPanelView debugPanel, IGameManager gameManger, ITopPanelView topPanel, ILocalStorage localStorage, IUserModel userModel, IGameModel gameModel, ProxyInfoProvider proxyInfoProvider, GameResourcesConfig gameResourcesConfig, ControllerFactory controllerFactory)
 		: base(controllerFactory)
 	{
 		_proxyService = proxyService;
@@ -51,6 +55,7 @@ public class DebugPanelController : ControllerWithResultBase
 		_gameModel = gameModel;
 		_proxyInfoProvider = proxyInfoProvider;
 		_userModel = userModel;
+		_gameResourcesConfig = gameResourcesConfig;
 	}
 
 	protected override void OnStart()
@@ -75,6 +80,7 @@ public class DebugPanelController : ControllerWithResultBase
 		_debugPanel.OnProxyStateChanged += DebugPanelOnProxyStateChanged;
 		_debugPanel.OnFillLayerButtonClicked += DebugOnFillLayerButtonClicked;
 		_debugPanel.OnSkipTutorialCLicked += DebugOnSkipTutorialCLicked;
+		_debugPanel.OnCheatButtonClicked += DebugPanelOnCheatButtonClicked;
 	}
 
 	protected override void RemoveEventHandlers()
@@ -88,6 +94,7 @@ public class DebugPanelController : ControllerWithResultBase
 		_debugPanel.OnProxyStateChanged -= DebugPanelOnProxyStateChanged;
 		_debugPanel.OnFillLayerButtonClicked -= DebugOnFillLayerButtonClicked;
 		_debugPanel.OnSkipTutorialCLicked -= DebugOnSkipTutorialCLicked;
+		_debugPanel.OnCheatButtonClicked -= DebugPanelOnCheatButtonClicked;
 	}
 
 	private void InitProxy()
@@ -145,6 +152,14 @@ public class DebugPanelController : ControllerWithResultBase
 	{
 		_userModel.AddStars(10);
 		_userModel.InvokeStarsChanged();
+	}
+
+	/// <summary>
+	/// Opens the cheat tuning popup on the game resources config that the scene holds.
+	/// </summary>
+	private void DebugPanelOnCheatButtonClicked()
+	{
+		CreateAndAddController<CheatPopupController, PopupControllerResult>(_gameResourcesConfig);
 	}
 
 	private void DebugOnFillLayerButtonClicked()

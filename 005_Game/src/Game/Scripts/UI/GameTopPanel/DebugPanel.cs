@@ -26,6 +26,7 @@ namespace Game.Scripts.UI.GameTopPanel
         [SerializeField] private InputField _proxyAddress;
         [SerializeField] private Button _finishLayer;
         [SerializeField] private Button _skipTutorial;
+        [SerializeField] private Button _cheatButton;
         
         public event Action OnDebugButtonClicked;
         public event Action OnAdsButtonClicked;
@@ -37,6 +38,7 @@ namespace Game.Scripts.UI.GameTopPanel
         public event Action<bool, IPAddress> OnProxyStateChanged;
         public event Action OnFillLayerButtonClicked;
         public event Action OnSkipTutorialCLicked;
+        public event Action OnCheatButtonClicked;
 
         public string AdsButtonText
         {
@@ -62,6 +64,7 @@ namespace Game.Scripts.UI.GameTopPanel
             _proxyAddress.onValueChanged.AddListener(OnProxyTextChanged);
             _finishLayer.onClick.AddListener(OnFinishLayerClick);
             _skipTutorial.onClick.AddListener(OnSkipTutorialClick);
+            _cheatButton.onClick.AddListener(DebugPanelOnCheatButtonClicked);
         }
 
         /// <summary>
@@ -136,6 +139,11 @@ namespace Game.Scripts.UI.GameTopPanel
         private void OnSkipTutorialClick()
         {
             OnSkipTutorialCLicked?.Invoke();
+        }
+
+        private void DebugPanelOnCheatButtonClicked()
+        {
+            OnCheatButtonClicked?.Invoke();
         }
         
         /// <summary>

@@ -20,6 +20,7 @@ namespace Game.Scripts.UI.GameTopPanel
 		event Action<bool, IPAddress> OnProxyStateChanged;
 		event Action OnFillLayerButtonClicked;
 		event Action OnSkipTutorialCLicked;
+		event Action OnCheatButtonClicked;
 
 		string AdsButtonText { set; }
 
