@@ -67,7 +67,7 @@ public class PlayCTests : IDisposable
         Assert.Contains("_coinAmountLabel \"490\"", screens[^3]);
         Assert.Contains("_starsText \"3\"", screens[^2]);
         Assert.Contains("Lobby/TileManager/_tileContainer/WorldTile[0,0]", screens[^1]);
-        File.WriteAllText("/tmp/ev.txt", _server.WaitFor("analytics event Tile_Played"));
+        Assert.Contains(" StarsWon: 3", _server.WaitFor("analytics event Tile_Played"));
         _server.WaitFor("data saved");
         Assert.Equal(3, FirstTile().EarnedStars);
         Assert.Equal(480, PlayerProgression.GetPlayerProgress().GameWealth.PaidCoins.Amount);
