@@ -4,7 +4,6 @@ using System.Linq;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using ColorGarden;
 using ColorGarden.Communication;
-using ColorGarden.Lobby.Controllers;
 using Game.Scripts.Data;
 using Infra.AudioManager;
 using UnityEngine;

@@ -187,7 +187,8 @@ public class PlayCTests : IDisposable
         Assert.Contains("_blockEnergyAmountTxt \"3\"", screens[^3]);
         // The gallery's next tile is the corner's last one; coloured in one go, its three stars count.
         Assert.True(PlayerProgression.GetPlayerProgress().TilesPersistency.GetTileState("map_1_0_1").IsBoughtByEnergy);
-        Assert.Contains(" StarsWon: 3", _server.WaitFor("TileID: \"map_1_0_1\"").Split("analytics event").Last(e => e.Contains("map_1_0_1")));
+        _server.WaitFor("TileID: \"map_1_0_1\"");
+        Assert.Contains(_server.Events("Tile_Played"), e => e.Contains("TileID: \"map_1_0_1\"") && e.Contains(" StarsWon: 3\n"));
         Assert.Contains("Lobby/MainUI/TutorialBlocker/_hole [button]", screens[^2]);
         Assert.Contains("Lobby/MapsOverviewScreen/_content/MapPreview(Clone)#2/_name \"Lakeside\"", screens[^1]);
         Assert.Equal(10, PlayerProgression.GetPlayerProgress().TutorialStep);
