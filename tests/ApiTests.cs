@@ -122,6 +122,17 @@ internal sealed class ServerStandIn : IDisposable
         return Then(commands.Prepend("wait 1").ToArray());
     }
 
+    /// <summary>What the action prints to the console.</summary>
+    public static string Printed(Action action)
+    {
+        var console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return printed.ToString();
+    }
+
     public static string Then(params string[] commands)
     {
         var output = new StringWriter();

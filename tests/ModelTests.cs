@@ -286,19 +286,7 @@ public class ModelTests
         var builder = new GameObject("Builder").AddComponent<JsonBlocksBuilder>();
         builder._mapToBuild = Resources.Load<TextAsset>("Maps/map_2");
         builder._blocksLib = (BlocksLib) EnginePlayer.LoadAsset(typeof(BlocksLib));
-        var console = new StringWriter();
-        TextWriter original = Console.Out;
-        Console.SetOut(console);
-        try
-        {
-            builder.Do();
-        }
-        finally
-        {
-            Console.SetOut(original);
-        }
-
-        string json = console.ToString().Split('\n').Last(line => line.StartsWith("{\"AllBlocksForMap1\""));
+        string json = ServerStandIn.Printed(builder.Do).Split('\n').Last(line => line.StartsWith("{\"AllBlocksForMap1\""));
         var output = JsonConvert.DeserializeObject<JsonOutput>(json);
         Assert.Equal(16, output.AllBlocksForMap1[0].Blocks["Grass"]);
         Assert.Equal(2, output.AllBlocksForMap1[1].Blocks["Bush"]);

@@ -55,20 +55,13 @@ public class PlayBTests : IDisposable
     public void Settings_KeepTheirTogglesAcrossARestart_AndOpenTheLinks()
     {
         Returning();
-        var console = Console.Out;
-        var printed = new StringWriter();
-        Console.SetOut(printed);
-        string screen;
-        try
-        {
-            screen = Play("click Lobby/BottomPanelView/_settingsButton/_button", $"click {Settings}_soundToggle",
-                $"click {Settings}_notificationToggle", $"click {Settings}_termsButton", $"click {Settings}_supportButton");
-        }
-        finally { Console.SetOut(console); }
+        string screen = null;
+        var printed = ServerStandIn.Printed(() => screen = Play("click Lobby/BottomPanelView/_settingsButton/_button",
+            $"click {Settings}_soundToggle", $"click {Settings}_notificationToggle", $"click {Settings}_termsButton", $"click {Settings}_supportButton"));
         Assert.Contains($"{Settings}_appVersion \"Version 1.0\"", screen);
         Assert.Contains($"{Settings}_userId \"User id: ", screen);
-        Assert.Contains("OpenURL: " + ((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings))).TermsUrl, printed.ToString());
-        Assert.Contains("/support?source=cl&platform=", printed.ToString());
+        Assert.Contains("OpenURL: " + ((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings))).TermsUrl, printed);
+        Assert.Contains("/support?source=cl&platform=", printed);
 
         screen = Play("click Lobby/BottomPanelView/_settingsButton/_button");
         Assert.Contains($"{Settings}_soundToggle [toggle off]", screen);
@@ -118,12 +111,7 @@ public class PlayBTests : IDisposable
         debugMode.SetValue(GameConfiguration.instance, true);
         try
         {
-            var console = Console.Out;
-            var printed = new StringWriter();
-            Console.SetOut(printed);
-            try { Assert.DoesNotContain(Debug, Play()); }
-            finally { Console.SetOut(console); }
-            Assert.DoesNotContain("Exception", printed.ToString());
+            Assert.DoesNotContain("Exception", ServerStandIn.Printed(() => Assert.DoesNotContain(Debug, Play())));
             var screen = Then("click Lobby/DebugPanel/_debugButton", $"click {Debug}_coinsButton", $"click {Debug}_energyButton", $"click {Debug}_expButton");
             Assert.Contains("CoinsView/_coinAmountLabel \"1,100\"", screen);
             Assert.Contains("BlockBoxView/_blockEnergyAmountTxt \"12\"", screen);

@@ -112,26 +112,16 @@ public class PlayCTests : IDisposable
     public void Share_FromTheUpperRows_SavesThePicture_OpensTheSheet_PaysOncePerTile()
     {
         const string share = "click Lobby/ShareTileButton/_button";
-        var console = Console.Out;
-        var sheet = new StringWriter();
-        Console.SetOut(sheet);
-        string[] screens;
-        try
-        {
-            screens = Play(InFirstTile(coins: 0).Concat(new[] { "screen" }).Concat(LowerRows)
-                .Concat(new[] { "screen", share, "screen", share, "click Lobby/TileBackButtonView/_button", "wait 1",
-                    "click Lobby/TileManager/_tileContainer/WorldTile[0,0]", "wait 1" }).ToArray()).Split("scene ");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        string[] screens = null;
+        var sheet = ServerStandIn.Printed(() => screens = Play(InFirstTile(coins: 0).Concat(new[] { "screen" }).Concat(LowerRows)
+            .Concat(new[] { "screen", share, "screen", share, "click Lobby/TileBackButtonView/_button", "wait 1",
+                "click Lobby/TileManager/_tileContainer/WorldTile[0,0]", "wait 1" }).ToArray()).Split("scene "));
         Assert.DoesNotContain("ShareTileButton", screens[^4]);
         Assert.Contains("Lobby/ShareTileButton/_rewardLabel \"50\"", screens[^3]);
         Assert.Contains("_coinAmountLabel \"50\"", screens[^2]);
         Assert.Contains("Lobby/ShareTileButton/_rewardLabel \"0\"", screens[^2]);
         Assert.Contains("Lobby/ShareTileButton/_rewardLabel \"0\"", screens[^1]);
-        var shared = sheet.ToString().Split('\n').First(l => l.StartsWith("Share:"));
+        var shared = sheet.Split('\n').First(l => l.StartsWith("Share:"));
         Assert.True(File.Exists(shared.Split("files=[")[1].TrimEnd(']', '\r')));
         Assert.True(FirstTile().DidShare);
         Assert.Equal(50, PlayerProgression.GetPlayerProgress().GameWealth.PaidCoins.Amount);

@@ -130,12 +130,8 @@ public class StartTests : IDisposable
         Assert.DoesNotContain("MapsOverviewScreen", screen);
 
         // Rating opens the game's store page.
-        var console = Console.Out;
-        var printed = new StringWriter();
-        Console.SetOut(printed);
-        try { screen = ServerStandIn.Then("click Lobby/RateGameView/_rateButton"); }
-        finally { Console.SetOut(console); }
-        Assert.Contains("OpenURL: market://details?id=", printed.ToString());
+        var printed = ServerStandIn.Printed(() => screen = ServerStandIn.Then("click Lobby/RateGameView/_rateButton"));
+        Assert.Contains("OpenURL: market://details?id=", printed);
         Assert.DoesNotContain("RateGameView", screen);
     }
 }
