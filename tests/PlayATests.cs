@@ -91,7 +91,7 @@ public class PlayATests : IDisposable
     {
         Returning(0);
 
-        var screen = Play(Map, "click Lobby/TileManager/_tileContainer/WorldTile[1,0]",
+        var screen = Play(Map, "wait 1", "click Lobby/TileManager/_tileContainer/WorldTile[1,0]",
             "click Lobby/SpentEnergyForColorTilePopup/_submitButton", "click " + OutOfEnergy + "_switchButton", "screen",
             "click " + OutOfEnergy + "_getRewardButton", "wait 2", "screen", "click Lobby/EnergyFromRV/_submitButton", "wait 2");
 
@@ -118,7 +118,7 @@ public class PlayATests : IDisposable
     {
         Returning(0, data => data.NextEnergyRVDates["map_1"] = DateTime.Now.AddHours(1));
 
-        var screen = Play(Map, "click Lobby/TileManager/_tileContainer/WorldTile[1,0]",
+        var screen = Play(Map, "wait 1", "click Lobby/TileManager/_tileContainer/WorldTile[1,0]",
             "click Lobby/SpentEnergyForColorTilePopup/_submitButton", "screen", "click " + OutOfEnergy + "_submitButton");
 
         Assert.Contains(OutOfEnergy + "_getRewardButton [button off]", screen);
@@ -159,7 +159,7 @@ public class PlayATests : IDisposable
     {
         Returning(5);
 
-        var screen = Play(Map, "click Lobby/BottomPanelView/_vipButton/_button", "click Lobby/VipPopup/_closeButton",
+        var screen = Play(Map, "wait 1", "click Lobby/BottomPanelView/_vipButton/_button", "click Lobby/VipPopup/_closeButton",
             "click Lobby/TileManager/_tileContainer/WorldTile[3,1]");
         Assert.Contains("Lobby/VipPopup/_packsPerDayLabel \"100% More packs per day\"", screen);
         Assert.Contains("TriggeredBy: \"Pressed premium level\"", _server.WaitFor("Pressed premium level"));
@@ -184,7 +184,7 @@ public class PlayATests : IDisposable
         const string blocks = "click Lobby/BlockManager/_blocksContainer/";
         const string button = "click Lobby/BlockSelectorView/_blockButtonContainer/BlockButton(Clone)";
         Returning(5, data => data.IsSubscribed = true);
-        Play(Map, "click Lobby/TileManager/_tileContainer/WorldTile[3,1]", "click Lobby/SpentEnergyForColorTilePopup/_submitButton", "wait 1",
+        Play(Map, "wait 1", "click Lobby/TileManager/_tileContainer/WorldTile[3,1]", "click Lobby/SpentEnergyForColorTilePopup/_submitButton", "wait 1",
             button, blocks + "Block[0,0,0]", blocks + "Block[0,0,1]", blocks + "Block[1,0,0]", blocks + "Block[1,0,1]", "wait 1",
             button, blocks + "Block[1,1,0]", "wait 3");
 
@@ -203,7 +203,7 @@ public class PlayATests : IDisposable
         IronSource.RewardedVideoAvailable = false;
         try
         {
-            var screen = Play(Map, "click Lobby/TileManager/_tileContainer/WorldTile[1,0]",
+            var screen = Play(Map, "wait 1", "click Lobby/TileManager/_tileContainer/WorldTile[1,0]",
                 "click Lobby/SpentEnergyForColorTilePopup/_submitButton", "click " + OutOfEnergy + "_getRewardButton", "wait 2");
             Assert.DoesNotContain("EnergyFromRV", screen);
             Assert.DoesNotContain("TileBackButtonView", screen);
