@@ -1,5 +1,6 @@
 // The start: boots the game as Unity's player would, under the engine stand-in of stubs/, and
-// reads typed commands (screen, click PATH, drag PATH DX DY, wait SECONDS, quit) on standard input.
+// reads typed commands (screen, click PATH, drag PATH DX DY, type PATH TEXT, wait SECONDS, quit) on
+// standard input.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -245,8 +246,9 @@ public static class GamePlayer
                 break;
             case "click":
             case "drag":
+            case "type":
                 var target = Find(words[1]);
-                if (target == null)
+                if (target == null || words[0] == "type" && !target.GetComponent<InputField>())
                 {
                     output.WriteLine("no active object at " + words[1]);
                     break;
@@ -255,13 +257,16 @@ public static class GamePlayer
                 try
                 {
                     if (words[0] == "click") Click(target);
+                    // Typing: the rest of the line becomes the field's text, as if typed there.
+                    else if (words[0] == "type")
+                        target.GetComponent<InputField>().text = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(2);
                     else Drag(target, new Vector2(Number(words[2]), Number(words[3])));
                 }
                 catch (Exception e) { Debug.LogException(e); }
                 Run(0.5f);
                 break;
             default:
-                output.WriteLine("commands: screen | click PATH | drag PATH DX DY | wait SECONDS | quit");
+                output.WriteLine("commands: screen | click PATH | drag PATH DX DY | type PATH TEXT | wait SECONDS | quit");
                 break;
         }
         return !EnginePlayer.QuitRequested;
@@ -283,7 +288,7 @@ public static class GamePlayer
 
     private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
-    /// <summary>The active objects that show something, by path: buttons, toggles, tap handlers, images and texts.</summary>
+    /// <summary>The active objects that show something, by path: buttons, toggles, tap handlers, input fields, images and texts.</summary>
     public static IEnumerable<string> ScreenLines()
     {
         foreach (var (path, obj) in ActiveObjects())
@@ -292,6 +297,7 @@ public static class GamePlayer
             if (obj.GetComponent<Button>() is Button button && button) parts.Add(button.interactable ? "[button]" : "[button off]");
             if (obj.GetComponent<Toggle>() is Toggle toggle && toggle) parts.Add(toggle.isOn ? "[toggle on]" : "[toggle off]");
             if (obj.GetComponent<IPointerClickHandler>() != null) parts.Add("[clickable]");
+            if (obj.GetComponent<InputField>() is InputField input && input) parts.Add(input.text == "" ? "[input]" : "[input \"" + input.text + "\"]");
             if (obj.GetComponent<RawImage>() is RawImage raw && raw && raw.texture != null) parts.Add("[image]");
             // A sprite by name, and tinted (not coloured in) when drawn darker than white.
             if (obj.GetComponent<Image>() is Image image && image && image.sprite != null)

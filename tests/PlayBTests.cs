@@ -112,7 +112,12 @@ public class PlayBTests : IDisposable
         try
         {
             Assert.DoesNotContain("Exception", ServerStandIn.Printed(() => Assert.DoesNotContain(Debug, Play())));
-            var screen = Then("click Lobby/DebugPanel/_debugButton", $"click {Debug}_coinsButton", $"click {Debug}_energyButton", $"click {Debug}_expButton");
+            // The proxy typed into the panel takes the energy cheat's event, and nothing listens on its port;
+            // emptied, requests go straight to the server again.
+            var screen = Then("click Lobby/DebugPanel/_debugButton", "type Lobby/DebugPanel/_proxyAddress 127.0.0.1", $"click {Debug}_coinsButton",
+                $"click {Debug}_energyButton", "wait 1", "type Lobby/DebugPanel/_proxyAddress", $"click {Debug}_energyButton", $"click {Debug}_expButton");
+            _server.WaitFor("Debug test energy", () => GamePlayer.Run(0.1f));
+            Assert.Single(_server.Events("Energy_Update"), e => e.Contains("Debug test energy"));
             Assert.Contains("CoinsView/_coinAmountLabel \"1,100\"", screen);
             Assert.Contains("BlockBoxView/_blockEnergyAmountTxt \"12\"", screen);
             Assert.Contains("_starsView/_starsText \"10\"", screen);
@@ -121,10 +126,10 @@ public class PlayBTests : IDisposable
             var config = Scene.Resolve<GameResourcesConfig>();
             foreach (var value in new[] { "90", "70" })
             {
-                Then($"click {Debug}_cheatButton");
-                foreach (var field in new[] { "_respawnTI", "_energyRewardTI", "_energyCapTI", "_initHarvestingPerMinTI", "_harvestingPerStarTI",
-                             "_harvestingOfflineRateTi", "_harvestingUpdateUITI", "_harvestingPerDayPeriod", "_startNewUserCoinsTI" })
-                    Lobby<TMPro.TMP_InputField>("Lobby/CheatPopup/" + field).text = value;
+                Assert.Contains("Lobby/CheatPopup/_respawnTI [input", Then($"click {Debug}_cheatButton"));
+                Then(new[] { "_respawnTI", "_energyRewardTI", "_energyCapTI", "_initHarvestingPerMinTI", "_harvestingPerStarTI",
+                        "_harvestingOfflineRateTi", "_harvestingUpdateUITI", "_harvestingPerDayPeriod", "_startNewUserCoinsTI" }
+                    .Select(field => $"type Lobby/CheatPopup/{field} {value}").ToArray());
                 Then(value == "90" ? "click Lobby/CheatPopup/_submitButton" : "click Lobby/CheatPopup/_closeButton");
                 Assert.Equal((1.5f, 90, 90, 90f, 90), (config.EnergyTimerPeriod, config.MaxEnergyAmount, config.StartCoinsPerPeriod,
                     config.HarvestingCoinsPeriod, config.StartCoinsForNewUsers));
