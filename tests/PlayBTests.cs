@@ -4,6 +4,7 @@ using System.Linq;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using ColorGarden;
 using ColorGarden.Communication;
+using ColorGarden.Initialization.Service;
 using Game.Scripts.Data;
 using Infra.AudioManager;
 using UnityEngine;
@@ -112,15 +113,19 @@ public class PlayBTests : IDisposable
         try
         {
             Assert.DoesNotContain("Exception", ServerStandIn.Printed(() => Assert.DoesNotContain(Debug, Play())));
-            // The proxy typed into the panel takes the energy cheat's event, and nothing listens on its port;
-            // emptied, requests go straight to the server again.
-            var screen = Then("click Lobby/DebugPanel/_debugButton", "type Lobby/DebugPanel/_proxyAddress 127.0.0.1", $"click {Debug}_coinsButton",
-                $"click {Debug}_energyButton", "wait 1", "type Lobby/DebugPanel/_proxyAddress", $"click {Debug}_energyButton", $"click {Debug}_expButton");
-            _server.WaitFor("Debug test energy", () => GamePlayer.Run(0.1f));
-            Assert.Single(_server.Events("Energy_Update"), e => e.Contains("Debug test energy"));
+            var screen = Then("click Lobby/DebugPanel/_debugButton", $"click {Debug}_coinsButton", $"click {Debug}_energyButton", $"click {Debug}_expButton");
             Assert.Contains("CoinsView/_coinAmountLabel \"1,100\"", screen);
             Assert.Contains("BlockBoxView/_blockEnergyAmountTxt \"12\"", screen);
             Assert.Contains("_starsView/_starsText \"10\"", screen);
+
+            // The address typed into the panel is the proxy of the requests to the server; emptied, they go straight.
+            // (The proxy that the HTTP clients ask is the one made first in this process, so it is asked here.)
+            var proxy = Scene.Resolve<ProxyInfoProvider>();
+            var server = new Uri(_server.Url);
+            Then("type Lobby/DebugPanel/_proxyAddress 127.0.0.1");
+            Assert.Equal((false, "http://127.0.0.1:8888/"), (proxy.IsBypassed(server), proxy.GetProxy(server).ToString()));
+            Then("type Lobby/DebugPanel/_proxyAddress");
+            Assert.True(proxy.IsBypassed(server));
 
             // The panel's cheat button opens the tuning popup: submitting writes the values, closing leaves them.
             var config = Scene.Resolve<GameResourcesConfig>();
