@@ -82,14 +82,14 @@ internal sealed class ServerStandIn : IDisposable
     }
 
     /// <summary>
-    /// All it printed, once a line holding text is among it (10 s at most).
+    /// All it printed, once that many lines holding text are among it (10 s at most).
     /// </summary>
-    public string WaitFor(string text, Action eachWait = null)
+    public string WaitFor(string text, Action eachWait = null, int times = 1)
     {
         for (var i = 0; i < 1000; i++)
         {
             lock (_lines)
-                if (_lines.Any(l => l.Contains(text))) return string.Join("\n", _lines);
+                if (_lines.Count(l => l.Contains(text)) >= times) return string.Join("\n", _lines);
             eachWait?.Invoke();
             Thread.Sleep(10);
         }

@@ -139,7 +139,7 @@ public class PlayATests : IDisposable
         var events = _server.WaitFor("TriggeredBy: \"BottomPanel/StoreButton\"");
         Assert.Contains("TriggeredBy: \"TopPanel/AddMoreEnergyButtonClicked\"", events);
         // Each event is its own request, so the last close can arrive after the bottom panel's open.
-        for (var i = 0; i < 1000 && _server.Count("analytics event Store_Closed") < 2; i++) System.Threading.Thread.Sleep(10);
+        _server.WaitFor("analytics event Store_Closed", times: 2);
         Assert.Equal(2, _server.Count("analytics event Store_Closed"));
     }
 
