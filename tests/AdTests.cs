@@ -122,6 +122,28 @@ public class AdTests
     }
 
     [Fact]
+    public void APlayStartedWhileAnotherIsPendingOrClosing_ReleasesTheOldOne_AndKeepsItsOwnReward()
+    {
+        var service = new IronSourceService(new RewardedVideoSettings { RewardVideoClosedEventDelay = 100 }, new ApplicationEvents());
+        service.Initialize(_stop.Token);
+        var first = service.PlayVideo();
+        var second = service.PlayVideo();
+        Assert.True(first.IsCompleted);
+        Assert.False(first.Result);
+        for (var i = 0; i < 6; i++)
+            EnginePlayer.Frame();
+        Assert.True(second.Result);
+
+        // A new play begins while the last one's close waits out its delay.
+        var third = service.PlayVideo();
+        Thread.Sleep(1000);
+        for (var i = 0; i < 6; i++)
+            EnginePlayer.Frame();
+
+        Assert.True(third.IsCompleted && third.Result);
+    }
+
+    [Fact]
     public void Interstitial_PlaysWithoutADailyLimit_AndSendsAdShown()
     {
         var result = Finish(Start(_container.Resolve<InterstitialVideoReward>(), AdRewardType.Interstitial));

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ApiCommunication.API.Infra;
 using ApiCommunication.API.Infra.Conveyor;
+using ApiCommunication.Network;
 using Assets.Core.HyperEngine.Scripts.Meta;
 using ColorGarden;
 using ColorGarden.Authentication.Api;
@@ -19,6 +20,8 @@ using ColorGarden.Initialization.Service.Analyticks;
 using ColorGarden.Initialization.Service.Analyticks.Settings;
 using ColorGarden.Installers;
 using ColorGarden.Player;
+using Core;
+using Core.Http;
 using Core.HyperEngine.Scripts.Engine;
 using Game.Scripts.Model;
 using Infra.Core;
@@ -271,6 +274,26 @@ public class ApiTests
 
         Assert.NotNull(Pump(registration).loginToken);
         Assert.Equal(1, server.Count("registered user"));
+    }
+
+    /// <summary>A step that fails as a server's refusal would.</summary>
+    private sealed class RefusingStep : IRequestConveyorStep
+    {
+        public Task<ApiResponse<T>> Process<T>(Func<Task<ApiResponse<T>>> func, RequestExecutionParams reqParams) =>
+            throw new AppException("refused by the server");
+    }
+
+    [Fact]
+    public void AnAppExceptionInTheChain_ReachesTheCallerAsItIs()
+    {
+        var conveyor = new RequestConveyor(null) { Steps = new IRequestConveyorStep[] { new RefusingStep() } };
+        var address = new RpcAddress(null, "get-user-data", RequestPlacement.Query, HttpMethod.Get);
+
+        var made = Assert.Throws<AppException>(() => Pump(conveyor.MakeRequest<object>(address, () => null, new RequestExecutionParams(false))));
+        var safe = Assert.Throws<AppException>(() => Pump(conveyor.MakeRequestSafe<object>(address, () => null, new RequestExecutionParams(false))));
+
+        Assert.Equal("refused by the server", made.Message);
+        Assert.Equal("refused by the server", safe.Message);
     }
 
     [Fact]

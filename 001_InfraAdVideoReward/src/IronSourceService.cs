@@ -110,8 +110,9 @@ namespace Infra.AdVideoReward
         {
             var isAvailable = HasRewardedVideoAvailable;
             _logger.Info($"Play video isAvailable: {isAvailable}");
-            // A new source replaces any earlier one, so callbacks from an older play resolve only
-            // the current task.
+            // A play still pending resolves as not rewarded, so its caller is released; the new
+            // source then takes the callbacks.
+            _playingSource?.TrySetResult(false);
             _playingSource = new TaskCompletionSource<bool>();
             if (isAvailable)
             {
@@ -195,6 +196,8 @@ namespace Infra.AdVideoReward
         private async void RewardedVideoAdClosedEvent()
         {
             _logger.Info("RewardedVideoAdClosedEvent");
+            // The closed play's own source: a play started during the delay is not resolved here.
+            var closedSource = _playingSource;
             try
             {
                 // The reward callback can arrive after the close callback; waiting first lets it
@@ -204,7 +207,7 @@ namespace Infra.AdVideoReward
             finally
             {
                 // Runs even if the delay throws, so the play task always completes.
-                _playingSource?.TrySetResult(false);
+                closedSource?.TrySetResult(false);
             }
         }
 

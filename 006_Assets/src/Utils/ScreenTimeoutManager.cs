@@ -51,8 +51,9 @@ namespace Utils {
 
         private void Setup() {
             SetSleepTimeout(SleepTimeoutType.NeverSleep);
-            StartCoroutine(CheckIfMaxAllowedNoInputTimePassed());
+            // The handler goes first: the watcher's first step runs at once and may already fire.
             _maxAllowedNoInputTimePassed += OnMaxAllowedNoInputTimePassed;
+            StartCoroutine(CheckIfMaxAllowedNoInputTimePassed());
         }
 
         private void SetSleepTimeout(SleepTimeoutType sleepTimeoutType) {

@@ -60,7 +60,11 @@ namespace MideRel.Utils {
      
             void Awake() {
                 // Raised on active scene change, not on scene load.
-                SceneManager.activeSceneChanged += (old, @new) => LevelWasLoaded.SafeInvoke(true);
+                SceneManager.activeSceneChanged += OnActiveSceneChanged;
+            }
+
+            private void OnActiveSceneChanged(Scene old, Scene @new) {
+                LevelWasLoaded.SafeInvoke(true);
             }
      
             public void OnApplicationPause(Boolean pause) {
@@ -77,6 +81,7 @@ namespace MideRel.Utils {
             }
 
             protected override void JellyDestroy() {
+                SceneManager.activeSceneChanged -= OnActiveSceneChanged;
                 Destroyed.SafeInvoke(true);
             }
 

@@ -85,16 +85,18 @@ namespace SimplifiedAnalytics.Core
 
             if (!www.isDone)
             {
+                www.Dispose();
                 if (retryAttempt >= _maxRetryAmount)
                     yield break;
 
-                www.Dispose();
                 // Runs as a nested coroutine, so the retries stay in order on the same helper.
                 yield return SendEventCoroutine(url, data, ++retryAttempt);
             }
             else
             {
                 var error = www.error;
+                if (!string.IsNullOrEmpty(error))
+                    _logger.Error($"Analytic Event not sent: {error}");
 
                 www.Dispose();
                 yield break;

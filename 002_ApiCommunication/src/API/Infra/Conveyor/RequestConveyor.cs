@@ -28,8 +28,8 @@ namespace ApiCommunication.API.Infra.Conveyor
             RequestExecutionParams reqParams, Func<object, string> createQuery = null,
             string mediaType = "application/x-www-form-urlencoded") where T : class
         {
-            // Stays null when a step swallows the call or an AppException escapes, which leads to
-            // the NoResponseException below.
+            // Stays null when a step swallows the call, which leads to the NoResponseException
+            // below; an AppException from the chain reaches the caller as it is.
             ApiResponse<T> apiResponse = null;
             try
             {
@@ -40,10 +40,9 @@ namespace ApiCommunication.API.Infra.Conveyor
             }
             catch (AppException)
             {
+                throw;
             }
 
-            // An AppException from the chain is swallowed and reported as NoResponseException, so
-            // callers cannot tell it apart from a step that returned null.
             if (apiResponse != null)
             {
                 // GetResult decides how errors surface; only its Data is returned to the caller.
@@ -67,6 +66,7 @@ namespace ApiCommunication.API.Infra.Conveyor
             }
             catch (AppException)
             {
+                throw;
             }
 
             if (apiResponse != null)
@@ -93,6 +93,7 @@ namespace ApiCommunication.API.Infra.Conveyor
             }
             catch (AppException)
             {
+                throw;
             }
 
             if (apiResponse != null)

@@ -15,6 +15,8 @@ namespace Assets.Scripts.Utils.ObjectPool
 
         private bool _isUiElement;
 
+        private int _maxCount;
+
         public int UsedInstanceCount { get { return _usedInstanceCount; } }
         private int _usedInstanceCount;
 
@@ -37,7 +39,7 @@ namespace Assets.Scripts.Utils.ObjectPool
             }
 
             // Each call builds a new pool and container; it does not look up an existing one.
-            ObjectPool<TObjectType> pool = new ObjectPool<TObjectType> { _container = new GameObject(prefab.name + " object pool").transform, _adamPrefab = prefab, _isUiElement = isUiElement };
+            ObjectPool<TObjectType> pool = new ObjectPool<TObjectType> { _container = new GameObject(prefab.name + " object pool").transform, _adamPrefab = prefab, _isUiElement = isUiElement, _maxCount = maxCount };
 
             for (int i = 0; i < startingCount; ++i)
             {
@@ -77,6 +79,12 @@ namespace Assets.Scripts.Utils.ObjectPool
 
             if (_instances.Count == 0)
             {
+                // With none to reuse, every instance made is in use: a positive maximum makes no more.
+                if (_maxCount != 0 && _usedInstanceCount >= _maxCount)
+                {
+                    return null;
+                }
+
                 spawned = CreateNewInstance(_isUiElement);
             }
             else
