@@ -212,8 +212,8 @@ public class ModelTests
         wealth.PaidCoins.CoinsPerMin = 10;
         wealth.PaidCoins.LastAccumulationCoinsDate = DateTime.Now.AddMinutes(-1.5);
 
-        new OfflineEconomyModel(config, ScriptableObject.CreateInstance<VipSubscriptionConfig>(), model)
-            .CalculateAddedOfflineGameResources();
+        var offline = new OfflineEconomyModel(config, ScriptableObject.CreateInstance<VipSubscriptionConfig>(), model);
+        offline.CalculateAddedOfflineGameResources();
 
         // 2.5 h overdue is three periods (six energy), capped at 12, with half a period left.
         Assert.Equal(12, wealth.BlockEnergy.Amount);
@@ -221,6 +221,14 @@ public class ModelTests
         // Two whole coin periods at 10 each, paid at the offline rate of 0.8.
         Assert.Equal(16, wealth.PaidCoins.Amount, 3);
         Assert.True(wealth.PaidCoins.LastAccumulationCoinsDate > DateTime.Now);
+
+        // Away longer than the caps cover: the time beyond them is dropped, so both next dates
+        // come within a period from now and a later start pays nothing more.
+        wealth.BlockEnergy.UpdateDate = DateTime.Now.AddHours(-200);
+        wealth.PaidCoins.LastAccumulationCoinsDate = DateTime.Now.AddDays(-2);
+        offline.CalculateAddedOfflineGameResources();
+        Assert.InRange((wealth.BlockEnergy.UpdateDate - DateTime.Now).TotalHours, 0, 1);
+        Assert.InRange((wealth.PaidCoins.LastAccumulationCoinsDate - DateTime.Now).TotalMinutes, 0, 1);
     }
 
     [Fact]

@@ -145,6 +145,24 @@ public class EngineUtilsTests
     }
 
     [Fact]
+    public void UIAppearance_InRectMode_StartsAtTheHiddenPosition_AndShowsAtTheLayoutOne()
+    {
+        var panel = new GameObject("panel");
+        panel.SetActive(false);
+        var rect = (RectTransform)panel.transform;
+        rect.anchoredPosition = new Vector2(0, 120);
+        var appearance = panel.AddComponent<UIAppearance>();
+        SetField(appearance, "_moveOnRect", true);
+        SetField(appearance, "_pivotOffScreen", new Vector2(0, -500));
+        panel.SetActive(true);
+
+        Assert.Equal(new Vector2(0, -500), rect.anchoredPosition);
+        Assert.Equal(new Vector2(0.5f, 0.5f), rect.pivot);
+        appearance.Show(true, false);
+        Assert.Equal(new Vector2(0, 120), rect.anchoredPosition);
+    }
+
+    [Fact]
     public void TextParticleSystem_EmitsAndReturnsParticle()
     {
         var prefab = EnginePlayer.Prefab("particle");

@@ -23,13 +23,16 @@ public class UIAppearance : MonoBehaviour
         _rect = GetComponent<RectTransform>();
 
         // Starts in the hidden pose regardless of _showOnStart.
-        _rect.pivot = _pivotOffScreen;
-
         if (_moveOnRect)
         {
             // In rect mode the shown position is taken from the layout, and the pivot fields hold
             // anchored positions, not pivots.
             _pivotOnScreen = _rect.anchoredPosition;
+            _rect.anchoredPosition = _pivotOffScreen;
+        }
+        else
+        {
+            _rect.pivot = _pivotOffScreen;
         }
 
         // The graphics to fade are only looked up when fading is on.
@@ -46,8 +49,10 @@ public class UIAppearance : MonoBehaviour
     [ContextMenu("Apply Current To Pivots")]
     public void ApplyCurrentToPivots()
     {
-        // Sets both poses to the current position, so shown and hidden match until one is edited.
-        _pivotOnScreen = _pivotOffScreen = (transform as RectTransform).anchoredPosition;
+        // Sets both poses to the current position (the pivot in pivot mode), so shown and hidden
+        // match until one is edited.
+        var rect = transform as RectTransform;
+        _pivotOnScreen = _pivotOffScreen = _moveOnRect ? rect.anchoredPosition : rect.pivot;
     }
 
 

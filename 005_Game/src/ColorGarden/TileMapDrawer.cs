@@ -32,7 +32,8 @@ namespace ColorGarden
             RenderTexture texture = new RenderTexture(dimensions.x, dimensions.y, 24);
 
             BeginTileRendering(texture, dimensions, scale);
-            DrawTileStateTexture(tileState, tileData, dimensions);
+            // Drawn at scale 1 coordinates: the matrix set above does the scaling.
+            DrawTileStateTexture(tileState, tileData, GetTilePixelDimensions(tileData, 1));
             EndTileRendering();
 
             Texture2D tex = new Texture2D(

@@ -97,10 +97,10 @@ namespace Game.Scripts.Game
                 delta -= TimeSpan.FromHours(_gameResourcesConfig.HarvestingCoinsUpdateUIPeriod);
 
                 // Caps the count near 1000 periods so a very old date cannot pay out without
-                // limit.
+                // limit; the time beyond the cap is dropped, keeping only the running period's part.
                 const int infinityLoopGuard = 1000;
                 if (totalCountTimerPeriods > infinityLoopGuard)
-                    break;
+                    delta = TimeSpan.FromTicks(delta.Ticks % update.Ticks);
             }
 
             // Leftover hours become the next pay-out date before the count is returned.
@@ -118,11 +118,11 @@ namespace Game.Scripts.Game
                 totalCountTimerPeriods++;
                 delta -= TimeSpan.FromHours(_gameResourcesConfig.EnergyTimerPeriod);
 
-                // Energy is capped near 100 periods; the result is also clamped to MaxEnergyAmount
-                // afterwards.
+                // Energy is capped near 100 periods, dropping the time beyond them as for coins; the
+                // result is also clamped to MaxEnergyAmount afterwards.
                 const int infinityLoopGuard = 100;
                 if (totalCountTimerPeriods > infinityLoopGuard)
-                    break;
+                    delta = TimeSpan.FromTicks(delta.Ticks % update.Ticks);
             }
 
             HandleCurrentTimerProgress(delta.TotalHours);
@@ -177,9 +177,9 @@ namespace Game.Scripts.Game
 
             var current = _gameModel.UserProgression.GameWealth.BlockEnergy.Amount;
             var toAdd = passedTimerPeriods * _gameModel.EnergyPerDuration;
-            // Lower bound is the current amount, so an amount already above the cap is never
-            // reduced, only not raised.
-            var newBlockEnergyAmount = Mathf.Clamp(toAdd + current, current, _gameModel.MaxEnergyAmount);
+            // Lower bound is the current amount and upper bound the cap or, above it, the current
+            // amount, so an amount already above the cap is never reduced, only not raised.
+            var newBlockEnergyAmount = Mathf.Clamp(toAdd + current, current, Math.Max(current, _gameModel.MaxEnergyAmount));
             GameManager.instance.UpdateBlockEnergyAmount(newBlockEnergyAmount, BlockEnergyType.DamageArea,
                 "FreeEconomy/OfflineCollectedBlockPackages", false);
         }
