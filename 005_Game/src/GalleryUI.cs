@@ -85,9 +85,9 @@ public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView, IVipPopupEvent
 
     public RectTransform GetButtonOf(Vector2Int coords)
     {
-        // Throws if no tile has these coords, because FirstOrDefault then yields null before the
-        // transform is read; tiles still being created one per step are not yet in the list.
-        return _allTiles.FirstOrDefault(b => b.Coords == coords).transform as RectTransform;
+        // Null if no tile has these coords; tiles still being created one per step are not yet in
+        // the list.
+        return _allTiles.FirstOrDefault(b => b.Coords == coords)?.transform as RectTransform;
     }
 
     public void UpdateGallery()

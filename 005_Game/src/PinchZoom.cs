@@ -42,7 +42,9 @@ public class PinchZoom : MonoBehaviour
 
     private void ResetZoomAnimated()
     {
-        // Pinching is off during the animation and comes back on completion.
+        // Pinching is off during the animation and comes back on completion only if it was on, so
+        // game mode's zoom lock holds.
+        var couldZoom = CanZoom;
         CanZoom = false;
         LeanTween.cancel(canvas.gameObject);
         LeanTween.value(canvas.gameObject, canvas.scaleFactor, _baseScale, 0.6f).setEaseInOutQuad()
@@ -52,7 +54,7 @@ public class PinchZoom : MonoBehaviour
                 if (canvas == null) return;
                 canvas.scaleFactor = val;
             })
-            .setOnComplete(() => { CanZoom = true; });
+            .setOnComplete(() => { CanZoom = couldZoom; });
     }
 
     void OnDestroy()

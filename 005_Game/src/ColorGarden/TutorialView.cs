@@ -142,6 +142,9 @@ namespace ColorGarden
         
         private void Step7_ExitLevel(DraggbleObject unused)
         {
+            // Both events lead here, so both handlers are removed at once and the exit runs once.
+            BlockManager.instance.BlockPointerDown -= Step7_ExitLevel;
+            BlockManager.instance.BlockClicked -= Step7_ExitLevel;
             StartCoroutine(Step7_ExitLevelCoroutine());
         }
         
@@ -153,8 +156,6 @@ namespace ColorGarden
             MainUI.instance.TutorialBlocker.BlockAllElse(_tileBackButtonTutorial.Transform);
             MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(_tileBackButtonTutorial.Transform.position, 45, new Vector3(0.4f, -0.4f, 0), TutorialTipHand.HandTipType.Point);
             
-            BlockManager.instance.BlockPointerDown -= Step7_ExitLevel;
-            BlockManager.instance.BlockClicked -= Step7_ExitLevel;
             GameUIManager.instance.GameSceneChanged += OnGameScreenChanges;
         }
         
@@ -266,6 +267,9 @@ namespace ColorGarden
 
         private void OnHintedButtonClicked(IBlockButtonTutorial button)
         {
+            // A hint left on a button does nothing once OnStarsReached has stopped the hint loop.
+            if (_lookForNextTipRoutine == null)
+                return;
             MainUI.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
             RetriggerUncompletedHint();
         }

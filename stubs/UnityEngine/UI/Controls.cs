@@ -68,6 +68,8 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(clamped);
             }
         }
+
+        public void SetValueWithoutNotify(float input) => _value = Mathf.Clamp(input, minValue, maxValue);
     }
 
     public class InputField : Selectable

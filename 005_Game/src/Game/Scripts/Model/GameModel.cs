@@ -177,7 +177,7 @@ namespace Game.Scripts.Model
                 currentMapData._tiles.GetLength(1) <= zCoord)
             {
                 Debug.LogError(
-                    $"Could not find tile at coord {xCoord},{zCoord} in map {mapId} with dimensions {currentMapData._tiles.GetLength(0)},{currentMapData._tiles.GetLength(1)}");
+                    $"Could not find tile at coord {xCoord},{zCoord} in map {mapId} with dimensions {currentMapData._tiles?.GetLength(0)},{currentMapData._tiles?.GetLength(1)}");
                 return null;
             }
             

@@ -42,9 +42,8 @@ namespace Game.Scripts.Game.CustomViews
         public void InitializeSwitchView(bool isOn)
         {
             IsOn = isOn;
-            // Setting the value fires onValueChanged, and so SwitchDone, only when the value
-            // actually changes.
-            _slider.value = isOn ? _slider.minValue : _slider.maxValue;
+            // Set without notifying, so SwitchDone fires only for the user's own toggles.
+            _slider.SetValueWithoutNotify(isOn ? _slider.minValue : _slider.maxValue);
         }
 
         private void HandleValueChanged(float value)

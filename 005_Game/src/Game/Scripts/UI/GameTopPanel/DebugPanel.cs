@@ -56,6 +56,7 @@ namespace Game.Scripts.UI.GameTopPanel
             // registered in every build.
             _debugButton.gameObject.SetActive(Debug.isDebugBuild);
             _debugButton.onClick.AddListener(DebugPanelOnDebugButtonClicked);
+            _adsButton.onClick.AddListener(DebugPanelOnAdsButtonClicked);
             _resetButton.onClick.AddListener(DebugPanelOnResetButtonClicked);
             _coinsButton.onClick.AddListener(DebugPanelOnCoinsButtonClicked);
             _energyButton.onClick.AddListener(DebugPanelOnEnergyButtonClicked);
