@@ -337,6 +337,9 @@ namespace ColorGarden.Tutorial
 
         private void OnHintedButtonClicked(IBlockButtonTutorial button)
         {
+	        // A hint left on a button does nothing while OnFirstStarsReached has the loop stopped.
+	        if (_lookForNextTipRoutine == null)
+		        return;
 	        MonoSingleton<MainUI>.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
 	        
 	        RetriggerUncompletedHint();
