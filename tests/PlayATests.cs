@@ -154,6 +154,26 @@ public class PlayATests : IDisposable
 
         Assert.Equal(1100, Saved.GameWealth.PaidCoins.Amount);
         Assert.Contains("data saved", _server.WaitFor("data saved"));
+
+        // A VIP purchase completed while the store is open closes it; after the reload and the
+        // subscription's end, the store opens and closes once more: two closes are sent.
+        GameManager.instance.SetSubscription(true);
+        Then("wait 1", "click Lobby/VipMemberPopup/_closeButton", "wait 1");
+        GameManager.instance.SetSubscription(false);
+        Then("click Lobby/BottomPanelView/_storeButton/_button", "click Lobby/PurchaseStore/_closeButton", "wait 1");
+        _server.WaitFor("analytics event Store_Closed", times: 2);
+        Then("wait 1");
+        Assert.Equal(2, _server.Count("analytics event Store_Closed"));
+
+        // A subscriber whose subscription ends while the lobby runs: the regular store's purchase is saved.
+        Returning(5, data => { data.IsSubscribed = true; data.CachedId = 100; });
+        Play();
+        GameManager.instance.SetSubscription(false);
+        var saves = _server.Count("data saved");
+        Then("click " + Coins + "_addMoreButton");
+        BillingClient.PayNextPurchase();
+        Then("click Lobby/PurchaseStore/_productsContent/coins_1000", "wait 3");
+        _server.WaitFor("data saved", times: saves + 1);
     }
 
     [Fact]

@@ -64,7 +64,15 @@ public class PlayBTests : IDisposable
         Assert.Contains("OpenURL: " + ((CommunicationSettings)EnginePlayer.LoadAsset(typeof(CommunicationSettings))).TermsUrl, printed);
         Assert.Contains("/support?source=cl&platform=", printed);
 
-        screen = Play("click Lobby/BottomPanelView/_settingsButton/_button");
+        // Showing the kept states raises no setting change.
+        Play();
+        var changes = 0;
+        var popup = Scene.Resolve<ColorGarden.Lobby.Views.Popups.ISettingsPopup>();
+        popup.MusicOn += _ => changes++;
+        popup.SoundFxOn += _ => changes++;
+        popup.NotificationsOn += _ => changes++;
+        screen = Then("click Lobby/BottomPanelView/_settingsButton/_button");
+        Assert.Equal(0, changes);
         Assert.Contains($"{Settings}_soundToggle [toggle off]", screen);
         Assert.Contains($"{Settings}_soundFxToggle [toggle on]", screen);
         Assert.Contains($"{Settings}_notificationToggle [toggle off]", screen);

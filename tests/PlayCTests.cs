@@ -53,12 +53,16 @@ public class PlayCTests : IDisposable
         var start = Play(InFirstTile(coins: 500).Concat(new[] { "screen", Button }).ToArray());
         Assert.Contains(Blocks + "Block[7,0,1]/_image [image grass tinted]", start);
         Assert.DoesNotContain("Block[7,1,1]", start.Split("scene ").Last());
+        var strip = GamePlayer.Find("Lobby/BlockSelectorView/_blockButtonContainer").GetComponent<RectTransform>();
+        var stripX = strip.anchoredPosition.x;
 
         Assert.Contains(Blocks + "Block[7,0,1]/_image [image grass]", ServerStandIn.Then(LowerRows.Take(3).ToArray()));
         Assert.Equal(1, FirstTile().BlocksAlreadyDrawn.Count);
         var lower = ServerStandIn.Then(LowerRows.Skip(3).ToArray()).Split("scene ").Last();
         Assert.Contains("Lobby/TopPanelView/_starsView/_starsText \"1\"", lower);
         Assert.Contains("_priceLabel \"10\"", lower);
+        // Each row's buttons put the strip where the first row's did.
+        Assert.Equal(stripX, strip.anchoredPosition.x);
 
         // One tree is half of the top row: the second star, and 10 coins paid once for a double tap.
         var screens = ServerStandIn.Then(Button, "click " + Blocks + "Block[3,2,6]", "click " + Blocks + "Block[3,2,6]", "wait 2", "screen",

@@ -46,6 +46,8 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
+
+        public void SetIsOnWithoutNotify(bool value) => _isOn = value;
     }
 
     public class Slider : Selectable

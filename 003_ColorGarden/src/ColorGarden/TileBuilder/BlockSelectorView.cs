@@ -23,7 +23,7 @@ namespace ColorGarden.TileBuilder
 
         public void SetActiveAnimated(bool isActive)
         {
-            Show(isActive, isActive);
+            Show(isActive, true);
         }
 
         /// <summary>
@@ -73,9 +73,9 @@ namespace ColorGarden.TileBuilder
             }
             
             var position = _blockButtonContainer.anchoredPosition;
-            // The button strip is moved 200 units right each time buttons are set, so repeated
-            // calls add up.
-            position = new Vector2(position.x + 200, position.y);
+            // The button strip is set 200 units right of its anchor each time buttons are set, so
+            // repeated calls do not add up.
+            position = new Vector2(200, position.y);
             _blockButtonContainer.anchoredPosition = position;
         }
 

@@ -46,10 +46,9 @@ namespace ColorGarden.TileBuilder
             {
                 _pid = DefaultPid;
                 EndDrag?.Invoke();
+                // Only the tracked pointer ends the base drag, so another finger cannot stop it.
+                base.OnEndDrag(eventData);
             }
-            
-            // The base end-drag always runs, even for pointers that were not being tracked.
-            base.OnEndDrag(eventData);
         }
     }
 }

@@ -52,8 +52,9 @@ public class GalleryMapController : MapTilesController
 
 	protected override void OnStop()
 	{
-		// A stop before MapLoaded fires leaves the handler subscribed, and a later load would then
-		// reactivate the gallery.
+		// A stop before MapLoaded fires drops the handler too, so a later load cannot reactivate the
+		// gallery.
+		_tileManager.MapLoaded -= TileManagerOnMapLoaded;
 		_galleryView.SetActive(active: false);
 	}
 }

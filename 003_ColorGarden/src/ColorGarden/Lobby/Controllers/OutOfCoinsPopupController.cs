@@ -221,14 +221,13 @@ namespace ColorGarden.Lobby.Controllers
             if (_currentRewardInfo.ParticlesCount !=
                 _currentRewardInfo.ReachedRewardsCount)
             {
-                // With 7 particles and a reward of 70, after the first arrival current is 70 -
-                // 70/6, about 58.3; after the last it stays 0 so the full balance shows. Because
-                // RewardAmount is a long, the division is integer division, so 70/6 gives 11 and
-                // current is 59.
-                current = _currentRewardInfo.RewardAmount -
-                          _currentRewardInfo.RewardAmount /
+                // With 7 particles and a reward of 70, after the first arrival current is 70 * 6 /
+                // 7 = 60, after each next one 10 less; after the last it stays 0 so the full
+                // balance shows.
+                current = _currentRewardInfo.RewardAmount *
                           (_currentRewardInfo.ParticlesCount -
-                           _currentRewardInfo.ReachedRewardsCount);
+                           _currentRewardInfo.ReachedRewardsCount) /
+                          _currentRewardInfo.ParticlesCount;
             }
 
             var newValue = _gameManager.GetPaidCoins().Amount - current;

@@ -26,8 +26,8 @@ namespace ColorGarden.Lobby.Controllers
         private IPurchaseStoreUI _openedStore;
         
         /// <summary>
-        /// Re-evaluated on every access. If the VIP state changes while the store is open, handlers
-        /// and Open could target a different store than the one opened.
+        /// Re-evaluated on every access. If the VIP state changes while the store is open, it points
+        /// at a different store than the one opened, so closing and unsubscribing use _openedStore.
         /// </summary>
         private IPurchaseStoreUI PurchaseStore => _userModel.IsVIPSubscribed 
             ? _purchaseVipStore : _purchaseStore;
@@ -86,9 +86,9 @@ namespace ColorGarden.Lobby.Controllers
 
         protected override void RemoveEventHandlers()
         {
-            // Unsubscribes from whichever store PurchaseStore resolves to now, which may differ
-            // from the one subscribed to after a VIP change.
-            PurchaseStore.Closed -= PurchaseStoreOnClosed;
+            // Unsubscribes from the store opened (the one subscribed to), even if a VIP change now
+            // points PurchaseStore at the other.
+            _openedStore.Closed -= PurchaseStoreOnClosed;
             _gameManager.VipPurchaseCompleted -= GameManagerOnVipPurchaseCompleted;
         }
 

@@ -43,14 +43,16 @@ namespace ColorGarden.Lobby.Controllers
 
         protected override void AddEventHandlers()
         {
-            // Subscribes to the store chosen by the VIP state at subscription time only.
-            PurchaseStore.Purchased += OnProductPurchased;
+            // Both stores, so a purchase is saved whichever store the VIP state opens later.
+            _purchaseStore.Purchased += OnProductPurchased;
+            _purchaseVipStore.Purchased += OnProductPurchased;
             _gameManager.VipPurchaseCompleted += GameManagerOnVipPurchaseCompleted;
         }
 
         protected override void RemoveEventHandlers()
         {
-            PurchaseStore.Purchased -= OnProductPurchased;
+            _purchaseStore.Purchased -= OnProductPurchased;
+            _purchaseVipStore.Purchased -= OnProductPurchased;
             _gameManager.VipPurchaseCompleted -= GameManagerOnVipPurchaseCompleted;
         }
 

@@ -65,9 +65,8 @@ namespace ColorGarden.Lobby.Controllers
         public int MaxEnergyAmount => _gameModel.MaxEnergyAmount;
         public int EnergyPerDuration => _gameModel.EnergyPerDuration;
         /// <summary>
-        /// Chosen each time it is read, so the store used to subscribe and the one used to
-        /// unsubscribe must agree; if VIP status changes between AddEventHandlers and
-        /// RemoveEventHandlers, the handler stays attached to the other store.
+        /// Chosen each time it is read, so the purchase handler is kept on both stores instead: a VIP
+        /// change between AddEventHandlers and RemoveEventHandlers leaves none behind.
         /// </summary>
         private IPurchaseStoreUI PurchaseStore => _userModel.IsVIPSubscribed ? _purchaseVipStore : _purchaseStore;
 
@@ -155,7 +154,8 @@ namespace ColorGarden.Lobby.Controllers
 
         protected override void AddEventHandlers()
         {
-            PurchaseStore.Purchased += OnPurchaseStoreProductPurchased;
+            _purchaseStore.Purchased += OnPurchaseStoreProductPurchased;
+            _purchaseVipStore.Purchased += OnPurchaseStoreProductPurchased;
             _userModel.StarsChanged += UserModelOnStarsChanged;
             _gameManager.DoSyncEconomy += GameManagerOnDoSyncEconomy;
             _gameManager.DoAddStars += GameManagerOnDoAddStars;
@@ -174,7 +174,8 @@ namespace ColorGarden.Lobby.Controllers
 
         protected override void RemoveEventHandlers()
         {
-            PurchaseStore.Purchased -= OnPurchaseStoreProductPurchased;
+            _purchaseStore.Purchased -= OnPurchaseStoreProductPurchased;
+            _purchaseVipStore.Purchased -= OnPurchaseStoreProductPurchased;
             _userModel.StarsChanged -= UserModelOnStarsChanged;
             _gameManager.DoSyncEconomy -= GameManagerOnDoSyncEconomy;
             _gameManager.DoAddStars -= GameManagerOnDoAddStars;

@@ -93,28 +93,28 @@ namespace ColorGarden.Lobby.Views.Popups
         }
 
         /// <summary>
-        /// Setting isOn to a different value fires onValueChanged. That raises SoundFxOn and plays
-        /// the click sound, just like a user tap.
+        /// Shows the value without firing onValueChanged, so neither SoundFxOn nor the click sound
+        /// follows; only a user tap raises them.
         /// </summary>
         public void SetSoundFxState(bool value)
         {
-            _soundFxToggle.isOn = value;
+            _soundFxToggle.SetIsOnWithoutNotify(value);
         }
 
         /// <summary>
-        /// Changing the value here also raises MusicOn and plays the click sound.
+        /// Shows the value without raising MusicOn or playing the click sound.
         /// </summary>
         public void SetMusicState(bool value)
         {
-            _soundToggle.isOn = value;
+            _soundToggle.SetIsOnWithoutNotify(value);
         }
 
         /// <summary>
-        /// Changing the value here also raises NotificationsOn and plays the click sound.
+        /// Shows the value without raising NotificationsOn or playing the click sound.
         /// </summary>
         public void SetNotificationState(bool value)
         {
-            _notificationToggle.isOn = value;
+            _notificationToggle.SetIsOnWithoutNotify(value);
         }
 
         private void OnNotificationClicked(bool arg0)
