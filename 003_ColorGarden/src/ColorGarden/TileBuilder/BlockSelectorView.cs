@@ -23,7 +23,7 @@ namespace ColorGarden.TileBuilder
 
         public void SetActiveAnimated(bool isActive)
         {
-            Show(isActive, true);
+            Show(isActive, isActive);
         }
 
         /// <summary>
