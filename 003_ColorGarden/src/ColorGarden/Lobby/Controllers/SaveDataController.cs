@@ -16,10 +16,6 @@ namespace ColorGarden.Lobby.Controllers
         private readonly IPurchaseStoreUI _purchaseStore;
         private readonly IPurchaseStoreUI _purchaseVipStore;
         private readonly IUserModel _userModel;
-        
-        private IPurchaseStoreUI PurchaseStore => _userModel.IsVIPSubscribed 
-            ? _purchaseVipStore : _purchaseStore;
-
 
         public SaveDataController(IGameManager gameManager,
             IGameModel gameModel,

@@ -64,11 +64,6 @@ namespace ColorGarden.Lobby.Controllers
         public bool IsCoinsBonusReadyToCollect => _gameModel.UserProgression.GameWealth.PaidCoins.LastAccumulationCoinsDate <= DateTime.Now || PlayerProgression.FirstLaunch;
         public int MaxEnergyAmount => _gameModel.MaxEnergyAmount;
         public int EnergyPerDuration => _gameModel.EnergyPerDuration;
-        /// <summary>
-        /// Chosen each time it is read, so the purchase handler is kept on both stores instead: a VIP
-        /// change between AddEventHandlers and RemoveEventHandlers leaves none behind.
-        /// </summary>
-        private IPurchaseStoreUI PurchaseStore => _userModel.IsVIPSubscribed ? _purchaseVipStore : _purchaseStore;
 
         public TopPanelController(
             ITopPanelView topPanelView, 
@@ -154,6 +149,8 @@ namespace ColorGarden.Lobby.Controllers
 
         protected override void AddEventHandlers()
         {
+            // Both stores, so purchases animate whichever store the VIP state opens, and a VIP
+            // change before the stop leaves no handler behind.
             _purchaseStore.Purchased += OnPurchaseStoreProductPurchased;
             _purchaseVipStore.Purchased += OnPurchaseStoreProductPurchased;
             _userModel.StarsChanged += UserModelOnStarsChanged;
