@@ -122,8 +122,8 @@ public class DebugPanelController : ControllerWithResultBase
 	private void DebugPanelOnEnergyButtonClicked()
 	{
 		// Adds 10 energy clamped to 0..MaxEnergyAmount, e.g. 25 with a cap of 30 gives 30, not 35.
-		int num = Mathf.Clamp(_gameManger.GetBlockEnergy().Amount + 10, 0, _gameModel.MaxEnergyAmount);
-		_topPanel.UpdateEnergyAmount(num, BlockEnergyType.HARVESTED, "Debug test energy");
+		int energyAmount = Mathf.Clamp(_gameManger.GetBlockEnergy().Amount + EnergyDebugAmount, 0, _gameModel.MaxEnergyAmount);
+		_topPanel.UpdateEnergyAmount(energyAmount, BlockEnergyType.HARVESTED, "Debug test energy");
 	}
 
 	private void DebugPanelOnCoinsButtonClicked()
@@ -131,7 +131,7 @@ public class DebugPanelController : ControllerWithResultBase
 		PaidCoins paidCoins = _gameManger.GetPaidCoins();
 		// Writes straight to the PaidCoins object from the game manager, then pushes the new total
 		// to the top panel.
-		paidCoins.Amount += 1000.0;
+		paidCoins.Amount += CoinsDebugAmount;
 		_topPanel.UpdateCoinsAmount(paidCoins.Amount);
 	}
 
@@ -150,7 +150,7 @@ public class DebugPanelController : ControllerWithResultBase
 
 	private void DebugPanelOnExpButtonClicked()
 	{
-		_userModel.AddStars(10);
+		_userModel.AddStars(ExpDebugAmount);
 		_userModel.InvokeStarsChanged();
 	}
 
