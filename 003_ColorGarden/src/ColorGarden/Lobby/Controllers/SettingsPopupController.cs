@@ -71,8 +71,8 @@ namespace ColorGarden.Lobby.Controllers
             
             // The notification toggle is only read from this key here; writing it is left to the
             // notification handler.
-            var value = _localStorage.GetData<bool>("GameSettings_NotificationDisabled");
-            _settingsPopup.SetNotificationState(!value);
+            var isNotificationDisabled = _localStorage.GetData<bool>("GameSettings_NotificationDisabled");
+            _settingsPopup.SetNotificationState(!isNotificationDisabled);
 
             
         }

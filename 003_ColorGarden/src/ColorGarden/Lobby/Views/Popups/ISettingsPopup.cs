@@ -18,7 +18,7 @@ namespace ColorGarden.Lobby.Views.Popups
         /// <summary>
         /// Sets the support link shown in the popup.
         /// </summary>
-        void SetSupportUrl(string format);
+        void SetSupportUrl(string supportUrl);
         void SetApplicationVersion(string version);
         void SetUserId(string userId);
         /// <summary>

@@ -117,21 +117,21 @@ namespace ColorGarden.Lobby.Views.Popups
             _notificationToggle.SetIsOnWithoutNotify(value);
         }
 
-        private void OnNotificationClicked(bool arg0)
+        private void OnNotificationClicked(bool isOn)
         {
-            NotificationsOn?.Invoke(arg0);
+            NotificationsOn?.Invoke(isOn);
             _viewAudioManager.PlaySound("ButtonClicked");
         }
 
-        private void OnSoundFxClicked(bool arg0)
+        private void OnSoundFxClicked(bool isOn)
         {
-            SoundFxOn?.Invoke(arg0);
+            SoundFxOn?.Invoke(isOn);
             _viewAudioManager.PlaySound("ButtonClicked");
         }
 
-        private void OnSoundClicked(bool arg0)
+        private void OnSoundClicked(bool isOn)
         {
-            MusicOn?.Invoke(arg0);
+            MusicOn?.Invoke(isOn);
             _viewAudioManager.PlaySound("ButtonClicked");
         }
 
