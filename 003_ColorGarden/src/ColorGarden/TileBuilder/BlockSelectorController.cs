@@ -136,7 +136,7 @@ namespace ColorGarden.TileBuilder
 	        {
 		        var blockData = BlockManager.instance.GetBlockData(grouping.Key);
 		        var isCompleted = BlockManager.instance.IsCompletedBlock(blockData.Id, height);
-		        var price = height >= 2 ? legendaryBlockPrice : 0;
+		        var price = height >= TileMapData.DECORATION_HEIGHT ? legendaryBlockPrice : 0;
 		        var data = new BlockButtonInfo()
 		                   {
 			                   BlockData = blockData,

@@ -201,7 +201,7 @@ namespace ColorGarden.TileBuilder
             }
             // An already-completed tile reports height 2 as its layout height, not its full
             // height.
-            DispatchDivingEvent(new TileLayoutChangedEvent(isAlreadyCompleted ? 2 : currentState.CompletedHight ));// must be after check all level is it might assign wrong hight to BlockScontainer in View
+            DispatchDivingEvent(new TileLayoutChangedEvent(isAlreadyCompleted ? TileMapData.DECORATION_HEIGHT : currentState.CompletedHight ));// must be after check all level is it might assign wrong hight to BlockScontainer in View
             _tileProgressView.AddStars(_gameModel.CurrentLevelState.EarnedStars, false);
             _tileProgressView.SetStarsProgress(_gameModel.CalculateStarProgression());
 
@@ -254,7 +254,7 @@ namespace ColorGarden.TileBuilder
                 TileId = _gameModel.CurrentLevelState.GetTileStateKey(),
                 IsVip = _gameModel.CurrenLevelData.IsVIP,
                 CoinsSpend = _coinsSpendPerPlaySession,
-                IsFinished = _gameModel.CurrentLevelState.EarnedStars == 3
+                IsFinished = _gameModel.CurrentLevelState.EarnedStars == GameModel.MaxStarsAmount
             };
 
             _gameModel.CurrentLevelState.CoinsSpent += _coinsSpendPerPlaySession;
@@ -285,7 +285,7 @@ namespace ColorGarden.TileBuilder
             if (_gameModel.CurrentTiles == 0)
             {
                 _tileBuilderView.ResetPos(false);
-                if (_gameModel.CurrentYHeight == 2)
+                if (_gameModel.CurrentYHeight == TileMapData.DECORATION_HEIGHT)
                 {
                     BaseLevelFinished();
                 }
@@ -449,7 +449,7 @@ namespace ColorGarden.TileBuilder
         /// </summary>
         private bool TryToBuyDecoration(TileBlockView block)
         {
-            if (block.DecorationLevel >= 2)
+            if (block.DecorationLevel >= TileMapData.DECORATION_HEIGHT)
             {
                 bool isEnough = TryToBuyDecoration(_gameModel.CurrenLevelData.DecorationCost);
                 if (isEnough)
@@ -495,14 +495,14 @@ namespace ColorGarden.TileBuilder
         /// </summary>
         private void CheckUserBenefitsAfterColoring(TileBlockView block)
         {
-            if (_gameModel.CurrentTiles == 0 && _gameModel.CurrentYHeight == 2 && _gameModel.CurrentLevelState.EarnedStars == 0)
+            if (_gameModel.CurrentTiles == 0 && _gameModel.CurrentYHeight == TileMapData.DECORATION_HEIGHT && _gameModel.CurrentLevelState.EarnedStars == 0)
             {
                 _gameLogicView.TriggerStarsPrizeReach(1, block);
                 _audioManager.PlaySound("FlyingStar", "TileBuilder", PlayType.OneShot);
                 _gameModel.UpdateEarnedStarsAndHarvesting(1);
                 _earnedStarsPerPlaySession++;
             }
-            else if (_gameModel.CurrentYHeight == 2 && _gameModel.IsHalfOfRowAlreadyCompleted() && _gameModel.CurrentLevelState.EarnedStars == 1)
+            else if (_gameModel.CurrentYHeight == TileMapData.DECORATION_HEIGHT && _gameModel.IsHalfOfRowAlreadyCompleted() && _gameModel.CurrentLevelState.EarnedStars == 1)
             {
                 _gameLogicView.TriggerStarsPrizeReach(1, block);
                 _audioManager.PlaySound("FlyingStar", "TileBuilder", PlayType.OneShot);
@@ -510,14 +510,14 @@ namespace ColorGarden.TileBuilder
                 _earnedStarsPerPlaySession++;
             }
 
-            if (AllRowLevelsCompleted() && _gameModel.CurrentLevelState.EarnedStars < 3)
+            if (AllRowLevelsCompleted() && _gameModel.CurrentLevelState.EarnedStars < GameModel.MaxStarsAmount)
             {
                 // Any stars not yet earned arrive together. For example, with one star already
                 // earned this sends 2.
-                _gameLogicView.TriggerStarsPrizeReach(3 - _gameModel.CurrentLevelState.EarnedStars, block);
+                _gameLogicView.TriggerStarsPrizeReach(GameModel.MaxStarsAmount - _gameModel.CurrentLevelState.EarnedStars, block);
                 _audioManager.PlaySound("FlyingStar", "TileBuilder", PlayType.OneShot);
-                _earnedStarsPerPlaySession += 3 - _gameModel.CurrentLevelState.EarnedStars;
-                _gameModel.UpdateEarnedStarsAndHarvesting(3);
+                _earnedStarsPerPlaySession += GameModel.MaxStarsAmount - _gameModel.CurrentLevelState.EarnedStars;
+                _gameModel.UpdateEarnedStarsAndHarvesting(GameModel.MaxStarsAmount);
             }
         }
 

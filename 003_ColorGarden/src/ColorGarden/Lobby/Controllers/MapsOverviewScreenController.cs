@@ -129,7 +129,7 @@ namespace ColorGarden.Lobby.Controllers
             var isUnlocked = worldState.IsMapUnlocked;
             int coloredTiles = tiles.Sum(t => t.EarnedStars);
             // The total assumes at most three stars per tile, e.g. a size of 12 gives 36.
-            int totalTiles = mapDescription.size * 3;
+            int totalTiles = mapDescription.size * GameModel.MaxStarsAmount;
             int starsToUnlock = worldState.RequiredStars;
 
             return new MapPreviewSettings(mapDescription.name, isUnlocked,
