@@ -9,6 +9,6 @@ namespace ColorGarden.Api
     public interface IPlayerDataApi
     {
         Task<PlayerDataResponse> GetData();
-        Task<SetPlayerDataResponse> SetData(Assets.Core.HyperEngine.Scripts.Meta.PlayerProgressData getPlayerProgress);
+        Task<SetPlayerDataResponse> SetData(Assets.Core.HyperEngine.Scripts.Meta.PlayerProgressData data);
     }
 }
