@@ -252,7 +252,7 @@ namespace ColorGarden.Tutorial
 	        {
 		        // The timer task is cancelled after the given time, and the caught
 		        // OperationCanceledException keeps a timeout from counting as an error.
-		        var result = await Task
+		        await Task
 			        .WhenAny(func(),
 			                 Task.Run(() =>
 			                 {

@@ -42,12 +42,11 @@ public class GalleryNavigatorController : ControllerBase
 	protected override void OnStart()
 	{
 		CreateAndStart<MapSelectorController>(true);
-		string name = _gameLogicView.GameModel.CurrentMapData.Name;
 		// The first gallery shows the current map without reloading the world; later map
 		// selections replace it with one that navigates by direction.
 		_galleryMapController = CreateAndStart<GalleryMapController>(new MapDto
 		{
-			Id = name,
+			Id = _gameLogicView.GameModel.CurrentMapData.Name,
 			NotLoadWorld = true
 		});
 		// Sets the gallery flag before the top panel refreshes its locked-map state, and clears it
