@@ -63,7 +63,7 @@ public class CheatPopupController : ControllerWithResultBase<PopupControllerResu
 		_gameResourcesConfig.MaxEnergyAmount = _cheatPopup.EnergyCap;
 		_gameResourcesConfig.HarvestingCoinsPeriod = _cheatPopup.HarvestingRewardPeriod;
 		_gameResourcesConfig.HarvestingCoinsUpdateUIPeriod = _cheatPopup.HarvestingUpdateUI;
-		_gameResourcesConfig.OfflinePaidCoinsMultiplier = _cheatPopup.HarvestingOfflineRateTi;
+		_gameResourcesConfig.OfflinePaidCoinsMultiplier = _cheatPopup.HarvestingOfflineRate;
 		_gameResourcesConfig.StartCoinsForNewUsers = _cheatPopup.StartNewUserCoins;
 		_gameResourcesConfig.StartCoinsPerPeriod = _cheatPopup.InitHarvestingPerMin;
 		// Completes with success only after all fields are written, so callers that see success

@@ -44,7 +44,7 @@ namespace ColorGarden.Lobby.Views.Popups
         /// float.Parse uses the current culture, so the decimal separator the field accepts depends
         /// on the device locale.
         /// </summary>
-        public float HarvestingOfflineRateTi => float.Parse(_harvestingOfflineRateTi.text);
+        public float HarvestingOfflineRate => float.Parse(_harvestingOfflineRateTi.text);
         public float HarvestingRewardPeriod => float.Parse(_harvestingPerDayPeriod.text);
         public float HarvestingUpdateUI => float.Parse(_harvestingUpdateUITI.text);
         public int StartNewUserCoins => int.Parse(_startNewUserCoinsTI.text);

@@ -15,7 +15,7 @@ namespace ColorGarden.Lobby.Views.Popups
         /// <summary>
         /// Harvesting rate applied while the player is offline.
         /// </summary>
-        float HarvestingOfflineRateTi { get; }
+        float HarvestingOfflineRate { get; }
         float HarvestingRewardPeriod { get; }
         float HarvestingUpdateUI { get; }
         int StartNewUserCoins { get; }
