@@ -127,7 +127,7 @@ namespace ColorGarden.Lobby.Controllers
             {
                 // Read after the video finishes. Only the config value set in OnStart is applied,
                 // not the value shown in the video args.
-                var rewardValue = (int)_energyVideoReward.RewardValue;
+                var rewardValue = _energyVideoReward.RewardValue;
                 // Only the popup is hidden, not the fade, so the fade stays behind the collect
                 // popup until the reward is collected.
                 _outOfEnergyPopup.SetActive(false);
