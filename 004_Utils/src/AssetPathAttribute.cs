@@ -17,10 +17,10 @@ public class AssetPathAttribute : PropertyAttribute
         _pathType      = PathType.Project;
     }
 
-    public AssetPathAttribute(Type referenceType, PathType pathPathType)
+    public AssetPathAttribute(Type referenceType, PathType pathType)
     {
         _referenceType = referenceType;
-        _pathType      = pathPathType;
+        _pathType      = pathType;
     }
         
     public enum PathType

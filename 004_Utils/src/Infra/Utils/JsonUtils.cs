@@ -49,8 +49,7 @@ namespace Infra.Utils
             {
                 try
                 {
-                    var dataSource = JsonConvert.DeserializeObject<T>(json, JsonSettings);
-                    return dataSource;
+                    return JsonConvert.DeserializeObject<T>(json, JsonSettings);
                 }
                 catch (Exception e)
                 {
