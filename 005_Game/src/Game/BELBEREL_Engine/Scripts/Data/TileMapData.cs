@@ -40,11 +40,11 @@ namespace Game.BELBEREL_Engine.Scripts.Data
         {
             var blocksList = new List<BlockData>();
 
-            for (int c = 0; c < Width; c++)
+            for (int x = 0; x < Width; x++)
             {
-                for (int p = 0; p < Depth; p++)
+                for (int z = 0; z < Depth; z++)
                 {
-                    var block = _blocks[c, yHeight, p];
+                    var block = _blocks[x, yHeight, z];
                     // Id 0 marks an empty cell; cells must be non-null, as GenerateNewTile
                     // guarantees.
                     if (block.Id != 0)
@@ -58,12 +58,11 @@ namespace Game.BELBEREL_Engine.Scripts.Data
 
             // Decorations and VIP blocks sort after the rest, then by id; GroupBy keeps that
             // first-seen order.
-            var orderedBlocks = blocksList
+            return blocksList
                                        .OrderBy(b => b.IsDecoration)
                                        .ThenBy(b => b.IsVIP)
                                        .ThenBy(b => b.Id)
                                        .GroupBy(b => b.Id).ToList();
-            return orderedBlocks;
         }
 
         public BlockPlacementData GetBlock(Vector3Int coords)
@@ -86,20 +85,16 @@ namespace Game.BELBEREL_Engine.Scripts.Data
             SetBlockId(id, coordinate.x, coordinate.y, coordinate.z);
         }
 
-        /// <summary>
-        /// Parameters are named x, z, y but index as [x, y, z] like the rest, so callers pass
-        /// height second.
-        /// </summary>
-        public void SetBlockId(int id, int x, int z, int y)
+        public void SetBlockId(int id, int x, int y, int z)
         {
-            if(_blocks[x, z, y] == null)
+            if(_blocks[x, y, z] == null)
             {
-                // A new cell is built with its y argument as id; the next line then sets the real
+                // A new cell is built with its z argument as id; the next line then sets the real
                 // id.
-                _blocks[x, z, y] = new BlockPlacementData(y);
+                _blocks[x, y, z] = new BlockPlacementData(z);
             }
 
-            _blocks[x, z, y].Id = id;
+            _blocks[x, y, z].Id = id;
         }
 
         public static TileMapData GenerateNewTile(int width, int depth, int height, int defaultBlock = 1)
