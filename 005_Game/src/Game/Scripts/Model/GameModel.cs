@@ -194,8 +194,7 @@ namespace Game.Scripts.Model
         {
             // Besides reading, this makes the tile the current level data and restarts the row
             // counter at 0.
-            var tileData = _currentMapData._tiles[x, y];
-            _currenLevelData = tileData;
+            _currenLevelData = _currentMapData._tiles[x, y];
             _currentRow = 0;
 
             return _currenLevelData;
@@ -257,7 +256,7 @@ namespace Game.Scripts.Model
         {
             ColorGarden.TileImageProvider.instance.EndMapRender();
             // An unknown or empty map name falls back to the first configured map.
-            _currentMapDescription = _gameData.maps.FirstOrDefault(M => M.id == mapName);
+            _currentMapDescription = _gameData.maps.FirstOrDefault(md => md.id == mapName);
             if (_currentMapDescription == null)
             {
                 _currentMapDescription = _gameData.maps.First();
@@ -298,16 +297,16 @@ namespace Game.Scripts.Model
         public void LoadNextWorld()
         {
             // Mathf.Repeat wraps the index, e.g. with 4 maps index 3 moves to 0.
-            var newIndex = (int) Mathf.Repeat(((float) _gameData.maps.IndexOf(_currentMapDescription) + 1),
-                (float) _gameData.maps.Count);
+            var newIndex = (int) Mathf.Repeat(_gameData.maps.IndexOf(_currentMapDescription) + 1,
+                _gameData.maps.Count);
             LoadWorld(_gameData.maps[newIndex].id);
         }
 
         public void LoadPrevWorld()
         {
             // Stepping back from index 0 with 4 maps gives Repeat(-1, 4) = 3, the last map.
-            var newIndex = (int) Mathf.Repeat(((float) _gameData.maps.IndexOf(_currentMapDescription) - 1),
-                (float) _gameData.maps.Count);
+            var newIndex = (int) Mathf.Repeat(_gameData.maps.IndexOf(_currentMapDescription) - 1,
+                _gameData.maps.Count);
             LoadWorld(_gameData.maps[newIndex].id);
         }
 
@@ -399,8 +398,7 @@ namespace Game.Scripts.Model
         private int GetRemainingBlocksForSecondStar(TileMapData levelData)
         {
             // Integer division: a top layer of 7 blocks gives 3.
-            var remainingBlocksForSecondStar = GetAllBlocksForHeightLevel(levelData.Height - 1, levelData) / 2;
-            return remainingBlocksForSecondStar;
+            return GetAllBlocksForHeightLevel(levelData.Height - 1, levelData) / 2;
         }
 
         public int GetRecommendedStarsAmountForLevel(TileMapData levelData, TileState levelState)
@@ -474,9 +472,9 @@ namespace Game.Scripts.Model
             var topLogsColored = 0f;
             for (int i = 2; i < _currenLevelData.Height; i++)
             {
-                topLogsBlocks += (float) GetAllBlocksForHeightLevel(i, CurrenLevelData);
+                topLogsBlocks += GetAllBlocksForHeightLevel(i, CurrenLevelData);
                 topLogsColored +=
-                    (float) GetAllAlreadyColoredBlocksForHeightLevel(i, CurrenLevelData, CurrentLevelState);
+                    GetAllAlreadyColoredBlocksForHeightLevel(i, CurrenLevelData, CurrentLevelState);
             }
 
             // A level of height 2 or less gives 0 / 0 here, which is NaN in float arithmetic; an

@@ -23,7 +23,7 @@ namespace Game.Scripts.Model
 
 		MapDescription CurrentMapDescription { get; }
 
-		void SetUserData(PlayerProgressData _loadedData);
+		void SetUserData(PlayerProgressData loadedData);
 
 		void SaveUserData();
 
