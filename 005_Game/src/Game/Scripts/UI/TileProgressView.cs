@@ -72,14 +72,13 @@ namespace Game.Scripts.UI
         {
             _inputPointA.Point = startFlyPlace;
             var inputPointB = StarInputs[starIndex];
-            AtoBDataExtended dataForAnim = new AtoBDataExtended
+            return new AtoBDataExtended
             {
                 segment = AtoBUtiles.CalculateSegment(_inputPointA, inputPointB, Camera.main, 5f),
                 count = 1,
                 movingObject = _starObject,
                 motionData = _motionPreset == null ? null : _motionPreset.Data
             };
-            return dataForAnim;
         }
 
         public void AddStars(int amount, bool animate = false)

@@ -64,9 +64,9 @@ namespace Game.Scripts.UI.GameTopPanel
 
         public RectTransform CollectButton => _coinsView.CollectButton;
 
-        public BesierPointInput CoinsBesierPoint => ((IBesierPointable) _coinsView).Point;
+        public BesierPointInput CoinsBesierPoint => _coinsView.Point;
 
-        public BesierPointInput BlockBoxBesierPoint => ((IBesierPointable) _blockBoxView).Point;
+        public BesierPointInput BlockBoxBesierPoint => _blockBoxView.Point;
 
         private void Start()
         {
@@ -257,10 +257,10 @@ namespace Game.Scripts.UI.GameTopPanel
         public AtoBDataExtended PrepareDataToAnimate(GameObject rewardPrefub, int count, ColorGarden.RewardType type)
         {
             var dataToAnimate = new AtoBDataExtended();
-            // A reward type whose integer value is 0 flies to the coin point, and every other type
-            // flies to the energy point.
+            // A coin reward flies to the coin point, and every other type flies to the energy
+            // point.
             dataToAnimate.segment = AtoBUtiles.CalculateSegment(_startAnimationPoint,
-                (int) type == 0 ? _finishCoinAnimationPoint : _finishEnergyAnimationPoint, Camera.main, 5f);
+                type == ColorGarden.RewardType.Coin ? _finishCoinAnimationPoint : _finishEnergyAnimationPoint, Camera.main, 5f);
             dataToAnimate.count = count;
             dataToAnimate.movingObject = rewardPrefub;
             // A missing motion preset passes null motion data through to the animation rather than
