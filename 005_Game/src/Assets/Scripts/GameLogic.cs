@@ -73,7 +73,7 @@ namespace Assets.Scripts
             BlockContainerData container = new BlockContainerData();
             container._blocks = new Dictionary<int, BlockData>();
 
-            foreach (var block in (MonoSingleton<BlockManager>.instance).BlocksMetadata)
+            foreach (var block in BlockManager.instance.BlocksMetadata)
             {
                 // Dictionary.Add throws if two block entries share an Id.
                 container._blocks.Add(block.Id, block);
@@ -114,10 +114,10 @@ namespace Assets.Scripts
 
         private void OnMapDataLoaded(MapDescription map)
         {
-            MonoSingleton<GameUIManager>.instance.WorldNavBarTitel = map.name;
+            GameUIManager.instance.WorldNavBarTitel = map.name;
             // Tiles are rebuilt in a coroutine from the model's current map, after the title is
             // set.
-            StartCoroutine(MonoSingleton<TileManager>.instance.LoadMap(_gameModel.CurrentMapData));
+            StartCoroutine(TileManager.instance.LoadMap(_gameModel.CurrentMapData));
             GameManager.instance.SaveLastMapLoaded(map.id);
         }
 

@@ -116,7 +116,7 @@ namespace Assets.Scripts
             // the last tile.
             MapLoaded?.Invoke();
 
-            MonoSingleton<TopPanelView>.instance.HandleLockedMap();
+            TopPanelView.instance.HandleLockedMap();
 
             // Frees textures that were released or dropped while tiles were swapped.
             Resources.UnloadUnusedAssets();
@@ -128,7 +128,7 @@ namespace Assets.Scripts
         /// </summary>
         public void SetUpOneTile(MapData map, int x, int z, float deltaX, float xOffset, float deltaY, TileView tile)
         {
-            TileMapData tileInfo = MonoSingleton<GameLogic>.instance.GameModel
+            TileMapData tileInfo = GameLogic.instance.GameModel
                 .GetTileMapData(map.Name, x, z);
 
             tile.SetPlacement(x, z);
@@ -139,7 +139,7 @@ namespace Assets.Scripts
                 x * deltaX + z * deltaX - xOffset,
                 x * deltaY - z * deltaY, 0);
 
-            RenderTexture newTex = MonoSingleton<TileImageProvider>.instance.GetTileImage(map.Name, x, z);
+            RenderTexture newTex = TileImageProvider.instance.GetTileImage(map.Name, x, z);
             // The old render texture is released before being replaced so its GPU memory is not
             // held by a tile that no longer shows it.
             var oldTex = tile.tileTexture.texture as RenderTexture;
@@ -153,7 +153,7 @@ namespace Assets.Scripts
             bool locked = tileInfo.IsVIP && !_userModel.IsVIPSubscribed;
             tile.SetVIPState(locked);
 
-            TileState tileState = MonoSingleton<GameLogic>.instance.GameModel.GetTileState(map.Name, x, z);
+            TileState tileState = GameLogic.instance.GameModel.GetTileState(map.Name, x, z);
             PopulateDecorationsFields(tileState, tileInfo);
         }
 
@@ -177,7 +177,7 @@ namespace Assets.Scripts
                     for (int z = 0; z < levelData.Depth; z++)
                     {
                         int id = levelData._blocks[x, y, z].Id;
-                        if (MonoSingleton<BlockManager>.instance.GetBlockData(id) != null)
+                        if (BlockManager.instance.GetBlockData(id) != null)
                         {
                             tileState.AddDecoration(new Vector3Int(x, y, z));
                         }
@@ -193,7 +193,7 @@ namespace Assets.Scripts
             foreach (KeyValuePair<Vector2Int, TileView> item in _worldTilesDic)
             {
                 TileView tileView = item.Value;
-                TileState tileState = MonoSingleton<GameLogic>.instance.GameModel.GetTileStateInCurrentMap(item.Key);
+                TileState tileState = GameLogic.instance.GameModel.GetTileStateInCurrentMap(item.Key);
             }
         }
 
@@ -202,7 +202,7 @@ namespace Assets.Scripts
             foreach (KeyValuePair<Vector2Int, TileView> item in _worldTilesDic)
             {
                 TileView tileView = item.Value;
-                TileState tileState = MonoSingleton<GameLogic>.instance.GameModel.GetTileStateInCurrentMap(item.Key);
+                TileState tileState = GameLogic.instance.GameModel.GetTileStateInCurrentMap(item.Key);
             }
         }
 
