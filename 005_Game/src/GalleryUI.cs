@@ -178,8 +178,8 @@ public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView, IVipPopupEvent
             {
                 TileMapData tileData = mapData._tiles[t.Coords.x, t.Coords.y];
 
-                TilePreview bottomPanelLevelButton = CreateTile(tileData, t.Coords, mapData.Name);
-                _allTiles.Add(bottomPanelLevelButton);
+                TilePreview tilePreview = CreateTile(tileData, t.Coords, mapData.Name);
+                _allTiles.Add(tilePreview);
 
                 yield return new WaitForSecondsRealtime(TimeBetweenTileCreation);
             }
@@ -191,16 +191,16 @@ public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView, IVipPopupEvent
         TileState tileState = GameLogic.instance.GameModel.GetTileState(mapName, tileCoords);
         // The lock only shows for premium tiles when the user has no subscription.
         bool isVipTile = tileData.IsVIP && !_userModel.IsVIPSubscribed;
-        TilePreview bottomPanelLevelButton = Instantiate(_levelButtonPrefab, _gridContainer);
+        TilePreview tilePreview = Instantiate(_levelButtonPrefab, _gridContainer);
         // The preview image comes from a shared provider keyed by map name and coords, so it is
         // not created per button.
         RenderTexture cachedTextureOfTile = TileImageProvider.instance.GetTileImage(mapName, tileCoords);
-        bottomPanelLevelButton.Initialize(cachedTextureOfTile, tileCoords, isVipTile, tileState.IsBoughtByEnergy, tileData.EnergyCost, tileState.EarnedStars);
+        tilePreview.Initialize(cachedTextureOfTile, tileCoords, isVipTile, tileState.IsBoughtByEnergy, tileData.EnergyCost, tileState.EarnedStars);
 
-        bottomPanelLevelButton.Clicked += TilePreviewOnClicked;
-        bottomPanelLevelButton.OnVipTileClicked += TilePreviewOnVipTileClicked;
+        tilePreview.Clicked += TilePreviewOnClicked;
+        tilePreview.OnVipTileClicked += TilePreviewOnVipTileClicked;
 
-        return bottomPanelLevelButton;
+        return tilePreview;
     }
     private IEnumerable<Vector2Int> GetCoords(TileMapData[,] tiles2DArray)
     {

@@ -117,19 +117,19 @@ public class GameUIManager : MonoSingleton<GameUIManager>, IGameUIManager
     /// </summary>
     private IEnumerator PurchaseNotification(bool success)
     {
-        UIAppearance appearanceObj = success 
+        UIAppearance appearance = success 
             ? _purchaseCompletedAppearance 
             : _purchaseFailedAppearance;
-        appearanceObj.gameObject.SetActive(true);
-        appearanceObj.Show(true);
+        appearance.gameObject.SetActive(true);
+        appearance.Show(true);
 
         yield return new WaitForSecondsRealtime(1.6f);
         
-        appearanceObj.Show(false);
+        appearance.Show(false);
 
         yield return new WaitForSecondsRealtime(1f);
         
-        appearanceObj.gameObject.SetActive(false);
+        appearance.gameObject.SetActive(false);
 
     }
 

@@ -81,10 +81,10 @@ namespace Game.Scripts.UI.GameTopPanel
         /// Any edit re-reports the proxy state. An empty or unparseable entry reports false with
         /// IPAddress.None, so subscribers never get a null address.
         /// </summary>
-        private void OnProxyTextChanged(string arg0)
+        private void OnProxyTextChanged(string text)
         {
             IPAddress address;
-            if (!string.IsNullOrEmpty(arg0) && IPAddress.TryParse(arg0, out address))
+            if (!string.IsNullOrEmpty(text) && IPAddress.TryParse(text, out address))
             {
                 OnProxyStateChanged?.Invoke(true, address);
             }
