@@ -129,10 +129,9 @@ namespace Game.Scripts.Game
             return totalCountTimerPeriods;
         }
 
-        private void HandleCurrentTimerProgress(double totalHours)
+        private void HandleCurrentTimerProgress(double currentProgressHours)
         {
             var timerPeriodHours = _gameResourcesConfig.EnergyTimerPeriod;
-            var currentProgressHours = totalHours;
             // Next pay-out is now plus the part of the period still to run; example: period 1 h,
             // 0.25 h done, gives now + 0.75 h.
             var timerUpdateDate = DateTime.Now +
@@ -140,10 +139,9 @@ namespace Game.Scripts.Game
             GameManager.instance.UpdateBlockEnergyTimer(timerUpdateDate);
         }
 
-        private void HandleCurrentCoinsTimerProgress(double totalHours)
+        private void HandleCurrentCoinsTimerProgress(double currentProgressHours)
         {
             var timerPeriodHours = _gameResourcesConfig.HarvestingCoinsUpdateUIPeriod;
-            var currentProgressHours = totalHours;
             var timerUpdateDate = DateTime.Now +
                                   TimeSpan.FromHours(timerPeriodHours - currentProgressHours);
             GameManager.instance.UpdateLastAccumulationCoinsDate(timerUpdateDate);
@@ -152,8 +150,7 @@ namespace Game.Scripts.Game
         private DateTime GetLastTimerUpdateDate(double fullTimerPeriods, float timerDuration)
         {
             var timerPeriodProgress = fullTimerPeriods % 1 * timerDuration;
-            var daysAgo = DateTime.Now;
-            return daysAgo.AddHours(timerPeriodProgress == 0 ? timerDuration : timerPeriodProgress);
+            return DateTime.Now.AddHours(timerPeriodProgress == 0 ? timerDuration : timerPeriodProgress);
         }
 
         private void AddedOfflinePaidCoins(int passedTimerPeriods)
