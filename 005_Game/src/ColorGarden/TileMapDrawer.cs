@@ -158,11 +158,11 @@ namespace ColorGarden
 
             const int baseOffset = 0;
 
-            Texture2D sprite = null;
+            Texture2D texture = null;
 
-            sprite = blockData.GetRandomSprite().texture;
-            blockPixelHeight = sprite.height;
-            blockPixelWidth = sprite.width;
+            texture = blockData.GetRandomSprite().texture;
+            blockPixelHeight = texture.height;
+            blockPixelWidth = texture.width;
 
             var block = tileData.GetBlock(x, y, z);
             float xOffset = block.XOffset;
@@ -178,7 +178,7 @@ namespace ColorGarden
             pixelY = dimensions.y - blockPixelHeight - pixelY;
             Graphics.DrawTexture(
                                  new Rect(pixelX, pixelY, blockPixelWidth, blockPixelHeight),
-                                 sprite, mat);
+                                 texture, mat);
        
         }
 

@@ -73,15 +73,15 @@ namespace ColorGarden.JsonBuilder
 								var block = _blocksLib.BlockList.FirstOrDefault(b=>b.Id==blockId);
 								if (block!=null)
 								{
-									var layer1Blocks = output.AllBlocksForMap1[y].Blocks;
+									var mapLayerBlocks = output.AllBlocksForMap1[y].Blocks;
 									var levelBlocks = level[y].Blocks;
 									// The first sighting of a name adds it with 0, so the
 									// increment below always has a key to update.
-									if (!layer1Blocks.ContainsKey(block.Name))
+									if (!mapLayerBlocks.ContainsKey(block.Name))
 									{
-										layer1Blocks.Add(block.Name,0);
+										mapLayerBlocks.Add(block.Name,0);
 									}
-									layer1Blocks[block.Name]++;
+									mapLayerBlocks[block.Name]++;
 									if (!levelBlocks.ContainsKey(block.Name))
 									{
 										levelBlocks.Add(block.Name,0);
