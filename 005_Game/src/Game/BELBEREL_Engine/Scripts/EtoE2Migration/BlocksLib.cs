@@ -30,10 +30,9 @@ namespace Game.BELBEREL_Engine.Scripts.EtoE2Migration
 
             // Only the dictionary values are kept; keys are dropped and order follows dictionary
             // enumeration.
-            foreach (var blockData in from._blocks)
+            foreach (var entry in from._blocks)
             {
-                var data = blockData.Value;
-                BlockList.Add(data);
+                BlockList.Add(entry.Value);
             }
         }
     }
