@@ -99,7 +99,7 @@ public class Panner : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
         // direction, not the new one.
         if (nextLocalPos.magnitude > _currentMaxDistance)
         {
-            var maxPos = (_target.localPosition.normalized) * (_currentMaxDistance);
+            var maxPos = _target.localPosition.normalized * _currentMaxDistance;
             _target.localPosition = maxPos;
             IsOverflowMaxDistance = true;
         }
@@ -138,7 +138,7 @@ public class Panner : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
     {
         float elapsedTime = 0;
         // The glide's goal is the last drag delta scaled by the config multiplier.
-        var eventConfigOffsetPos = positionOffset * (_endDragEventConfig.OffsetMultiplier);
+        var eventConfigOffsetPos = positionOffset * _endDragEventConfig.OffsetMultiplier;
         var finalEndPos = _target.localPosition + eventConfigOffsetPos;
         while (elapsedTime < _endDragEventConfig.Duration)
         {
@@ -147,7 +147,7 @@ public class Panner : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
             // circle.
             if (nextLocalPos.magnitude > _currentMaxDistance)
             {
-                var maxPos = (_target.localPosition.normalized) * (_currentMaxDistance);
+                var maxPos = _target.localPosition.normalized * _currentMaxDistance;
                 finalEndPos = maxPos;
             }
 

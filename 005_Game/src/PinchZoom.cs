@@ -105,7 +105,7 @@ public class PinchZoom : MonoBehaviour
             canvas.scaleFactor = Mathf.Clamp(canvas.scaleFactor, 0.5f, 2f);
             // The midpoint movement of both fingers also pans the map.
             Vector2 deltaPosition = (touchOne.deltaPosition + touchZero.deltaPosition) * 0.5f;
-            _panner.Pan(new Vector2(deltaPosition.x, deltaPosition.y));
+            _panner.Pan(deltaPosition);
         }
         else if (IsPinching && Input.touchCount == 0)
         {
