@@ -191,7 +191,7 @@ namespace ColorGarden
                 IsInTutorial = false;
                 StopAllCoroutines();
             });
-            MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn((GalleryUI.instance.GetButtonOf(new Vector2Int(3, 1))).transform.position, -60,
+            MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(GalleryUI.instance.GetButtonOf(new Vector2Int(3, 1)).transform.position, -60,
                 new Vector3(-1.2f, -0.8f, 0), TutorialTipHand.HandTipType.Point);
         }
         

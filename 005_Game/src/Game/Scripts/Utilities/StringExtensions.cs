@@ -20,7 +20,7 @@ namespace Game.Scripts.Utilities
             else if (value >= 10000f)
                 return (value / 1000f).ToString("0.#") + "K";
             else
-                return (value).ToString("#,0");
+                return value.ToString("#,0");
         }
 }
 }

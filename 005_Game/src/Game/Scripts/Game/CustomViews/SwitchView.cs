@@ -25,12 +25,10 @@ namespace Game.Scripts.Game.CustomViews
 
             private set
             {
-                var isOn = value;
+                _fill.color = value ? Color.clear : _fillColor;
 
-                _fill.color = isOn ? Color.clear : _fillColor;
-
-                _offLabel.text = isOn ? "" : "off";
-                _onLabel.text = isOn ? "on" : "";
+                _offLabel.text = value ? "" : "off";
+                _onLabel.text = value ? "on" : "";
             }
         }
 
