@@ -34,11 +34,11 @@ namespace SimplifiedAnalytics.Core
         private string _endPointUrl;
         private CoroutineHelper _coroutineHelper;
 
-        public AnalyticsManager(float timeout, int retyAmount, string endPointUrl)
+        public AnalyticsManager(float timeout, int retryAmount, string endPointUrl)
         {
             _logger = LogManager.Default.GetLogger("AnalyticsManager");
             _timeout = timeout;
-            _maxRetryAmount = retyAmount;
+            _maxRetryAmount = retryAmount;
             _endPointUrl = endPointUrl;
             CreateCoroutineHelper();
         }
