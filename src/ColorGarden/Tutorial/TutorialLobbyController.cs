@@ -57,10 +57,10 @@ namespace ColorGarden.Tutorial
             _mapsOverviewScreen = mapsOverviewScreen;
             _localStorage = localStorage;
             _analyticsService = analyticsService;
-            _tutorialView = MonoSingleton<TutorialView>.instance;
+            _tutorialView = TutorialView.instance;
         }
 
-        private static TutorialBlocker Blocker => MonoSingleton<MainUI>.instance.TutorialBlocker;
+        private static TutorialBlocker Blocker => MainUI.instance.TutorialBlocker;
 
         protected override void OnStart()
         {

@@ -70,7 +70,7 @@ namespace ColorGarden.Tutorial
 	        _gameTileSelectorTutorial = gameTileSelectorTutorial;
 	        _tileBackButtonTutorial = tileBackButtonTutorial;
 	        _tutorialModel = tutorialModel;
-	        _tutorialView = MonoSingleton<TutorialView>.instance;
+	        _tutorialView = TutorialView.instance;
 	        _topPanelView = topPanelView;
         }
 
@@ -145,13 +145,13 @@ namespace ColorGarden.Tutorial
 	        var button = _gameTileSelectorTutorial.GetTileButtons().First().RectTransform;
 	        // Only the hinted button takes input, and clicking it finishes step 0 and starts step
 	        // 1.
-	        MonoSingleton<MainUI>.instance.TutorialBlocker.BlockAllElse(button, () =>
+	        MainUI.instance.TutorialBlocker.BlockAllElse(button, () =>
 	        {
-		        MonoSingleton<MainUI>.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
+		        MainUI.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
 		        CompleteStep();
 		        TryToStartTutorialStep();
 	        });
-	        MonoSingleton<MainUI>.instance.TutorialBlocker.TutorialHand.SetTipOn(button.position, 180, new Vector3(0, 0.75f, 0));
+	        MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(button.position, 180, new Vector3(0, 0.75f, 0));
         }
 
         private IEnumerator Step2_PaintFirstExperience()
@@ -159,12 +159,12 @@ namespace ColorGarden.Tutorial
 	        yield return new WaitForSeconds(0.6f);
 	        // Selects block 1 for the player so step 1 only asks for one tap on the board.
 	        _gameTileSelectorTutorial.PressBlockWithId(1);
-	        MonoSingleton<MainUI>.instance.TutorialBlocker.BlockTopBar();
+	        MainUI.instance.TutorialBlocker.BlockTopBar();
 	        // First throws if no block sits at (7, 0, 1), so the level loaded here must have one.
-	        var firstBlock = MonoSingleton<BlockManager>.instance.Blocks.First(b => b.Coord == new Vector3Int(7, 0, 1));
+	        var firstBlock = BlockManager.instance.Blocks.First(b => b.Coord == new Vector3Int(7, 0, 1));
 	        var tip = firstBlock.transform.position;
-	        MonoSingleton<MainUI>.instance.TutorialBlocker.TutorialHand.SetTipOn(tip, -45, Vector3.zero, TutorialTipHand.HandTipType.Finger);
-	        MonoSingleton<BlockManager>.instance.BlockPointerDown += OnFirstBlockPointerDown;
+	        MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(tip, -45, Vector3.zero, TutorialTipHand.HandTipType.Finger);
+	        BlockManager.instance.BlockPointerDown += OnFirstBlockPointerDown;
         }
 
         /// <summary>
@@ -172,10 +172,10 @@ namespace ColorGarden.Tutorial
         /// </summary>
         private void OnFirstBlockPointerDown(DraggbleObject unused)
         {
-	        MonoSingleton<BlockManager>.instance.BlockPointerDown -= OnFirstBlockPointerDown;
+	        BlockManager.instance.BlockPointerDown -= OnFirstBlockPointerDown;
 	        CompleteStep();
 	        TryToStartTutorialStep();
-	        MonoSingleton<MainUI>.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
+	        MainUI.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
         }
         
         /// <summary>
@@ -183,7 +183,7 @@ namespace ColorGarden.Tutorial
         /// </summary>
         protected override void RemoveEventHandlers()
         {
-	        MonoSingleton<BlockManager>.instance.BlockPointerDown -= OnFirstBlockPointerDown;
+	        BlockManager.instance.BlockPointerDown -= OnFirstBlockPointerDown;
 	        GameLogic.StarsPrizeReached -= OnFirstStarsReached;
 	        base.RemoveEventHandlers();
         }
@@ -199,7 +199,7 @@ namespace ColorGarden.Tutorial
         private void OnFirstStarsReached(int amount, TileBlockView lastBlock)
         {
 	        GameLogic.StarsPrizeReached -= OnFirstStarsReached;
-	        MonoSingleton<MainUI>.instance.TutorialBlocker.BlockEverything();
+	        MainUI.instance.TutorialBlocker.BlockEverything();
 	        _topPanelView.SetVisibleOfComponent(TopPanelComponentType.ENERGY, true);
 	        _topPanelView.SetVisibleOfComponent(TopPanelComponentType.COINS, true);
 	        
@@ -211,7 +211,7 @@ namespace ColorGarden.Tutorial
 	        }
 	        
 	        CompleteStep();
-	        MonoSingleton<MainUI>.instance.TutorialBlocker.BlockTopBar();
+	        MainUI.instance.TutorialBlocker.BlockTopBar();
 	        TryToStartTutorialStep();
         }
 
@@ -237,8 +237,8 @@ namespace ColorGarden.Tutorial
 		        return;
 
 	        _tileBackButtonTutorial.SetActive(true);
-	        MonoSingleton<MainUI>.instance.TutorialBlocker.BlockAllElse(_tileBackButtonTutorial.Transform, TileBackButtonViewOnClicked);
-	        MonoSingleton<MainUI>.instance.TutorialBlocker.TutorialHand.SetTipOn(_tileBackButtonTutorial.Transform.position, -45, new Vector3(-0.4f, -0.4f, 0));
+	        MainUI.instance.TutorialBlocker.BlockAllElse(_tileBackButtonTutorial.Transform, TileBackButtonViewOnClicked);
+	        MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(_tileBackButtonTutorial.Transform.position, -45, new Vector3(-0.4f, -0.4f, 0));
 	        _tutorialView.StopAllCoroutines();
 	        
 	        // Saves the step the moment the back button is shown; the click handler then completes
@@ -294,7 +294,7 @@ namespace ColorGarden.Tutorial
 	        var buttons = _gameTileSelectorTutorial.GetTileButtons();
 	        if (buttons == null || buttons.Count == 0)
 	        {
-		        MonoSingleton<MainUI>.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
+		        MainUI.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
 		        yield break;
 	        }
 
@@ -302,7 +302,7 @@ namespace ColorGarden.Tutorial
 	        // Nothing to point at yet, so the hand hides and the search runs again after 2 s.
 	        if (button == null || !button.IsActiveAndEnabled || button.IsSelected)
 	        {
-		        MonoSingleton<MainUI>.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
+		        MainUI.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
 		        _lookForNextTipRoutine = _tutorialView.StartCoroutine(LookForUncompletedTiles());
 		        yield break;
 	        }
@@ -312,12 +312,12 @@ namespace ColorGarden.Tutorial
 	        // hidden in the meantime.
 	        if (button == null || !button.IsActiveAndEnabled || button.IsSelected)
 	        {
-		        MonoSingleton<MainUI>.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
+		        MainUI.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
 		        _lookForNextTipRoutine = _tutorialView.StartCoroutine(LookForUncompletedTiles());
 		        yield break;
 	        }
 	        
-	        MonoSingleton<MainUI>.instance.TutorialBlocker.TutorialHand.SetTipOn(button.RectTransform.position, 180, new Vector3(0, 0.75f, 0));
+	        MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(button.RectTransform.position, 180, new Vector3(0, 0.75f, 0));
 	        
 	        void buttonClicked_func()
 	        {
@@ -340,7 +340,7 @@ namespace ColorGarden.Tutorial
 	        // A hint left on a button does nothing while OnFirstStarsReached has the loop stopped.
 	        if (_lookForNextTipRoutine == null)
 		        return;
-	        MonoSingleton<MainUI>.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
+	        MainUI.instance.TutorialBlocker.TutorialHand.SetTipActive(false);
 	        
 	        RetriggerUncompletedHint();
         }

@@ -164,7 +164,7 @@ public class DebugPanelController : ControllerWithResultBase
 
 	private void DebugOnFillLayerButtonClicked()
 	{
-		MonoSingleton<BlockManager>.instance.ColorHoleLayerForDebug(_gameModel.CurrentYHeight);
+		BlockManager.instance.ColorHoleLayerForDebug(_gameModel.CurrentYHeight);
 	}
 
 	private void DebugOnSkipTutorialCLicked()

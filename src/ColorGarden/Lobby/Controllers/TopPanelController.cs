@@ -399,7 +399,7 @@ namespace ColorGarden.Lobby.Controllers
             OnlineEconomyModelOnHarvestingTimerTick(nextUpHarvestingDate - DateTime.Now);
             _gameModel.SaveUserData();
 
-            MonoSingleton<TileManager>.instance.AnimateAllHarvestingCoins();
+            TileManager.instance.AnimateAllHarvestingCoins();
         }
         
         private void OnlineEconomyModelOnEnergyRewarded(int energy)
